@@ -1,0 +1,6 @@
+/// <summary>
+/// transitionEnded carries no argument identifying which transition ended.
+/// </summary>
+public interface AL_MultipleScreensManagerDelegate {
+	void transitionEnded();
+}

@@ -1,0 +1,20 @@
+/// <summary>
+/// Digits 0-9 map to sprite names ending in that digit; the comma sprite has zero size, so no comma
+/// is drawn.
+/// </summary>
+public class StatuswindowStatusNumInfo : AL_NumberSpriteInfo {
+	protected override void init(){
+		for (int i = 0; i < 10; i++) {
+			setNumberSpriteName(i, "AL_NumberSpriteInfo_StatusWin" + i);
+		}
+
+		setCommaSpriteName("AL_NumberSpriteInfo_StatusWin_comma");
+		
+		m_startNumberPos.Set(0.0f, 94.0f);
+		m_numberSize.Set(32, 38);
+		
+		m_startCommaPos.Set(0, 0);
+		m_commaSize.Set(0, 0);
+	}
+	
+}
