@@ -458,7 +458,7 @@ public class AL_AddOnCheck : MonoBehaviour , AL_webapi_UserDataDelegate {
 				}
 
 				// The server command is not run when the check reports a logout.
-				if (AL_webapi_Command.Instance.CommandActionCheck () != AL_webapi_Command.RESULT.LOGOUT) {
+				if (AL_webapi_Command.Instance.CommandActionCheck () != URL_Scheme.Command_Type.no) {
 					AL_webapi_Command.Instance.CommandAction ();
 				}
 
@@ -484,7 +484,7 @@ public class AL_AddOnCheck : MonoBehaviour , AL_webapi_UserDataDelegate {
 					buy_result_code		= (int)h ["result_code"];
 				}
 
-				if (AL_webapi_Command.Instance.CommandActionCheck () != AL_webapi_Command.RESULT.LOGOUT) {
+				if (AL_webapi_Command.Instance.CommandActionCheck () != URL_Scheme.Command_Type.no) {
 					AL_webapi_Command.Instance.CommandAction ();
 				}
 
@@ -508,7 +508,7 @@ public class AL_AddOnCheck : MonoBehaviour , AL_webapi_UserDataDelegate {
 					}
 				}
 				
-				if (AL_webapi_Command.Instance.CommandActionCheck () != AL_webapi_Command.RESULT.LOGOUT) {
+				if (AL_webapi_Command.Instance.CommandActionCheck () != URL_Scheme.Command_Type.no) {
 					AL_webapi_Command.Instance.CommandAction ();
 				}
 				
@@ -543,7 +543,7 @@ public class AL_AddOnCheck : MonoBehaviour , AL_webapi_UserDataDelegate {
 					}
 				}
 				
-				if (AL_webapi_Command.Instance.CommandActionCheck () != AL_webapi_Command.RESULT.LOGOUT) {
+				if (AL_webapi_Command.Instance.CommandActionCheck () != URL_Scheme.Command_Type.no) {
 					AL_webapi_Command.Instance.CommandAction ();
 				}
 				
@@ -572,7 +572,7 @@ public class AL_AddOnCheck : MonoBehaviour , AL_webapi_UserDataDelegate {
 				// The id is read from the request hash, not the reply.
 				string addon_id_buyjewel			= (string)s.hash["addon_id"];
 				AL_AddOn.Instance.finish(addon_id_buyjewel);
-				if (AL_webapi_Command.Instance.CommandActionCheck () != AL_webapi_Command.RESULT.LOGOUT) {
+				if (AL_webapi_Command.Instance.CommandActionCheck () != URL_Scheme.Command_Type.no) {
 					AL_webapi_Command.Instance.CommandAction ();
 				}
 				AL_PurchaseLog.AddLineText("buy_jewel Complete addon_id=" + addon_id_buyjewel);

@@ -3035,7 +3035,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
         // Only a zero error code continues the script here.
         if (error_code == 0)
         {
-            if (AL_webapi_Command.Instance.CommandActionCheck() == AL_webapi_Command.ACTION_TYPE.NONE)
+            if (AL_webapi_Command.Instance.CommandActionCheck() == URL_Scheme.Command_Type.no)
             {
                 Delegate.apiEnd();
                 Delegate.nextCommand();

@@ -595,7 +595,7 @@ public class AL_AdventureResourceLoadManager : MonoBehaviour {
     }
     
     private static GameObject loadSpriteAnimeMain(AL_SpriteAnimeData spriteAnmData , string fileName , AL_Global.PackageType type , bool loop , bool cacheFlg) {
-        if(spriteAnmData.type == AL_SpriteAnimeData.Type.NONE) {
+        if(spriteAnmData.type == AL_SpriteAnimeData.TYPE.UNKNOWN) {
             return null;
         }
         

@@ -82,7 +82,7 @@ public class AL_AlbumStill : AL_UIObject
 		
 		// This atlas has no texture yet; setStillData later sets both the texture and the sprite
 		// rect.
-		GameObject stillatlasObj = AL_RoomManager.createAtlas( null );
+		GameObject stillatlasObj = AL_RoomManager.createAtlas( (Texture)null );
 		stillatlasObj.transform.parent = m_trans;
 		UIAtlas stillatlas = stillatlasObj.GetComponent< UIAtlas >();
 		

@@ -95,7 +95,7 @@ public class AL_AvatarInfo : AL_UIObject
 		msg_release.trigger = UIButtonMessage.Trigger.OnRelease;
 		
 		// アイコン
-		GameObject atlasIconObj = AL_RoomManager.createAtlas( null );
+		GameObject atlasIconObj = AL_RoomManager.createAtlas( (Texture)null );
 		atlasIconObj.transform.parent = m_trans;
 		atlasIconObj.transform.localPosition = Vector3.zero;
 		atlasIconObj.transform.localScale = Vector3.one;

@@ -139,7 +139,7 @@ public class AL_AvatorCategoryPanel : AL_UIObject {
 		}
 		
 		//アイコン
-		GameObject atlasIconObj = AL_RoomManager.createAtlas( null );
+		GameObject atlasIconObj = AL_RoomManager.createAtlas( (Texture)null );
 		atlasIconObj.transform.parent = m_trans;
 		atlasIconObj.transform.localPosition = Vector3.zero;
 		atlasIconObj.transform.localScale = Vector3.one;

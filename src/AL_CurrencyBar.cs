@@ -364,3 +364,23 @@ public class AL_CurrencyBarWithLifePoint : AL_CurrencyBarNormal
 		}
 	}
 }
+
+/// <summary>
+/// The normal bar tied to the player's wallet, which writes its counts here.
+/// </summary>
+public class AL_CurrencyBar : AL_CurrencyBarNormal
+{
+	protected override void
+	Awake()
+	{
+		base.Awake();
+		AL_PlayerWallet.Instance.target = this;
+	}
+
+	public AL_PlayerWallet playerWallet
+	{
+		get{
+			return AL_PlayerWallet.Instance;
+		}
+	}
+}

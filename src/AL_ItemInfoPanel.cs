@@ -92,7 +92,7 @@ public class AL_ItemInfoPanel : AL_UIObject {
 			//アトラスの生成
 			UIAtlas atlas;
 			{
-				GameObject atlasObj = AL_RoomManager.createAtlas(null);
+				GameObject atlasObj = AL_RoomManager.createAtlas((Texture)null);
 				atlasObj.name = "thumbnailAtlas";
 				atlasObj.transform.parent = m_trans;
 				atlasObj.transform.localPosition = Vector3.zero;

@@ -19,7 +19,7 @@ public class AL_ItemListTab : MonoBehaviour
 
 		// Each strip gets its own atlas, parented here, so its sprite rects stay separate from
 		// other strips.
-		GameObject obj = AL_RoomManager.createAtlas(null);
+		GameObject obj = AL_RoomManager.createAtlas((Texture)null);
 		obj.transform.parent = m_trans;
 		obj.transform.localPosition = Vector3.zero;
 		obj.transform.localScale = Vector3.one;

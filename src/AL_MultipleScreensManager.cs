@@ -405,7 +405,7 @@ public class AL_MultipleScreensManager : AL_MultipleScreenTransitionDelegate
 	private bool is_iPhone4()
 	{
 		Al_systeminfo.Data device = Al_systeminfo.getDevice();
-		if(device.os == Al_systeminfo.OS.iOS && Screen.width == 640 && Screen.height == 960)
+		if(device.os == Al_systeminfo.TYPE_OS.iOS && Screen.width == 640 && Screen.height == 960)
 		{
 			return true;
 		}

@@ -211,7 +211,7 @@ public class AL_ObjectFileData : MonoBehaviour
     }
     //---データ設定
     //--キャラクター・アルバム
-    public void setData_character_album( TYPE type , string game_key , string character_key , string album_key , int status , string mode )
+    public void setData_character_album( TYPE type , string game_key , string character_key , string album_key , int status , string mode = null )
     {
         Hashtable ht_temp = getHashtable( type );
         if( ht_temp == null ){ return; }

@@ -62,7 +62,7 @@ public class AL_PageNation : MonoBehaviour
 		m_anchorTrans.transform.localScale    = Vector3.one;
 		
 		// アトラス生成
-		GameObject atlasObj = AL_RoomManager.createAtlas(null);
+		GameObject atlasObj = AL_RoomManager.createAtlas((Texture)null);
 		
 		atlasObj.transform.parent = m_trans;
 		

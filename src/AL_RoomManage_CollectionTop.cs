@@ -145,7 +145,7 @@ public class AL_RoomManage_CollectionTop : AL_RoomManager, AL_TableViewDelegate
 
 					m_presentTableView = tableObj.AddComponent < AL_TableView >();
 					m_presentTableView._delegate = this;
-					m_presentTableView.id = ( int )AL_CollectionTab.TAB_TYPE.PRESENT;
+					m_presentTableView.id = ( int )AL_CollectionTab.TAB_TYPE.PRESENT_ITEM;
 					scrollView = m_presentTableView.GetComponent < AL_ScrollView >();
 					// The present tab uses the smaller no-background tab height, so its table
 					// starts higher than the avatar table.

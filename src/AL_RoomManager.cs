@@ -590,7 +590,7 @@ public class AL_RoomManager : MonoBehaviour {
 		}
 
 		AL_SpriteAnimeData spriteAnmData = new AL_SpriteAnimeData(data);
-		if(spriteAnmData.type == AL_SpriteAnimeData.AnimeType.NONE) {
+		if(spriteAnmData.type == AL_SpriteAnimeData.TYPE.UNKNOWN) {
 			Debug.LogWarning("unknown sprite anime type.");
 			return null;
 		}

@@ -489,7 +489,7 @@ public class AL_RoomManager_AdventureMain : AL_RoomManager, AL_ScenarioTextViewD
 		// passed. It still waits for voice to end; getCommand resets the timer.
 		if( this.m_autoMode == true && this.m_processFlg == false )
 		{
-			if( this.m_scenarioTextViewCompo.status == AL_ScenarioTextView.STATUS.TEXT_DRAW_END || this.m_scenarioTextViewCompo.status == AL_ScenarioTextView.STATUS.NONE )
+			if( this.m_scenarioTextViewCompo.status == AL_ScenarioTextView.STATUS.TEXT_DRAW_END || this.m_scenarioTextViewCompo.status == AL_ScenarioTextView.STATUS.WAIT )
 			{
 				this.m_autoWaitTime				+= Time.deltaTime;
 
@@ -1272,7 +1272,7 @@ public class AL_RoomManager_AdventureMain : AL_RoomManager, AL_ScenarioTextViewD
 	
 	private void onStopPopupButtonClicked(AL_Popup popup, int index)
 	{
-		if( index == (int)AL_Popup.COMMON_BUTTON_TYPE.FIRST )
+		if( index == 0 )
 		{
 			this.Save ();
 			this.adventureEnd();
@@ -1604,7 +1604,7 @@ public class AL_RoomManager_AdventureMain : AL_RoomManager, AL_ScenarioTextViewD
 
 		if( download_flag == true )	{	return;	}
 		
-		if( error_code == (int)AL_webapi.ERROR_CODE.NONE )
+		if( error_code == 0 )
 		{
 			//	シナリオ終了時のモーション再生
 			if( AL_webapi_Command.Instance.CommandActionCheck() != AL_webapi_finishScenario.COMMAND_TYPE.NONE )

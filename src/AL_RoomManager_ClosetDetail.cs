@@ -293,7 +293,7 @@ public class AL_RoomManager_ClosetDetail : AL_RoomManager, AL_webapi_UserDataDel
 			break;
 		}
 		// Continues the queued command chain unless the next command is INDEX.
-		if (flag && AL_webapi_Command.Instance.CommandActionCheck() != AL_webapi_url.TYPE.INDEX)
+		if (flag && AL_webapi_Command.Instance.CommandActionCheck() != URL_Scheme.Command_Type.no)
 		{
 			AL_webapi_Command.Instance.CommandAction();
 		}

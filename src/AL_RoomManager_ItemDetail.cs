@@ -273,7 +273,7 @@ public class AL_RoomManager_ItemDetail : AL_RoomManager, AL_webapi_UserDataDeleg
 			}
 			break;
 		}
-		if(cmdSkip && AL_webapi_Command.Instance.CommandActionCheck() != AL_webapi_Command.COMMAND_TYPE.NONE){
+		if(cmdSkip && AL_webapi_Command.Instance.CommandActionCheck() != URL_Scheme.Command_Type.no){
 			AL_webapi_Command.Instance.CommandAction();
 		}
 	}

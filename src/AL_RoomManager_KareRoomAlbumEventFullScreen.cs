@@ -646,7 +646,7 @@ public class AL_RoomManager_KareRoomAlbumEventFullScreen : AL_RoomManager , AL_T
         {
         case AL_webapi_url.TYPE.PLAY_SCENARIO:
             // コマンドが実行されていたら
-            if(!download_flag && AL_webapi_Command.Instance.CommandActionCheck() != AL_webapi_Command.ERROR.INVAILD_COMMAND)
+            if(!download_flag && AL_webapi_Command.Instance.CommandActionCheck() != URL_Scheme.Command_Type.no)
             {
                 // コマンドがある場合は実行する.
                 AL_webapi_Command.Instance.CommandAction();

@@ -374,7 +374,7 @@ public class AL_RoomManager_KareRoomPresentDetail : MonoBehaviour , AL_webapi_Us
 					
 					// A pending server command takes priority. Only when there is none, and no
 					// items remain, does the screen leave automatically.
-					if ( AL_webapi_Command.Instance.CommandActionCheck() != AL_webapi_Command.Status.NONE )
+					if ( AL_webapi_Command.Instance.CommandActionCheck() != URL_Scheme.Command_Type.no )
 					{
 						AL_webapi_Command.Instance.CommandAction();
 					}

@@ -60,7 +60,7 @@ public class AL_RoomManager_StartRoomTest : AL_RoomManager , AL_webapi_UserDataD
             if (s.type == AL_webapi_url.TYPE.PLAY_SCENARIO) {
                 // The queued command runs only when one is pending and download_flag is false.
                 // When the call also triggered a download, the command is left queued.
-                if (AL_webapi_Command.Instance.CommandActionCheck() != AL_webapi_Command.COMMAND_CHECK_NUM.no_command) {
+                if (AL_webapi_Command.Instance.CommandActionCheck() != URL_Scheme.Command_Type.no) {
                     if (download_flag == false) {
                         AL_webapi_Command.Instance.CommandAction();
                     }

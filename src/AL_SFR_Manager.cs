@@ -915,7 +915,22 @@ public class AL_SFR_S_Command {
         item,
 		_posArray,
         _alphaArray,
-        _scaleArray
+        _scaleArray,
+		// Other names the readers use for the same keys.
+		label = Event, style = type, value2 = valueName, curveFlg = curve, pos = space, endPos = endSpace, ease = easeType, power = easePower, screen = page
+	}
+
+	// Keys of the restored save data. MOVE+1 and MOVE+2 are _alphaArray and _scaleArray.
+	public enum KEYS {
+		NAME = KEY.name, FILE = KEY.filename, SCREEN_O = KEY.page, POS_X = KEY.posX, POS_Y = KEY.posY, SCALE = KEY.scale, ALPHA = KEY.alpha,
+		PRIORITY = KEY.priority, REVERSE = KEY.reverse, LIVE2D_RESET = KEY.neutral, CURVE = KEY.curve, MOVE = KEY._posArray,
+		EASE_TYPE = KEY.easeType, EASE_POWER = KEY.easePower, ANIMATION_TIME = KEY.time, DELAY = KEY.wait,
+		SAVE_KEY = KEY.savekey, TEXTEVENT = KEY.Event, SHOW = KEY.text, EFF_KEY = KEY.effect
+	}
+
+	// Keys of the QUAKE command built from a shake tag's x, y, sx and sy.
+	public enum KEY_ATRIBUTE {
+		NAME = KEY.name, CLEAR = KEY.count, QUAKE_TYPE = KEY.type, DEV_X = KEY.shakeX, DEV_Y = KEY.shakeY, DEV_SX = KEY.stepX, DEV_SY = KEY.stepY
 	}
 
 
@@ -932,6 +947,11 @@ public class AL_SFR_S_Command {
         IDENTIFIER,
 		END,
 		ERROR,
+	}
+
+	// The type values AL_CommandBlock sorts by.
+	public static class COMMAND_TYPE {
+		public const int COMMAND = (int)TYPE.COMMAND, TAG_LINE = (int)TYPE.TAG, TAG_TEXT = (int)TYPE.TEXT, TAG_NAME = (int)TYPE.CHARA_NAME, TAG_POSITION = (int)TYPE.IDENTIFIER;
 	}
 
 
@@ -958,6 +978,7 @@ public class AL_SFR_S_Command {
 		  /// </summary>
 		  RESTART = 1,
           ROUNDTRIP,
+		  NONE = 0,
 	}
 
 	// easeType
@@ -966,6 +987,7 @@ public class AL_SFR_S_Command {
 		IN,
 		OUT,
 		IN_OUT,
+		LINEAR = NONE,
 	}
 	
 	// imageLayerType

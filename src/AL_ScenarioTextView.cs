@@ -122,7 +122,7 @@ public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 			// reuse it.
 			if(s_fontTextureSprite == null)
 			{
-				GameObject atlasGo = AL_RoomManager.createAtlas( null );
+				GameObject atlasGo = AL_RoomManager.createAtlas( (Texture)null );
 				atlasGo.GetComponent<UIAtlas>().addSprite( "sprite", new Rect( 0,0,1,1 ) );
 				
 				s_fontTextureSprite = new GameObject(){transform={localScale = Vector3.one}}.AddComponent<UISprite>();
@@ -298,9 +298,9 @@ public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 		bool textFlg = false;
 		foreach( AL_SFR_S_Command com in arr )
 		{
-			switch( com.type )
+			switch( (AL_SFR_S_Command.TYPE)com.type )
 			{
-				case AL_SFR_S_Command.TABLE.TEXT:
+				case AL_SFR_S_Command.TYPE.TEXT:
 					// Text inside <command>…</command> is parsed as a command block. Only its
 					// first command is queued, and it runs at its point in the typewriter stream.
 					if( commandFlg )
@@ -328,7 +328,7 @@ public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 						m_textView.setChara( com.text );
 					}
 					break;
-				case AL_SFR_S_Command.TABLE.GETPOT:
+				case AL_SFR_S_Command.TYPE.CHARA_NAME:
 					// Inside <text>…</text> the speaker label is drawn as literal characters and
 					// is not taken as the speaker name.
 					if( textFlg )
@@ -388,7 +388,7 @@ public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 						m_preHisotryInfo.addCharaName( charaName );
 					}
 					break;
-				case AL_SFR_S_Command.TABLE.WHISKERID:
+				case AL_SFR_S_Command.TYPE.IDENTIFIER:
 					// Comma separated identifiers are passed to every delegate callback until the
 					// next setTextCommand.
 					string[] idts = com.text.Split( new char[]{','} );
@@ -397,7 +397,7 @@ public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 						m_idtList.Add( idt );
 					}
 					break;
-				case AL_SFR_S_Command.TABLE.FONTTAG:
+				case AL_SFR_S_Command.TYPE.TAG:
 					AL_TagData tag2 = m_tagAnalyzer.analyze( com.label );
 					//テキストを設定するよりも前にエンボスタグが出てきたら
 					//おいていくと必ず横アライメントの状態が変な状態になる。

@@ -62,7 +62,7 @@ public class AL_WebViewMove : MonoBehaviour
             URL_Scheme.Data url_scheme_data = URL_Scheme.Instance.getData();
             if (url_scheme_data != null)
             {
-                if (url_scheme_data.command_type != URL_Scheme.COMMAND_TYPE.NORMAL)
+                if (url_scheme_data.command_type != URL_Scheme.Command_Type.no)
                 {
                     return;
                 }
@@ -336,7 +336,7 @@ public class AL_WebViewMove : MonoBehaviour
         URL_Scheme.Data url_scheme_data = URL_Scheme.Instance.getData();
         if (url_scheme_data != null)
         {
-            if (url_scheme_data.command_type != URL_Scheme.COMMAND_TYPE.NORMAL)
+            if (url_scheme_data.command_type != URL_Scheme.Command_Type.no)
             {
                 return;
             }

@@ -29,7 +29,7 @@ public class AL_Zip {
 		//中身が空のディレクトリは作らない
 		fz.CreateEmptyDirectories = false;
 		//圧縮しちゃう
-		fz.CreateZip( targetpath, sourcepath, false, null, null );
+		fz.CreateZip( targetpath, sourcepath, false, (string)null, null );
 		
 	}
 	

@@ -12,7 +12,7 @@ public class AL_json {
 	}
 
 	//json情報に指定キーが含まれているか
-	public static bool ContainsKey(Hashtable jt,string[] key, bool all){
+	public static bool ContainsKey(Hashtable jt,string[] key, bool all = false){
 		
 		if(jt == null) return false;
 		foreach(string k in key){
@@ -160,7 +160,7 @@ public class AL_json {
 	/// <summary>
 	/// Compares each key's ToString with key using string CompareTo, which is culture-sensitive.
 	/// </summary>
-	public static bool ContainsKey(Hashtable jt,string key, bool all){
+	public static bool ContainsKey(Hashtable jt,string key, bool all = false){
 		if(jt == null) return false;
 		foreach(DictionaryEntry data in jt){
 			if(data.Key.ToString().CompareTo(key) ==0){

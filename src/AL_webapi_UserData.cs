@@ -7,10 +7,6 @@ using System;
 using System.Collections;
 
 
-public interface AL_webapi_UserDataDelegate {
-
-}
-
 public class AL_webapi_UserData : MonoBehaviour , AL_DownloadDelegate
 {
 		

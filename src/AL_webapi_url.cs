@@ -76,8 +76,11 @@ public class AL_webapi_url{
 		
     };
 
+    public enum RESULT_CODE{ NORMAL = 0 }
+
     public enum TYPE{
     	NO = 0,
+    	UPDATE_REFRESH = NO,
         BASIC,												//１
         REGIST,												//２
         CHECK,												//３

@@ -113,7 +113,7 @@ public class AL_Webview {
     public string Url;
 
 
-    public static string MakeURL(string path, Hashtable ht)
+    public static string MakeURL(string path, Hashtable ht = null)
     {
         string url = string.Empty;
 

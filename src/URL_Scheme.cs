@@ -101,6 +101,7 @@ public class URL_Scheme : MonoBehaviour
 	public enum Command_Type
 	{
 		no = 0, // ただのURL
+		none = no,
 		sceneChange,
 		mailCall,
 		pushItemListCall,

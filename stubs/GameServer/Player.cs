@@ -1,0 +1,105 @@
+// Plain stand-in for the game's server: one player's state, kept in memory, and the objects[]
+// records the client saves from it (AL_webapi_UserData.type_object).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+	public class Item
+	{
+		public string Key;
+		public string Type;	// player_item_type: HAIR, TOPS, ..., PRESENT, USABLE (AL_PossessionItemType)
+		public int Count;
+		public int Know = 1;
+		public string IncDate;
+	}
+
+	public class Player
+	{
+		public int Id;
+		public int UpdateCount;
+		public int RefreshCount = 1;
+		public int PlayerStatus;	// 1 sends the title to the takeover screen
+		public int ProgressStatus;	// 0x01 prologue A done, 0x08 prologue B done
+		public string FirstName;
+		public string SecondName;
+		public Dictionary<string, int> Wallet;
+		public SortedDictionary<string, Item> Items = new SortedDictionary<string, Item>(StringComparer.Ordinal);
+		public SortedDictionary<int, string> Equips = new SortedDictionary<int, string>();
+		public HashSet<string> AlbumFlags = new HashSet<string>();	// game/character/album key
+		public Dictionary<string, string> ScenarioPasses = new Dictionary<string, string>();	// game/scenario/pass key -> values
+		public List<string> Mails = new List<string>();	// vmail keys
+		public Dictionary<string, int> Love = new Dictionary<string, int>();	// game/character -> love
+		public string TakeoverKey;
+
+		public Player(int id, Dictionary<string, object> template)
+		{
+			Id = id;
+			Wallet = ((Dictionary<string, object>)template["wallet"]).ToDictionary(kv => kv.Key, kv => (int)kv.Value);
+			string now = Now();
+			foreach (Dictionary<string, object> i in (List<object>)template["items"])
+			{
+				var item = new Item { Key = (string)i["item_key"], Type = (string)i["player_item_type"], Count = (int)i["count"], IncDate = now };
+				Items[item.Key] = item;
+			}
+			foreach (Dictionary<string, object> e in (List<object>)template["equips"])
+			{
+				Equips[(int)e["equip_index"]] = (string)e["item_key"];
+			}
+		}
+
+		public static string Now()
+		{
+			return DateTime.UtcNow.ToString("yyyyMMddHHmmss");
+		}
+
+		public static Dictionary<string, object> Record(string type, params object[] keyValues)
+		{
+			var r = new Dictionary<string, object> { ["type"] = type };
+			for (int i = 0; i < keyValues.Length; i += 2) r[(string)keyValues[i]] = keyValues[i + 1];
+			return r;
+		}
+
+		public Dictionary<string, object> PlayStatusRecord()
+		{
+			return Record("player.play_status", "player_status", PlayerStatus, "progress_status", ProgressStatus);
+		}
+
+		public Dictionary<string, object> WalletRecord()
+		{
+			var r = Record("player.wallet");
+			foreach (var kv in Wallet) r[kv.Key] = kv.Value;
+			r["work_point_date"] = Now();
+			return r;
+		}
+
+		public Dictionary<string, object> ItemRecord(Item i)
+		{
+			return Record("player.item", "player_item_type", i.Type, "item_key", i.Key, "count", i.Count, "know", i.Know, "inc_date", i.IncDate);
+		}
+
+		// Everything the client keeps about the player (INIT_GAME and the like).
+		public List<object> Records(Content content)
+		{
+			var list = new List<object> { PlayStatusRecord() };
+			if (FirstName != null)
+			{
+				list.Add(Record("player.name", "first_name", FirstName, "second_name", SecondName));
+			}
+			list.Add(WalletRecord());
+			list.AddRange(Items.Values.Select(ItemRecord));
+			list.AddRange(Equips.Select(e => Record("player.equip_item", "equip_index", e.Key, "item_key", e.Value)));
+			foreach (var game in content.Games)
+			{
+				list.Add(Record("game.status", "game_key", game.Key));
+				foreach (string chara in game.Value)
+				{
+					Love.TryGetValue(game.Key + "/" + chara, out int love);
+					list.Add(Record("character.status", "game_key", game.Key, "character_key", chara, "love", love));
+				}
+			}
+			return list;
+		}
+	}
+}

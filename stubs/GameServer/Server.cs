@@ -1,0 +1,175 @@
+// Plain stand-in for the game's server: HTTP on 127.0.0.1 only. POST <path> runs the command of
+// that path (Commands.Table) for the player named by the form field pid; GET pak/<resource_key>.pak
+// serves a package. Players live in memory.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+
+namespace GameServer
+{
+	// One request: the sender's form fields and player.
+	public class Call
+	{
+		public Server Server;
+		public Player Player;
+		public Dictionary<string, string> Form;
+
+		public string this[string key]
+		{
+			get { Form.TryGetValue(key, out string v); return v; }
+		}
+	}
+
+	public class Server
+	{
+		public int Port { get; private set; }
+		public string Url { get { return "http://127.0.0.1:" + Port + "/"; } }
+		public Content Content { get; private set; }
+		public readonly Dictionary<int, Player> Players = new Dictionary<int, Player>();
+		public Action<string> Log = s => { };
+
+		HttpListener listener;
+		Thread thread;
+		int lastPlayerId;
+
+		public static Server Start(int port)
+		{
+			return Start(port, Path.Combine(AppContext.BaseDirectory, "data"));
+		}
+
+		public static Server Start(int port, string dataDir)
+		{
+			if (port == 0)
+			{
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+			}
+			var server = new Server { Port = port, Content = new Content(dataDir) };
+			server.listener = new HttpListener();
+			server.listener.Prefixes.Add(server.Url);
+			server.listener.Start();
+			server.thread = new Thread(server.Run) { IsBackground = true, Name = "GameServer" };
+			server.thread.Start();
+			return server;
+		}
+
+		public void Stop()
+		{
+			listener.Stop();
+			listener.Close();
+			thread.Join();
+		}
+
+		public Player NewPlayer()
+		{
+			lock (Players)
+			{
+				var p = new Player(++lastPlayerId, Content.NewPlayer);
+				Players[p.Id] = p;
+				return p;
+			}
+		}
+
+		// A pid this server has not seen (it was restarted) gets a fresh player under that id.
+		public Player GetPlayer(int id)
+		{
+			lock (Players)
+			{
+				if (!Players.TryGetValue(id, out Player p))
+				{
+					p = new Player(id, Content.NewPlayer);
+					Players[id] = p;
+					lastPlayerId = Math.Max(lastPlayerId, id);
+				}
+				return p;
+			}
+		}
+
+		void Run()
+		{
+			while (true)
+			{
+				HttpListenerContext ctx;
+				try { ctx = listener.GetContext(); }
+				catch (HttpListenerException) { return; }
+				catch (ObjectDisposedException) { return; }
+				try
+				{
+					Handle(ctx);
+					ctx.Response.Close();
+				}
+				catch (Exception e)
+				{
+					Log("[server] " + ctx.Request.Url.AbsolutePath + ": " + e.Message);
+					if (!(e is ObjectDisposedException))
+					{
+						ctx.Response.StatusCode = 500;
+						ctx.Response.Close();
+					}
+				}
+			}
+		}
+
+		void Handle(HttpListenerContext ctx)
+		{
+			string path = ctx.Request.Url.AbsolutePath.TrimStart('/');
+			if (path.StartsWith("pak/") && path.EndsWith(".pak")
+				&& Content.Packages.TryGetValue(path.Substring(4, path.Length - 8), out Package package))
+			{
+				Log("[server] GET " + path);
+				ctx.Response.ContentType = "application/octet-stream";
+				ctx.Response.ContentLength64 = package.Pak.Length;
+				ctx.Response.OutputStream.Write(package.Pak, 0, package.Pak.Length);
+				return;
+			}
+			if (!Commands.Table.TryGetValue(path, out Func<Call, string> command))
+			{
+				Log("[server] no such path: " + ctx.Request.HttpMethod + " " + path);
+				ctx.Response.StatusCode = 404;
+				return;
+			}
+			var call = new Call { Server = this, Form = ReadForm(ctx.Request) };
+			if (int.TryParse(call["pid"], out int pid) && pid > 0)
+			{
+				call.Player = GetPlayer(pid);
+			}
+			string reply;
+			lock (this)
+			{
+				reply = command(call);
+			}
+			Log("[server] " + path + " pid=" + call["pid"] + " -> " + (reply.Length > 300 ? reply.Substring(0, 300) + "..." : reply));
+			byte[] bytes = Encoding.UTF8.GetBytes(reply);
+			ctx.Response.ContentType = "application/json; charset=utf-8";
+			ctx.Response.ContentLength64 = bytes.Length;
+			ctx.Response.OutputStream.Write(bytes, 0, bytes.Length);
+		}
+
+		// The query string and an application/x-www-form-urlencoded body (how WWWForm posts).
+		static Dictionary<string, string> ReadForm(HttpListenerRequest request)
+		{
+			var form = new Dictionary<string, string>();
+			string body;
+			using (var reader = new StreamReader(request.InputStream, Encoding.UTF8))
+			{
+				body = reader.ReadToEnd();
+			}
+			foreach (string text in new[] { request.Url.Query.TrimStart('?'), body })
+			{
+				foreach (string pair in text.Split('&', StringSplitOptions.RemoveEmptyEntries))
+				{
+					int eq = pair.IndexOf('=');
+					string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
+					form[key] = eq < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(eq + 1));
+				}
+			}
+			return form;
+		}
+	}
+}

@@ -1,0 +1,27 @@
+// Stand-ins for UnityEngine's Handheld (vibration, full-screen movie) and its movie enums, and
+// the old iPhoneSettings device facts: plain, the movie is only printed.
+namespace UnityEngine
+{
+	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+
+	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+
+	public static class Handheld
+	{
+		public static void Vibrate() { }
+
+		/// <summary>Unity's call returns when the movie ends; here it ends at once.</summary>
+		public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
+		{
+			Host.Print("[movie] " + path);
+		}
+	}
+
+	public static class iPhoneSettings
+	{
+		public static string generation { get { return "Unknown"; } }
+		public static string uniqueIdentifier { get { return ServicePlugin.Id; } }
+		public static string name { get { return "Android"; } }
+		public static string model { get { return "Android"; } }
+	}
+}

@@ -1,0 +1,201 @@
+// Stand-ins for the game's Android plugins (Java classes named in src/), each a small C# class
+// that prints what the phone would show and calls the game back by object name.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Net;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+	abstract class JavaPlugin
+	{
+		public static JavaPlugin Create(string className)
+		{
+			switch (className) {
+			case "net.al.unityPlugin.Popup": return new PopupPlugin();
+			case "net.al.unityPlugin.SceneChange": return new SceneChangePlugin();
+			case "net.al.unityPlugin.BlackFade": return new BlackFadePlugin();
+			case "net.al.unityPlugin.FadeWait": return new FadeWaitPlugin();
+			case "net.add.mf.MainActivity": return new StorePlugin();
+			case "com.service.AndroidServicePlugin": return new ServicePlugin();
+			}
+			throw new Exception("java.lang.ClassNotFoundException: " + className);
+		}
+
+		public abstract object Call(string method, object[] args);
+	}
+
+	/// <summary>Native popup: shown until a button is pressed (Device.PressPopup), which sends
+	/// onButtonDown("n") to the receiver named in init.</summary>
+	class PopupPlugin : JavaPlugin
+	{
+		static readonly List<PopupPlugin> open = new List<PopupPlugin>();
+		string receiver, url;
+		string[] buttons;
+
+		public override object Call(string method, object[] args)
+		{
+			switch (method) {
+			case "init": receiver = (string)args[0]; break;
+			case "createPopup": case "createErrorPopup": case "createWebPopup":
+				// The ten fields as AL_Popup joins them (6 title, 7-8 buttons, 9 text, which may hold commas).
+				string[] f = ((string)args[0]).Split(new[] { ',' }, 10);
+				buttons = new[] { f[7].Replace("btn_popup_", ""), f[8].Replace("btn_popup_", "") };
+				url = method == "createWebPopup" ? f[9] : null;
+				string list = "";
+				for (int i = 0; i < 2; i++) if (buttons[i] != "") list += (list == "" ? "" : " ") + i + ":" + buttons[i];
+				Host.Print("[popup] " + f[6].Replace("title_popup_", "") + " / " + f[9].Replace("\n", " ") + " / " + list);
+				open.Remove(this);
+				open.Add(this);
+				if (url != null) ShowPage();
+				break;
+			case "reloadWebURL": ShowPage(); break;
+			case "destroy": open.Remove(this); break;
+			}
+			return null;
+		}
+
+		// The page in a web popup: `[web] URL` and a `[web] link HREF` line per link, as the web view
+		// stand-in prints them; a failed load sends onReceivedError("ReceivedError").
+		void ShowPage()
+		{
+			Host.Print("[web] " + url);
+			WWW page = new WWW(url);
+			if (page.error != null) {
+				Host.Print("[web] error " + page.error);
+				Device.Later(1, receiver, "onReceivedError", "ReceivedError");
+				return;
+			}
+			foreach (Match m in Regex.Matches(page.text, "<a\\s[^>]*?href\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase)) {
+				string href = WebUtility.HtmlDecode(m.Groups[1].Value);
+				Uri abs;
+				if (!Regex.IsMatch(href, "^[A-Za-z][A-Za-z0-9+.-]*:") && Uri.TryCreate(new Uri(url), href, out abs)) href = abs.AbsoluteUri;
+				Host.Print("[web] link " + href);
+			}
+		}
+
+		public static void Press(int n)
+		{
+			if (open.Count == 0) { Host.Print("[popup] no popup open"); return; }
+			PopupPlugin p = open[open.Count - 1];
+			if (n < 0 || n > 1 || p.buttons[n] == "") { Host.Print("[popup] no button " + n); return; }
+			if (!Device.Send(p.receiver, "onButtonDown", n.ToString())) open.Remove(p);
+		}
+
+		public static bool TapLink(string url)
+		{
+			if (open.Count == 0 || open[open.Count - 1].url == null) return false;
+			Device.Send(open[open.Count - 1].receiver, "onUrlTap", url);
+			return true;
+		}
+	}
+
+	/// <summary>Fade plugin: a fade lasts its time in frames (30 a second), then the end method
+	/// given in setCallBack is sent to the named object.</summary>
+	class SceneChangePlugin : JavaPlugin
+	{
+		string target, openEnd, closeEnd;
+
+		public override object Call(string method, object[] args)
+		{
+			switch (method) {
+			case "setCallBack": target = (string)args[0]; openEnd = (string)args[1]; closeEnd = (string)args[2]; break;
+			case "fadeIn": case "fadeOut":
+				int ms = (int)args[0];
+				Host.Print("[fade] " + (method == "fadeIn" ? "in " : "out ") + ms + "ms");
+				Device.Later(Math.Max(1, (ms * 30 + 999) / 1000), target, method == "fadeIn" ? openEnd : closeEnd, "");
+				break;
+			}
+			return null;
+		}
+	}
+
+	/// <summary>Full-screen black overlay: nothing waits on it.</summary>
+	class BlackFadePlugin : JavaPlugin
+	{
+		public override object Call(string method, object[] args)
+		{
+			if (method == "setVisible") Host.Print("[black] " + ((bool)args[0] ? "on" : "off"));
+			return null;
+		}
+	}
+
+	/// <summary>Wait overlay shown while the game talks to the server: printed when it changes.</summary>
+	class FadeWaitPlugin : JavaPlugin
+	{
+		bool shown;
+
+		public override object Call(string method, object[] args)
+		{
+			bool show = method == "begin";
+			if (show != shown) Host.Print(show ? "[wait] on" : "[wait] off");
+			shown = show;
+			return null;
+		}
+	}
+
+	/// <summary>Store: a purchase answers onFailed(key) (nothing bought) unless a test set
+	/// Device.StoreAnswer; answers reach the "AL_AddOn" object on the next frame.</summary>
+	class StorePlugin : JavaPlugin
+	{
+		const string Target = "AL_AddOn";
+		static string bought;
+
+		public override object Call(string method, object[] args)
+		{
+			string key = args.Length > 0 ? (string)args[0] : null;
+			switch (method) {
+			case "buy":
+				if (Device.StoreAnswer == null) {
+					Host.Print("[store] buy " + key + ": not bought");
+					Device.Later(1, Target, "onFailed", key);
+				} else {
+					Host.Print("[store] buy " + key + ": bought");
+					bought = key;
+					Device.Later(1, Target, "onComplete", key + "&" + Device.StoreAnswer);
+				}
+				break;
+			case "check":
+				if (bought != null && Device.StoreAnswer != null) {
+					Host.Print("[store] check: " + bought + " bought");
+					Device.Later(1, Target, "onComplete", bought + "&" + Device.StoreAnswer);
+				} else {
+					Host.Print("[store] check: nothing bought");
+					Device.Later(1, Target, "onFailed", null);
+				}
+				break;
+			case "finish":
+				Host.Print("[store] finish " + key);
+				if (key == bought) bought = null;
+				Device.Later(1, Target, "onFinish", key);
+				break;
+			case "finishAllTransaction":
+				Host.Print("[store] finish all");
+				bought = null;
+				Device.Later(1, Target, "OnFinishAllTransaction", "");
+				break;
+			case "checkend": Host.Print("[store] check end"); break;
+			}
+			return null;
+		}
+	}
+
+	/// <summary>Device id: made once and kept in the data folder.</summary>
+	class ServicePlugin : JavaPlugin
+	{
+		public override object Call(string method, object[] args)
+		{
+			return method == "getAndroidID" ? Id : null;
+		}
+
+		public static string Id
+		{
+			get {
+				string path = Path.Combine(Host.DataFolder, "device_id.txt");
+				if (!File.Exists(path)) File.WriteAllText(path, Guid.NewGuid().ToString("N").Substring(0, 16));
+				return File.ReadAllText(path);
+			}
+		}
+	}
+}
