@@ -1,6 +1,7 @@
 // The start: the host's part of the game. It sets the settings, registers the scenes and prefabs
 // (Scenes.cs), loads the first scene and runs the frames, driven by input lines (README).
 using System;
+using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 
@@ -9,15 +10,22 @@ public static class Program
 	public static int Main(string[] args)
 	{
 		string server = "http://127.0.0.1:18080/", data = "data", scene = "Scene_StartRoomStart";
+		List<string> sceneData = new List<string>();
 		for (int i = 0; i + 1 < args.Length; i += 2) {
 			switch (args[i]) {
 			case "--server": server = args[i + 1]; break;
 			case "--data": data = args[i + 1]; break;
 			case "--scene": scene = args[i + 1]; break;
-			default: Console.Error.WriteLine("usage: start [--server URL] [--data FOLDER] [--scene NAME]"); return 2;
+			// Data a scene reads from the one before it (AL_SceneManager scene data), e.g. KEY_WEBVIEWROOM_TYPE=KEY_WEBVIEWROOM_TYPE_MYPAGE.
+			case "--scene-data": sceneData.Add(args[i + 1]); break;
+			default: Console.Error.WriteLine("usage: start [--server URL] [--data FOLDER] [--scene NAME] [--scene-data KEY=VALUE]..."); return 2;
 			}
 		}
 		Setup(Root(), data, server);
+		foreach (string pair in sceneData) {
+			int eq = pair.IndexOf('=');
+			AL_SceneManager.Instance.setSceneData(pair.Substring(0, eq), pair.Substring(eq + 1));
+		}
 		Application.LoadLevel(scene);
 		Runner runner = new Runner();
 		string line;

@@ -1,4 +1,4 @@
-// The start's input lines (wait, until, touch, click, popup, type, link, tree, quit): what a person
+// The start's input lines (wait, until, touch, swipe, click, popup, type, link, tree, quit): what a person
 // does on the device, one line at a time.
 using System;
 using System.Collections.Generic;
@@ -38,6 +38,10 @@ public class Runner
 			string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
 			Host.Touch(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
 			break;
+		case "swipe":
+			float[] p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
+			Host.Swipe(p[0], p[1], p[2], p[3]);
+			break;
 		case "click": Click(arg); break;
 		case "popup": Device.PressPopup(int.Parse(arg)); break;
 		case "type": Device.Type(arg); break;
@@ -66,11 +70,15 @@ public class Runner
 		}
 	}
 
-	/// <summary>A tap on the active button named so (or whose path ends so), as the UI library sends it.</summary>
+	/// <summary>A tap on the active button named so (or whose path ends so, or that calls the method so named), as the UI library sends it;
+	/// NAME#N taps the N-th such button (1 first), e.g. a list's third row.</summary>
 	void Click(string name)
 	{
-		GameObject button = Host.Objects.FirstOrDefault(o => o.activeInHierarchy && Named(o, name)
-			&& o.GetComponent<BoxCollider>() != null && o.GetComponent<BoxCollider>().enabled);
+		int nth = 1, hash = name.LastIndexOf('#');
+		if (hash > 0 && int.TryParse(name.Substring(hash + 1), out nth)) name = name.Substring(0, hash);
+		else nth = 1;
+		GameObject button = Host.Objects.Where(o => o.activeInHierarchy && Named(o, name)
+			&& o.GetComponent<BoxCollider>() != null && o.GetComponent<BoxCollider>().enabled).Skip(nth - 1).FirstOrDefault();
 		if (button == null) {
 			Host.ClickGui(name);
 			return;
@@ -80,7 +88,9 @@ public class Runner
 
 	static bool Named(GameObject obj, string name)
 	{
-		return obj.name == name || name.Contains('/') && Path(obj).EndsWith("/" + name);
+		UIButtonMessage message = obj.GetComponent<UIButtonMessage>();
+		return obj.name == name || name.Contains('/') && Path(obj).EndsWith("/" + name)
+			|| message != null && message.functionName == name;
 	}
 
 	static string Path(GameObject obj)
@@ -99,6 +109,8 @@ public class Runner
 			if (text != null) line += " \"" + text.text + "\"";
 			UISprite sprite = obj.GetComponent<UISprite>();
 			if (sprite != null) line += " [" + sprite.spriteName + "]";
+			UIButtonMessage message = obj.GetComponent<UIButtonMessage>();
+			if (message != null) line += " {" + message.functionName + "}";
 			Host.Print(line);
 		}
 	}

@@ -66,7 +66,7 @@ public static class Scenes
 		}
 		Host.RegisterPrefab("Prefabs/buttonMain", () => Button<AL_UIImageButton>("buttonMain"));
 		Host.RegisterPrefab("Prefabs/checkboxMain", () => Button<AL_UICheckbox>("checkboxMain"));
-		Host.RegisterPrefab("Prefabs/TextMeshPrefab", () => new GameObject("TextMeshPrefab", typeof(TextMesh)));
+		Host.RegisterPrefab("Prefabs/TextMeshPrefab", TextMeshPrefab);
 	}
 
 	/// <summary>UI Root (2D) > Camera > Anchor > Panel, then the object holding the room manager.</summary>
@@ -77,6 +77,14 @@ public static class Scenes
 		camera.AddComponent<Camera>();
 		Child(Child(camera, "Anchor"), "Panel").AddComponent<UIPanel>();
 		new GameObject(manager).AddComponent(manager);
+	}
+
+	/// <summary>A text mesh with its renderer and font material (AL_TextMaterialManager copies that material).</summary>
+	static GameObject TextMeshPrefab()
+	{
+		GameObject obj = new GameObject("TextMeshPrefab", typeof(TextMesh));
+		obj.AddComponent<MeshRenderer>().material = new Material(Shader.Find("Text"));
+		return obj;
 	}
 
 	static GameObject Child(GameObject parent, string name)

@@ -3,6 +3,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -10,8 +11,8 @@ using Xunit;
 
 public sealed class GameRun : IDisposable
 {
-	public readonly GameServer.Server Server = GameServer.Server.Start(0);
-	public readonly List<string> Lines = new List<string>();
+	public GameServer.Server Server = GameServer.Server.Start(0);
+	public readonly List<string> Lines = new List<string>(), ServerLines = new List<string>();
 	/// <summary>One data folder for the run: the game keeps its file root from the first use.</summary>
 	public static readonly string Data = Path.Combine(Path.GetTempPath(), "game-tests-" + Environment.ProcessId);
 	readonly Runner m_runner;
@@ -19,10 +20,24 @@ public sealed class GameRun : IDisposable
 	public GameRun(string scene = "Scene_StartRoomStart")
 	{
 		Clear();
+		Server.Log = ServerLines.Add;
 		Host.Printed += Lines.Add;
-		Program.Setup(Program.Root(), Data, Server.Url);
-		Application.LoadLevel(scene);
+		Program.Setup(Root(), Data, Server.Url);
+		if (scene != null) Application.LoadLevel(scene);
 		m_runner = new Runner();
+	}
+
+	/// <summary>The checkout, two folders above this file.</summary>
+	static string Root([CallerFilePath] string file = "")
+	{
+		return Path.GetFullPath(Path.Combine(Path.GetDirectoryName(file), "..", ".."));
+	}
+
+	/// <summary>The app is closed and launched again on the same device: objects go, files stay.</summary>
+	public void Relaunch()
+	{
+		Host.Reset();
+		Application.LoadLevel("Scene_StartRoomStart");
 	}
 
 	/// <summary>Runs input lines as a person would type them; an `until` that times out fails the test.</summary>
