@@ -1036,9 +1036,7 @@ public class AL_RoomManager_KareRoomMain : AL_RoomManager,
 	 */
 	public void onTabTap(AL_KareRoomTabMenu.TAB_TYPE type){
 
-		// The communication root is hidden for every tab type, including the branch that changes
-		// scene.
-		m_communicationRoot.SetActive(false);
+		m_communicationRoot.SetActive(type == AL_KareRoomTabMenu.TAB_TYPE.COMMUNICATION);
 
 		switch(type){
 		case AL_KareRoomTabMenu.TAB_TYPE.SCENARIO:
@@ -1065,8 +1063,10 @@ public class AL_RoomManager_KareRoomMain : AL_RoomManager,
 			m_talkWindow.GetComponent<AL_KareRoomTalkWindow>().closeNotime();
 			break;
 		case AL_KareRoomTabMenu.TAB_TYPE.COMMUNICATION:
-			// ここでタブがcommuの時は即シーン移動
-			AL_SceneManager.Instance.nextScene("Scene_KareRoomPresent");
+			m_scenarioRoot.SetActive(false);
+			m_detoRoot.SetActive(false);
+			m_webviewScenario.setVisibility(false);
+			m_webviewDeto.setVisibility(false);
 			break;
 		}
 	}

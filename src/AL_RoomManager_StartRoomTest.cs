@@ -477,7 +477,7 @@ public class AL_RoomManager_StartRoomTest : AL_RoomManager , AL_webapi_UserDataD
 
         pixel_relative_button_x += pixel_relative_button_width + pixel_margin_width;
         if (GUI.Button(new Rect(pixel_relative_button_x, pixel_margin_table, pixel_relative_button_width, pixel_relative_button_height), "wallet_get")) {
-            AL_webapi_Command.Instance.setCommand("executionAPI(methods/game_key:" + AL_Global.GAME_KEY + ",work_point:5,free_ticket:1,jewel_count:999,coin_count:999999,ticket_count:999)");
+            AL_webapi_Command.Instance.setCommand("executionAPI(methods/debug_set_player_data,game_key:" + AL_Global.GAME_KEY + ",work_point:5,free_ticket:1,jewel_count:999,coin_count:999999,ticket_count:999)");
             AL_webapi_Command.Instance.CommandAction();
         }
 

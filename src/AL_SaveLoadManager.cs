@@ -155,7 +155,7 @@ public class AL_SaveLoadManager : MonoBehaviour {
 		if(jsonData == null) return null;		
 		if (jsonData.ContainsKey(key))
 		{
-			return(string)jsonData[key];
+			return jsonData[key] as string;
 		}
 		Debug.Log(" AL_SaveLoadManager load_string( string key ) null ");
 		return null;
@@ -281,8 +281,8 @@ public class AL_SaveLoadManager : MonoBehaviour {
 				    j < keylist.Length ;
 				    j++ )
 				{//	初期化
-					// String keys are also seeded with int 0, so a later load_string of a key
-					// never set hits a bad cast.
+					// String keys are also seeded with int 0, which load_string reads as null
+					// (never set).
 					jsonData.Add(keylist[j],0);
 				}
 				

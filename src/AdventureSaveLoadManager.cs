@@ -263,11 +263,10 @@ public class AdventureSaveLoadManager : MonoBehaviour {
         {
             Hashtable obj = new Hashtable();
 
-            // The read order is saveKey, eventValue, show, pass. WriteButton writes text,
-            // eventText, savekey, effect, so the fields are placed by position, not by name.
-            string saveKey = br.ReadString();
-            string eventValue = br.ReadString();
+            // The read order matches WriteButton: text, eventText, savekey, effect.
             string show = br.ReadString();
+            string eventValue = br.ReadString();
+            string saveKey = br.ReadString();
             string pass = br.ReadString();
 
 

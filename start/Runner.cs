@@ -42,7 +42,7 @@ public class Runner
 			float[] p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();
 			Host.Swipe(p[0], p[1], p[2], p[3]);
 			break;
-		case "click": Click(arg); break;
+		case "click": Click(arg.Replace("\\n", "\n")); break;
 		case "popup": Device.PressPopup(int.Parse(arg)); break;
 		case "type": Device.Type(arg); break;
 		case "link": if (!Device.TapLink(arg)) WebViewObject.TapLink(arg); break;
@@ -89,8 +89,9 @@ public class Runner
 	static bool Named(GameObject obj, string name)
 	{
 		UIButtonMessage message = obj.GetComponent<UIButtonMessage>();
+		UISlider slider = obj.GetComponent<UISlider>();
 		return obj.name == name || name.Contains('/') && Path(obj).EndsWith("/" + name)
-			|| message != null && message.functionName == name;
+			|| message != null && message.functionName == name || slider != null && slider.functionName == name;
 	}
 
 	static string Path(GameObject obj)
@@ -108,7 +109,7 @@ public class Runner
 			TextMesh text = obj.GetComponent<TextMesh>();
 			if (text != null) line += " \"" + text.text + "\"";
 			UISprite sprite = obj.GetComponent<UISprite>();
-			if (sprite != null) line += " [" + sprite.spriteName + "]";
+			if (sprite != null) line += " [" + sprite.spriteName + (sprite.enabled ? "" : " off") + "]";
 			UIButtonMessage message = obj.GetComponent<UIButtonMessage>();
 			if (message != null) line += " {" + message.functionName + "}";
 			Host.Print(line);

@@ -55,6 +55,11 @@ public static class Scenes
 		"SampleWebView", "AL_RoomManager_Gacha", "AL_RoomManager_Adventure_Scenario", "ButtonTest",
 	};
 
+	/// <summary>The text object a test scene's file held, found by name (GameObject.Find).</summary>
+	static readonly Dictionary<string, string> TestTexts = new Dictionary<string, string> {
+		{ "AL_RoomManager_StartRoomTestError", "TESTTES" }, { "SampleWebView", "label" },
+	};
+
 	public static void Register()
 	{
 		foreach (KeyValuePair<string, string> scene in Table) {
@@ -76,7 +81,12 @@ public static class Scenes
 		GameObject camera = Child(root, "Camera");
 		camera.AddComponent<Camera>();
 		Child(Child(camera, "Anchor"), "Panel").AddComponent<UIPanel>();
-		new GameObject(manager).AddComponent(manager);
+		if (TestTexts.TryGetValue(manager, out string text)) new GameObject(text, typeof(TextMesh));
+		Component room = new GameObject(manager).AddComponent(manager);
+		if (room is Test_AL_RoomManager_Text t) {	// its scene file links the scenario and the text view
+			t.m_ScenarioObj = new GameObject("Scenario", typeof(AL_Scenario));
+			t.m_scenarioTextView = new GameObject("ScenarioTextView").AddComponent<AL_ScenarioTextView>();
+		}
 	}
 
 	/// <summary>A text mesh with its renderer and font material (AL_TextMaterialManager copies that material).</summary>

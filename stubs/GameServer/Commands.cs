@@ -15,10 +15,49 @@ namespace GameServer
 		public static readonly Dictionary<string, Func<Call, string>> Table = new Dictionary<string, Func<Call, string>>
 		{
 			["regist"] = Regist,
-			["methods/buy_check"] = BuyCheck,
+			["methods/buy_check"] = Shop.BuyCheck,
 			["methods/init_game"] = InitGame,
+			["methods/check_revision"] = call => Reply(call),	// the content never changes: nothing to download
+			["methods/init_player"] = NameCommands.SetName,
+			["methods/set_player_name"] = NameCommands.SetName,
 			["methods/play_scenario"] = PlayScenario,
 			["methods/finish_scenario"] = FinishScenario,
+			["web/takeover_top"] = Takeover.TopPage,
+			["web/takeover_input"] = Takeover.InputPage,
+			["methods/create_takeover_key"] = Takeover.Create,
+			["methods/cancel_takeover"] = Takeover.Cancel,
+			["methods/execute_takeover"] = Takeover.Execute,
+			["methods/get_all_player_data"] = Takeover.AllPlayerData,
+			["methods/set_scenario_pass"] = ScenarioCommands.SetScenarioPass,
+			["methods/set_album_still_flag"] = ScenarioCommands.SetAlbumStillFlag,
+			["methods/set_album_voice_flag"] = ScenarioCommands.SetAlbumVoiceFlag,
+			["methods/send_vmail"] = ScenarioCommands.SendVmail,
+			["methods/equip_avator_item"] = MyRoomCommands.EquipAvatorItem,
+			["methods/sale_item"] = MyRoomCommands.SaleItem,
+			["methods/use_item"] = MyRoomCommands.UseItem,
+			["methods/open_vmail"] = MyRoomCommands.OpenVmail,
+			["methods/delete_vmail"] = MyRoomCommands.DeleteVmail,
+			["web/vmail_box"] = MyRoomCommands.VmailBox,	// pages made per player (Server: a handler here goes before data/web/)
+			["web/vmail_detail"] = MyRoomCommands.VmailDetail,
+			["methods/present_item"] = LoveCommands.PresentItem,
+			["methods/get_love_detail_info"] = LoveCommands.DetailInfo,
+			["web/shop_jewel"] = Shop.JewelPage,
+			["web/shop_currency"] = Shop.CurrencyPage,
+			["web/shop_item"] = Shop.ItemPage,
+			["methods/buy_shop_set"] = Shop.BuyShopSet,
+			["methods/get_avator_image"] = Shop.AvatarImage,
+			["methods/buy_start"] = Shop.BuyStart,
+			["methods/buy_set"] = Shop.SendReceipt,
+			["methods/buy_jewel"] = Shop.BuyJewel,
+			["methods/buy_cancel"] = Shop.BuyCancel,
+			["methods/enter_character_room"] = CharacterRoom.Enter,
+			["methods/get_quest_status"] = CharacterRoom.QuestStatus,
+			["methods/debug_add_vmail"] = DebugCommands.AddVmail,
+			["methods/debug_set_player_data"] = DebugCommands.SetPlayerData,
+			["methods/debug_set_item"] = call => Reply(call),
+			["methods/debug_set_album"] = call => Reply(call),
+			["methods/debug_set_character"] = call => Reply(call),
+			["methods/debug_skip_story"] = call => Reply(call),
 		};
 
 		// The generic reply; extra goes into result, objects (if any) into objects[].
@@ -50,12 +89,6 @@ namespace GameServer
 			return Json.Write(new Dictionary<string, object> { ["player_id"] = p.Id, ["update_count"] = p.UpdateCount });
 		}
 
-		// STATUS_CHECK: no purchase left unfinished.
-		static string BuyCheck(Call call)
-		{
-			return Reply(call, new Dictionary<string, object> { ["result_code"] = 0 });
-		}
-
 		// INIT_GAME: the player's records and one resource record per package.
 		static string InitGame(Call call)
 		{
@@ -70,7 +103,8 @@ namespace GameServer
 					"url", call.Server.Url + "pak/" + package.Key + ".pak",
 					"resource_size", package.Pak.Length));
 			}
-			return Reply(call, objects: objects);
+			// result.url: the player's avatar image, saved as avator_1 (my room, character room).
+			return Reply(call, new Dictionary<string, object> { ["url"] = call.Player.AvatarUrl(call.Server, 1) }, objects);
 		}
 
 		static Dictionary<string, object> Target(Call call)

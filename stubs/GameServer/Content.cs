@@ -25,15 +25,22 @@ namespace GameServer
 		// game_key -> character keys, from game_detail/<game>/header.json
 		public readonly Dictionary<string, List<string>> Games = new Dictionary<string, List<string>>();
 
+		public readonly string Dir;
+		// vmail key -> {title, from, text}, from vmails.json
+		public readonly Dictionary<string, object> Vmails;
+
 		public Content(string dataDir)
 		{
+			Dir = dataDir;
 			Targets = (Dictionary<string, object>)Json.Read(File.ReadAllText(Path.Combine(dataDir, "targets.json")));
 			NewPlayer = (Dictionary<string, object>)Json.Read(File.ReadAllText(Path.Combine(dataDir, "new_player.json")));
+			Vmails = (Dictionary<string, object>)Json.Read(File.ReadAllText(Path.Combine(dataDir, "vmails.json")));
 			foreach (string dir in Directory.GetDirectories(dataDir, "*", SearchOption.AllDirectories))
 			{
 				string[] files = Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal).ToArray();
 				if (files.Length == 0) continue;
 				string rel = Path.GetRelativePath(dataDir, dir).Replace('\\', '/');
+				if (rel == "web") continue;	// the web pages (Server: GET web/<name>), no package
 				var package = new Package { Key = rel.Replace('/', '.'), Type = rel.Split('/')[0], Pak = Pak.Build(files) };
 				Packages[package.Key] = package;
 			}
@@ -43,6 +50,15 @@ namespace GameServer
 				Games[Path.GetFileName(dir)] = ((List<object>)header["characters"])
 					.Select(c => (string)((Dictionary<string, object>)c)["character_key"]).ToList();
 			}
+		}
+
+		// An item header's sale_price (data/item/<key>/header.json), 0 when there is none.
+		public int SalePrice(string key)
+		{
+			string path = Path.Combine(Dir, "item", key, "header.json");
+			if (!File.Exists(path)) return 0;
+			var header = (Dictionary<string, object>)Json.Read(File.ReadAllText(path));
+			return header.TryGetValue("sale_price", out object price) ? (int)price : 0;
 		}
 	}
 

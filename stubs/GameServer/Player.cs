@@ -11,8 +11,15 @@ namespace GameServer
 		public string Key;
 		public string Type;	// player_item_type: HAIR, TOPS, ..., PRESENT, USABLE (AL_PossessionItemType)
 		public int Count;
-		public int Know = 1;
+		public int Know = 1;	// know sent while none is owned (1 found once); owned items send 2 (AL_RoomManage_CollectionTop: 0 not found, 1 not owned)
 		public string IncDate;
+	}
+
+	public class Mail
+	{
+		public int Id;	// vmail_id
+		public string Key;	// vmail key (data/vmails.json)
+		public bool Opened;
 	}
 
 	public class Player
@@ -29,9 +36,12 @@ namespace GameServer
 		public SortedDictionary<int, string> Equips = new SortedDictionary<int, string>();
 		public HashSet<string> AlbumFlags = new HashSet<string>();	// game/character/album key
 		public Dictionary<string, string> ScenarioPasses = new Dictionary<string, string>();	// game/scenario/pass key -> values
-		public List<string> Mails = new List<string>();	// vmail keys
+		public List<Mail> Mails = new List<Mail>();
+		public int LastMailId;
 		public Dictionary<string, int> Love = new Dictionary<string, int>();	// game/character -> love
 		public string TakeoverKey;
+		public string TakeoverData;	// the device's flags sent with create_takeover_key (AL_FlagDataTakeOver)
+		public string PendingAddon;	// the store purchase begun (BUY_START) and not yet ended
 
 		public Player(int id, Dictionary<string, object> template)
 		{
@@ -40,13 +50,32 @@ namespace GameServer
 			string now = Now();
 			foreach (Dictionary<string, object> i in (List<object>)template["items"])
 			{
-				var item = new Item { Key = (string)i["item_key"], Type = (string)i["player_item_type"], Count = (int)i["count"], IncDate = now };
+				var item = new Item { Key = (string)i["item_key"], Type = (string)i["player_item_type"], Count = (int)i["count"], IncDate = i.TryGetValue("inc_date", out object d) ? (string)d : now };
 				Items[item.Key] = item;
 			}
 			foreach (Dictionary<string, object> e in (List<object>)template["equips"])
 			{
 				Equips[(int)e["equip_index"]] = (string)e["item_key"];
 			}
+			foreach (string key in (List<object>)template["album"])
+			{
+				AlbumFlags.Add(key);
+			}
+			foreach (string key in (List<object>)template["mails"])
+			{
+				AddMail(key);
+			}
+		}
+
+		public void AddMail(string key)
+		{
+			Mails.Add(new Mail { Id = ++LastMailId, Key = key });
+		}
+
+		// The avatar image a reply's result.url names; quality 1 is saved as avator_1 (high), 0 as avator_0.
+		public string AvatarUrl(Server server, int quality)
+		{
+			return server.Url + "avatar/" + Id + "/" + quality + "/avator_image";
 		}
 
 		public static string Now()
@@ -76,7 +105,7 @@ namespace GameServer
 
 		public Dictionary<string, object> ItemRecord(Item i)
 		{
-			return Record("player.item", "player_item_type", i.Type, "item_key", i.Key, "count", i.Count, "know", i.Know, "inc_date", i.IncDate);
+			return Record("player.item", "player_item_type", i.Type, "item_key", i.Key, "count", i.Count, "know", i.Count > 0 ? 2 : i.Know, "inc_date", i.IncDate);
 		}
 
 		// Everything the client keeps about the player (INIT_GAME and the like).
@@ -95,8 +124,8 @@ namespace GameServer
 				list.Add(Record("game.status", "game_key", game.Key));
 				foreach (string chara in game.Value)
 				{
-					Love.TryGetValue(game.Key + "/" + chara, out int love);
-					list.Add(Record("character.status", "game_key", game.Key, "character_key", chara, "love", love));
+					list.Add(LoveCommands.StatusRecord(this, content, game.Key, chara));
+					list.Add(LoveCommands.RoomRecord(content, game.Key, chara));
 				}
 			}
 			return list;

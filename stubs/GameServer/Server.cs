@@ -1,6 +1,6 @@
 // Plain stand-in for the game's server: HTTP on 127.0.0.1 only. POST <path> runs the command of
 // that path (Commands.Table) for the player named by the form field pid; GET pak/<resource_key>.pak
-// serves a package. Players live in memory.
+// serves a package, GET web/<name> a web page. Players live in memory.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -128,6 +128,30 @@ namespace GameServer
 				ctx.Response.OutputStream.Write(package.Pak, 0, package.Pak.Length);
 				return;
 			}
+			if (path.StartsWith("avatar/"))	// the avatar image a reply's result.url names (Player.AvatarUrl)
+			{
+				Log("[server] GET " + path);
+				byte[] image = File.ReadAllBytes(Path.Combine(Content.Dir, "avator_image.png"));
+				ctx.Response.ContentType = "image/png";
+				ctx.Response.ContentLength64 = image.Length;
+				ctx.Response.OutputStream.Write(image, 0, image.Length);
+				return;
+			}
+			if (path.StartsWith("web/") && !Commands.Table.ContainsKey(path))	// a page the game shows: data/web/<name>.html, its links the game's link commands
+			{
+				string file = Path.Combine(Content.Dir, "web", path.Substring(4) + ".html");
+				Log("[server] GET " + path + (File.Exists(file) ? "" : " (no such page)"));
+				if (!File.Exists(file))
+				{
+					ctx.Response.StatusCode = 404;
+					return;
+				}
+				byte[] html = File.ReadAllBytes(file);
+				ctx.Response.ContentType = "text/html; charset=utf-8";
+				ctx.Response.ContentLength64 = html.Length;
+				ctx.Response.OutputStream.Write(html, 0, html.Length);
+				return;
+			}
 			if (!Commands.Table.TryGetValue(path, out Func<Call, string> command))
 			{
 				Log("[server] no such path: " + ctx.Request.HttpMethod + " " + path);
@@ -168,6 +192,11 @@ namespace GameServer
 					string key = WebUtility.UrlDecode(eq < 0 ? pair : pair.Substring(0, eq));
 					form[key] = eq < 0 ? string.Empty : WebUtility.UrlDecode(pair.Substring(eq + 1));
 				}
+			}
+			// The web view sends the common fields (pid, ...) as request headers (AL_WebViewMove.changeHttpHeader).
+			foreach (string key in new[] { "pid", "appver", "main_revision", "hkey", "update_count" })
+			{
+				if (!form.ContainsKey(key) && request.Headers[key] != null) form[key] = request.Headers[key].Split(',')[0].Trim();	// sent twice: "1, 1"
 			}
 			return form;
 		}

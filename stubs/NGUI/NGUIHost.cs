@@ -8,8 +8,13 @@ public static class NGUIHost
 	static GameObject sLastClick;
 	static int sLastFrame = -100;
 
+	/// <summary>Where the finger pressed, in the pressed object's own space: a tap hits the middle of its collider.</summary>
+	public static Vector3 PressPoint;
+
 	public static void Click(GameObject go)
 	{
+		BoxCollider box = go.GetComponent<BoxCollider>();
+		PressPoint = box != null ? box.center : Vector3.zero;
 		go.SendMessage("OnPress", true);
 		go.SendMessage("OnPress", false);
 		go.SendMessage("OnClick", null);

@@ -1,5 +1,6 @@
 // Replacement of NGUI's UISlider, written from its callers: setting sliderValue (0..1) to a new
-// value tells onValueChange and sends functionName to eventReceiver with the value.
+// value tells onValueChange and sends functionName to eventReceiver with the value; a press on its
+// collider sets the value at the press point (NGUIHost.PressPoint).
 using UnityEngine;
 
 public class UISlider : MonoBehaviour
@@ -13,6 +14,12 @@ public class UISlider : MonoBehaviour
 	public OnValueChange onValueChange;
 
 	float mValue = 1f;
+
+	// A press on the bar sets the value where the finger is along the foreground's full length.
+	void OnPress(bool pressed)
+	{
+		if (pressed && foreground != null) sliderValue = (NGUIHost.PressPoint.x - foreground.localPosition.x) / foreground.localScale.x;
+	}
 
 	public float sliderValue
 	{

@@ -29,6 +29,12 @@ public class UISprite : UIWidget
 	public UIAtlas.Sprite GetAtlasSprite()
 	{
 		if (mSprite == null && mAtlas != null && mSpriteName != null) mSprite = mAtlas.GetSprite(mSpriteName);
+		// With no sprite name NGUI takes the atlas's first sprite (AL_AvatarInfo's icon is set so).
+		if (mSprite == null && mAtlas != null && string.IsNullOrEmpty(mSpriteName) && mAtlas.spriteList.Count > 0)
+		{
+			mSprite = mAtlas.spriteList[0];
+			mSpriteName = mSprite.name;
+		}
 		return mSprite;
 	}
 

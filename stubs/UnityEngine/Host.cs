@@ -30,6 +30,7 @@ namespace UnityEngine
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; }
 		public static void Touch(float x, float y) { Input.pending = new Vector2(x, y); }
+		public static void Swipe(float x1, float y1, float x2, float y2) { Input.Swipe(new Vector2(x1, y1), new Vector2(x2, y2)); }
 		public static void ClickGui(string label) { GUI.click = label; }
 
 		public static void Frame()

@@ -106,17 +106,26 @@ namespace UnityEngine
 		public TouchPhase phase { get; internal set; }
 	}
 
-	// Touches come from Host.Touch: down on the next frame, up on the frame after.
+	// Touches come from Host.Touch: down on the next frame, up on the frame after; Host.Swipe: down,
+	// moved, up on three frames.
 	public static class Input
 	{
 		internal static Vector2? pending;
 		static Vector2? down;
 		static Touch[] current = new Touch[0];
+		static readonly Queue<Touch> swipe = new Queue<Touch>();
 
-		internal static void Clear() { pending = down = null; current = new Touch[0]; }
+		internal static void Clear() { pending = down = null; current = new Touch[0]; swipe.Clear(); }
+		internal static void Swipe(Vector2 from, Vector2 to)
+		{
+			swipe.Enqueue(new Touch { position = from, phase = TouchPhase.Began });
+			swipe.Enqueue(new Touch { position = to, phase = TouchPhase.Moved });
+			swipe.Enqueue(new Touch { position = to, phase = TouchPhase.Ended });
+		}
 		internal static void Advance()
 		{
-			if (down != null) { current = new[] { new Touch { position = down.Value, phase = TouchPhase.Ended } }; down = null; }
+			if (swipe.Count > 0) current = new[] { swipe.Dequeue() };
+			else if (down != null) { current = new[] { new Touch { position = down.Value, phase = TouchPhase.Ended } }; down = null; }
 			else if (pending != null) { current = new[] { new Touch { position = pending.Value, phase = TouchPhase.Began } }; down = pending; pending = null; }
 			else current = new Touch[0];
 		}
@@ -156,8 +165,16 @@ namespace UnityEngine
 		public static void EndHorizontal() { }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
-		public static string TextArea(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return text; }
-		public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return text; }
+		static string shownText;
+		// The text shown is printed when it changes (`[gui] text ...`), so a person can read it.
+		public static string TextArea(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options)
+		{
+			if (!string.IsNullOrEmpty(text) && text != shownText) Host.Print("[gui] text " + text);
+			shownText = text;
+			return text;
+		}
+		// Like Unity's, text longer than maxLength comes back cut to it (the name fields cap names so).
+		public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return maxLength >= 0 && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
 	}
 
 	public class GUIStyleState { public Color textColor { get; set; } }
@@ -303,7 +320,12 @@ namespace UnityEngine
 
 	public static class LayerMask
 	{
-		public static int NameToLayer(string layerName) { return layerName == "Default" ? 0 : layerName == "UI" ? 5 : -1; }
+		// The project's layers: built-in Default and UI, and the two user layers the game names for
+		// its off-screen cameras (AL_MultipleScreensManager); AL_LayerManager hands out 11-31 itself.
+		public static int NameToLayer(string layerName)
+		{
+			switch (layerName) { case "Default": return 0; case "UI": return 5; case "Render0": return 8; case "Render1": return 9; default: return -1; }
+		}
 	}
 
 	public sealed class AssetBundle : Object { }

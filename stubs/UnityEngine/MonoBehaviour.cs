@@ -111,7 +111,9 @@ namespace UnityEngine
 		{
 			object result = null;
 			MethodInfo[] found = Find(m.GetType(), name);
-			MethodInfo mi = found.FirstOrDefault(x => x.GetParameters().Length == (hasArg ? 1 : 0)) ?? (hasArg ? found.FirstOrDefault() : null);
+			// With an argument: the overload whose parameter takes it, else the one without parameters.
+			MethodInfo mi = (hasArg ? found.FirstOrDefault(x => x.GetParameters().Length == 1 && (arg == null ? !x.GetParameters()[0].ParameterType.IsValueType : x.GetParameters()[0].ParameterType.IsInstanceOfType(arg))) : null)
+				?? found.FirstOrDefault(x => x.GetParameters().Length == 0) ?? (hasArg ? found.FirstOrDefault() : null);
 			if (mi == null) return null;
 			try { result = mi.Invoke(m, mi.GetParameters().Length == 1 ? new[] { arg } : null); }
 			catch (TargetInvocationException e) { Report(e.InnerException); }

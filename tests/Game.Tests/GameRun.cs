@@ -40,6 +40,25 @@ public sealed class GameRun : IDisposable
 		Application.LoadLevel("Scene_StartRoomStart");
 	}
 
+	/// <summary>A new player: registered, resources downloaded, the prologue started.</summary>
+	public static GameRun NewPlayer()
+	{
+		GameRun game = new GameRun("Scene_StartRoomMain");
+		game.Play("wait 30", "click checkboxMain(Clone)", "click buttonMain(Clone)", "until [scene] Scene_StartRoomTitle",
+			"wait 30", "touch 360 640", "until [scene] Scene_AdventureMain", "wait 30");
+		return game;
+	}
+
+	/// <summary>Loads a scene as the start's --scene and --scene-data do.</summary>
+	public void Load(string scene, params string[] sceneData)
+	{
+		foreach (string pair in sceneData) {
+			int eq = pair.IndexOf('=');
+			AL_SceneManager.Instance.setSceneData(pair.Substring(0, eq), pair.Substring(eq + 1));
+		}
+		Application.LoadLevel(scene);
+	}
+
 	/// <summary>Runs input lines as a person would type them; an `until` that times out fails the test.</summary>
 	public void Play(params string[] lines)
 	{
