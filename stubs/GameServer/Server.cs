@@ -85,7 +85,8 @@ namespace GameServer
 				{
 					p = new Player(id, Content.NewPlayer);
 					Players[id] = p;
-					lastPlayerId = Math.Max(lastPlayerId, id);
+					// int.MaxValue is the client's "no player saved" (AL_SaveLoadManager.load_int).
+					if (id != int.MaxValue) lastPlayerId = Math.Max(lastPlayerId, id);
 				}
 				return p;
 			}

@@ -1,0 +1,57 @@
+using System.Linq;
+using Xunit;
+
+/// <summary>J37-J39: the debug menu, the test room and the other test scenes started by their class names.</summary>
+public class DebugTests
+{
+	[Fact]
+	public void DebugMenuOpensTheTestRoomGoesBackAndStartsAStory()
+	{
+		using (GameRun game = GameRun.NewPlayer()) {
+			game.Load("Scene_Root");
+			game.Play("wait 10", "click START ROOM", "until [scene] Scene_StartRoomTest", "wait 10", "click ROOT", "until [scene] Scene_Root",
+				"wait 10", "click BACK", "until [scene] Scene_StartRoomTest", "wait 10", "click ROOT", "until [scene] Scene_Root",
+				"wait 10", "click WORK", "until [scene] Scene_AdventureMain");
+			Assert.Contains(game.ServerLines, l => l.Contains("methods/play_scenario") && l.Contains("playADV%28SCN_HARU_01"));
+		}
+	}
+
+	[Fact]
+	public void TestRoomSetsTheWalletAddsMailsAndOpensTheDevPage()
+	{
+		using (GameRun game = GameRun.NewPlayer()) {
+			GameServer.Player player = game.Server.Players.Values.Single();
+			int mails = player.Mails.Count;
+			game.Load("Scene_StartRoomTest");
+			game.Play("wait 10", "click api\\ntest", "wait 2", "click wallet_get", "until \"jewel\":999", "click MAIL\\nADD 10", "wait 30",
+				"click main", "wait 2", "click MY PAGE dev", "until [scene] Scene_WebViewRoom", "until web/dev_index");
+			Assert.Equal(999, player.Wallet["jewel"]);
+			Assert.Equal(mails + 10, player.Mails.Count);
+		}
+	}
+
+	[Fact]
+	public void EachTestSceneStartsByItsClassNameAndShowsItsContent()
+	{
+		var scenes = new (string Scene, string Shown)[] {
+			("AL_RoomManager_StartRoomTestError", "TESTTES \"ERR_1\""),
+			("Test_AL_RoomManager_Text", null),
+			("AL_RoomManager_Gacha", "[movie] MovieSamples/gacya.OGG"),
+			("AL_RoomManager_Adventure_Scenario", "ctrlObject/spriteAnimeObj [sprite:"),
+			("SampleWebView", "[web] file:///sdcard/aaa.html"),
+			("Test_AL_RoomManager_Live2D", null),
+			("ButtonTest", null),
+		};
+		using (GameRun game = GameRun.NewPlayer()) {
+			foreach (var (scene, shown) in scenes) {
+				int from = game.Lines.Count;
+				game.Load(scene, "AL_RoomManager_StartRoomTestError=ERR_1");
+				game.Play("until [scene] " + scene, "wait 30", "tree");
+				var lines = game.Lines.Skip(from).ToList();
+				Assert.DoesNotContain(lines, l => l.StartsWith("[exception]"));
+				if (shown != null) Assert.Contains(lines, l => l.Contains(shown));
+			}
+			Assert.Equal("Two.", StoryTests.Drawn(game, "ScenarioTextView"));
+		}
+	}
+}
