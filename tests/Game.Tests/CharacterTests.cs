@@ -20,21 +20,6 @@ public class CharacterTests
 		return game;
 	}
 
-	/// <summary>The active objects as the start's `tree` prints them.</summary>
-	static List<string> Tree(GameRun game)
-	{
-		int from = game.Lines.Count;
-		game.Play("tree");
-		return game.Lines.GetRange(from, game.Lines.Count - from);
-	}
-
-	/// <summary>The text of the labels under the named object, one letter per label object.</summary>
-	static string Text(List<string> tree, string name)
-	{
-		return string.Concat(tree.Where(l => l.Contains("/" + name + "/scaleObj/AL_LabelObject "))
-			.Select(l => l.Substring(l.IndexOf('"') + 1, l.Length - l.IndexOf('"') - 2)));
-	}
-
 	static GameServer.Player Player(GameRun game)
 	{
 		return game.Server.Players.Values.Single();
@@ -56,9 +41,8 @@ public class CharacterTests
 	{
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess2", "until [scene] CharacterProfileRoom", "wait 30");
-			List<string> tree = Tree(game);
-			Assert.Equal("Ren Aoyagi", Text(tree, "title"));
-			Assert.Contains(tree, l => l.EndsWith("/grid/item/bg [AutoCreateSprite]"));
+			Assert.Equal("Ren Aoyagi", game.Shown("/title"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/grid/item/bg [AutoCreateSprite]"));
 			game.Play("click onLeftPressed", "until [scene] CharacterSelectRoom");
 		}
 	}
@@ -68,12 +52,12 @@ public class CharacterTests
 	{
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess5", "until [scene] Scene_KareRoomMain", "until web/character_rendezvous?", "until web/character_detail?", "wait 60");
-			Assert.Contains(Tree(game), l => l.EndsWith("/ctrlObject/ScenarioRoot"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/ctrlObject/ScenarioRoot"));
 			game.Play("click DetoTap", "wait 10");
-			Assert.Contains(Tree(game), l => l.EndsWith("/ctrlObject/DetoRoot"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/ctrlObject/DetoRoot"));
 			game.Play("link nativeCommand:?sceneChange(character_room.GAM_PP.CHR_PP_REN)", "until [scene] Scene_KareRoomMain", "until [wait] off", "wait 30");
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/enter_character_room"));
-			Assert.Contains(Tree(game), l => l.EndsWith("/ctrlObject/CommuRoot/StatusWindowBase"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/ctrlObject/CommuRoot/StatusWindowBase"));
 		}
 	}
 
@@ -83,9 +67,9 @@ public class CharacterTests
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess5", "until [scene] Scene_KareRoomMain", "wait 60",
 				"link nativeCommand:?sceneChange(character_present.GAM_PP.CHR_PP_REN)", "until [scene] Scene_KareRoomPresent", "wait 60");
-			Assert.Equal("Butter CookiesSunflower", Text(Tree(game), "itemName"));
+			Assert.Equal("Butter Cookies|Sunflower", game.Shown("/itemName"));
 			game.Play("click itemListTab/tab:/button", "wait 10");
-			Assert.Equal("SunflowerButter Cookies", Text(Tree(game), "itemName"));
+			Assert.Equal("Sunflower|Butter Cookies", game.Shown("/itemName"));
 			game.Play("click bgObj/button#2", "until [scene] Scene_KareRoomPresentDetail", "wait 60", "click OnPresentClick",
 				"until [popup] present / Ren Aoyagiに Butter Cookiesを1個", "popup 0", "until [popup] notice", "popup 0");
 			Assert.Equal(1, Player(game).Items[Cookie].Count);
@@ -99,7 +83,7 @@ public class CharacterTests
 			game.Play("click button_mess5", "until [scene] Scene_KareRoomMain", "wait 60",
 				"link nativeCommand:?sceneChange(character_present.GAM_PP.CHR_PP_REN)", "until [scene] Scene_KareRoomPresent", "wait 60",
 				"click bgObj/button#2", "until [scene] Scene_KareRoomPresentDetail", "wait 60");
-			Assert.Contains(Tree(game), l => l.EndsWith("/presentButton [present_disable]"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/presentButton [present_disable]"));
 			game.Play("click OnPresentClick", "wait 30");
 			Assert.DoesNotContain(game.ServerLines, l => l.Contains("methods/present_item"));
 			Assert.Equal(1, Player(game).Items[Flower].Count);
@@ -111,9 +95,9 @@ public class CharacterTests
 	{
 		using (GameRun game = AtSelect()) {
 			game.Play("click 0", "until [scene] Scene_KareRoomStatusDetail", "until [wait] off", "wait 40");
-			Assert.Contains(Tree(game), l => l.EndsWith("/statusNum/anchor/obj [KareDataStatusNumInfo1]"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/statusNum/anchor/obj [KareDataStatusNumInfo1]"));
 			game.Play("click buttonPrePush", "until [popup] present", "popup 0", "until [popup] notice", "popup 0", "until [wait] off", "wait 10");
-			Assert.Contains(Tree(game), l => l.EndsWith("/statusNum/anchor/obj [KareDataStatusNumInfo2]"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/statusNum/anchor/obj [KareDataStatusNumInfo2]"));
 			Assert.Equal(10, Player(game).Love["GAM_PP/CHR_PP_REN"]);
 			game.Play("click buttonGatyaPush", "until [scene] Scene_WebViewRoom", "until web/capsule_top");
 		}
@@ -150,7 +134,7 @@ public class CharacterTests
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess6", "until [scene] Scene_KareRoomMain", "wait 60",
 				"link nativeCommand:?sceneChange(quest.GAM_PP.CHR_PP_REN.QST_PP_REN_01)", "until [scene] Scene_KareRoomQuestDetail", "until web/quest_detail", "wait 30");
-			Assert.Contains(Tree(game), l => l.EndsWith("/timeNum/anchor/obj [TimeNumInfo2]"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/timeNum/anchor/obj [TimeNumInfo2]"));
 			game.Play("click buttonMain(Clone)", "until [scene] Scene_AdventureMain");
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/play_scenario") && l.Contains("SCN_REN_01"));
 		}
@@ -162,7 +146,7 @@ public class CharacterTests
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess6", "until [scene] Scene_KareRoomMain", "wait 60",
 				"link nativeCommand:?sceneChange(quest.GAM_PP.CHR_PP_REN.QST_PP_REN_OPEN)", "until [scene] Scene_KareRoomQuestDetail", "wait 30");
-			Assert.DoesNotContain(Tree(game), l => l.EndsWith("/TimeBar [time]"));
+			Assert.DoesNotContain(game.Tree(), l => l.EndsWith("/TimeBar [time]"));
 			game.Play("click buttonMain(Clone)", "wait 30");
 			Assert.DoesNotContain(game.ServerLines, l => l.Contains("methods/play_scenario") && l.Contains("SCN_REN_01"));
 		}
@@ -175,10 +159,10 @@ public class CharacterTests
 			"e_voice_story/newIcon [sprite_new_icon]", "e_still_questgacha/newIcon [sprite_new_icon off]" };
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess7", "until [scene] Scene_KareRoomAlbum", "until [wait] off", "wait 60");
-			List<string> tree = Tree(game);
+			List<string> tree = game.Tree();
 			Assert.All(tabs, tab => Assert.Contains(tree, l => l.EndsWith(tab)));
 			game.Play("click BUTTON:EVENT_VOICE_STORY/button", "wait 30", "click cellBG/button", "wait 3");
-			Assert.Contains(Tree(game), l => l.EndsWith("AL_AudioSource__VOICE_REN_01"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("AL_AudioSource__VOICE_REN_01"));
 			game.Play("click BUTTON:EVENT_STILL_STORY/button", "wait 30", "click still:0/stillBase/button", "until [scene] Scene_KareRoomAlbumEventFullScreen");
 		}
 	}
@@ -189,7 +173,7 @@ public class CharacterTests
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess7", "until [scene] Scene_KareRoomAlbum", "until [wait] off", "wait 60",
 				"click BUTTON:EVENT_VOICE_STORY/button", "wait 30", "click cellBG/button#2", "wait 3");
-			Assert.DoesNotContain(Tree(game), l => l.EndsWith("AL_AudioSource__VOICE_REN_02"));
+			Assert.DoesNotContain(game.Tree(), l => l.EndsWith("AL_AudioSource__VOICE_REN_02"));
 		}
 	}
 
@@ -199,7 +183,7 @@ public class CharacterTests
 		using (GameRun game = AtSelect()) {
 			game.Play("click button_mess7", "until [scene] Scene_KareRoomAlbum", "until [wait] off", "wait 60", "click still:0/stillBase/button",
 				"until [scene] Scene_KareRoomAlbumEventFullScreen", "wait 60", "click right/buttonMain(Clone)", "wait 60");
-			Assert.Equal("After class", Text(Tree(game), "titleTextObj"));
+			Assert.Equal("After class", game.Shown("/titleTextObj"));
 
 			string[] before = Directory.Exists(StillFolder) ? Directory.GetFiles(StillFolder) : new string[0];
 			game.Play("click left/buttonMain(Clone)", "wait 60", "click rightbutton/button", "until [popup] stillsave", "popup 0", "wait 30");
@@ -220,7 +204,7 @@ public class CharacterTests
 			game.Play("until [scene] Scene_KareRoomLackAlert", "wait 30",
 				"link nativeCommand:?playSerialAnimation(sceneChange(mypage),{{ITP_PP_COOKIE_001,2,null,ANM_PP_GET}})",
 				"until [scene] Scene_AnimeRoom", "until [movie] data/movietexture/MOV_PP_GET/movie.ogg", "wait 15");
-			Assert.Contains(Tree(game), l => l.EndsWith("/ctrlObject/New Game Object [AutoCreateSprite]"));
+			Assert.Contains(game.Tree(), l => l.EndsWith("/ctrlObject/New Game Object [AutoCreateSprite]"));
 			Assert.DoesNotContain("[scene] Scene_WebViewRoom", game.Lines);
 			game.Play("until [scene] Scene_WebViewRoom", "until web/mypage");
 		}

@@ -3,7 +3,9 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.CompilerServices;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -57,6 +59,26 @@ public sealed class GameRun : IDisposable
 			AL_SceneManager.Instance.setSceneData(pair.Substring(0, eq), pair.Substring(eq + 1));
 		}
 		Application.LoadLevel(scene);
+	}
+
+	/// <summary>The active objects as the start's `tree` prints them now.</summary>
+	public List<string> Tree()
+	{
+		int from = Lines.Count;
+		Play("tree");
+		return Lines.GetRange(from, Lines.Count - from);
+	}
+
+	/// <summary>The text of the labels under the path part, one letter per label object; labels are parted by "|".</summary>
+	public string Shown(string part)
+	{
+		StringBuilder text = new StringBuilder();
+		foreach (string line in Tree().Where(l => l.Contains(part + "/scaleObj/AL_LabelObject "))) {
+			int name = line.IndexOf("/AL_LabelObject ") + 16;
+			if (line.Substring(name, 2) == "00" && text.Length > 0) text.Append('|');
+			text.Append(line.Substring(line.IndexOf(" \"", name + 2) + 2).TrimEnd('"'));
+		}
+		return text.ToString();
 	}
 
 	/// <summary>Runs input lines as a person would type them; an `until` that times out fails the test.</summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Linq;
-using System.Text;
 using Xunit;
 
 /// <summary>J13-J17: my room, the closet, the items, the collection, the mail box.</summary>
@@ -17,20 +16,6 @@ public class MyRoomTests
 		return game;
 	}
 
-	/// <summary>The labels under the path part, as a tree shows them now; labels are parted by "|".</summary>
-	internal static string Shown(GameRun game, string part)
-	{
-		int from = game.Lines.Count;
-		game.Play("tree");
-		StringBuilder text = new StringBuilder();
-		foreach (string line in game.Lines.Skip(from).Where(l => l.Contains(part + "/scaleObj/AL_LabelObject "))) {
-			int name = line.IndexOf("/AL_LabelObject ") + 16;
-			if (line.Substring(name, 2) == "00" && text.Length > 0) text.Append('|');
-			text.Append(line.Substring(line.IndexOf(" \"", name + 2) + 2).TrimEnd('"'));
-		}
-		return text.ToString();
-	}
-
 	[Fact]
 	public void RoomIsTitledWithThePlayersNamesAndItsMenuLeadsToTheRooms()
 	{
@@ -40,7 +25,7 @@ public class MyRoomTests
 				"click onButton_name", "until [popup] namecheck", "popup 0", "until [scene] Scene_AdventureMain");
 			game.Load("Scene_MyRoomMain");
 			game.Play("wait 30");
-			Assert.Equal("佐藤 花子の部屋", Shown(game, "menuHeader/anchor/title"));
+			Assert.Equal("佐藤 花子の部屋", game.Shown("menuHeader/anchor/title"));
 			game.Play(Menu, "wait 20", "click contentObj:0/background/button", "until [scene] Scene_MyRoomClosetTop");
 		}
 	}
@@ -94,9 +79,9 @@ public class MyRoomTests
 	{
 		using (GameRun game = InMyRoom()) {
 			game.Play(Menu, "wait 20", "click contentObj:1/background/button", "until [scene] Scene_MyRoomItemTop", "wait 40");
-			Assert.Equal("Story Ticket|Butter Cookies|Sunflower", Shown(game, "itemPanel/itemName"));
+			Assert.Equal("Story Ticket|Butter Cookies|Sunflower", game.Shown("itemPanel/itemName"));
 			game.Play("click tab:/button", "wait 20");
-			Assert.Equal("Sunflower|Butter Cookies|Story Ticket", Shown(game, "itemPanel/itemName"));
+			Assert.Equal("Sunflower|Butter Cookies|Story Ticket", game.Shown("itemPanel/itemName"));
 		}
 	}
 

@@ -75,7 +75,7 @@ public class ShopTests
 		using (GameRun game = InShop()) {
 			game.Play("click button:5/button/button", "wait 10", Pack, "until [scene] Scene_ShopRoomItemDetail", "wait 30",
 				"click OnBuyClick", "until [popup] buy", "popup 0", "until [scene] Scene_ItemGet", "wait 60");
-			Assert.Equal("Long Waves|Spring Cardigan|Loafers|Butter Cookies", MyRoomTests.Shown(game, "itemPanel/itemName"));
+			Assert.Equal("Long Waves|Spring Cardigan|Loafers|Butter Cookies", game.Shown("itemPanel/itemName"));
 			Assert.Contains(game.Lines, l => l.EndsWith("ctrlObject/caution/cautionTextObj [caution_text]"));
 			game.Play("click OnOKButtonPressed", "until [scene] Scene_ShopRoomTop");
 		}
