@@ -7,11 +7,7 @@ public class BetterList<T>
 
 	public int size { get { return mList.Count; } }
 
-	public T this[int i]
-	{
-		get { return mList[i]; }
-		set { mList[i] = value; }
-	}
+	public T this[int i] { get { return mList[i]; } }
 
 	public void Add(T item) { mList.Add(item); }
 	public bool Remove(T item) { return mList.Remove(item); }

@@ -5,11 +5,11 @@ using UnityEngine;
 
 public class UIDraggablePanel : MonoBehaviour
 {
-	public enum DragEffect { None, Momentum, MomentumAndSpring }
+	public enum DragEffect { None }
 
 	public delegate void OnDragFinished();
 
-	public DragEffect dragEffect = DragEffect.MomentumAndSpring;
+	public DragEffect dragEffect;
 	public Vector3 scale = Vector3.one;
 	public float momentumAmount = 35f;
 	public bool repositionClipping;

@@ -1,5 +1,5 @@
 // Replacement of NGUI's UIDrawCall, written from its callers: only its clipping kinds are used.
 public class UIDrawCall
 {
-	public enum Clipping { None, HardClip, AlphaClip, SoftClip }
+	public enum Clipping { None, SoftClip }
 }

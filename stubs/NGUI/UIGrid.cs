@@ -13,11 +13,6 @@ public class UIGrid : MonoBehaviour
 
 	void Start()
 	{
-		Reposition();
-	}
-
-	public void Reposition()
-	{
 		int x = 0, y = 0;
 		for (int i = 0; i < transform.childCount; ++i)
 		{

@@ -15,7 +15,6 @@ public class UIImageButton : MonoBehaviour
 
 	public bool disable
 	{
-		get { return mDisable; }
 		set
 		{
 			mDisable = value;

@@ -23,7 +23,6 @@ public class UISlider : MonoBehaviour
 
 	public float sliderValue
 	{
-		get { return mValue; }
 		set
 		{
 			float val = value < 0f ? 0f : (value > 1f ? 1f : value);

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	public enum Pivot { TopLeft, Top, TopRight, Left, Center, Right, BottomLeft, Bottom, BottomRight }
+	public enum Pivot { TopLeft, Top, Left, Center }
 
 	public Pivot pivot = Pivot.Center;
 	public int depth;
@@ -16,7 +16,6 @@ public class UIWidget : MonoBehaviour
 
 	public float alpha
 	{
-		get { return color.a; }
 		set { Color c = color; c.a = value; color = c; }
 	}
 

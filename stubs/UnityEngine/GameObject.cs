@@ -32,7 +32,6 @@ namespace UnityEngine
 		public Transform transform { get { return (Transform)components[0]; } }
 		public int layer { get; set; }
 		// Read by the host (tree, click); the game itself only calls SetActive.
-		public bool activeSelf { get { return activeSelfValue; } }
 		public bool activeInHierarchy
 		{
 			get { return !asset && !destroyed && activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); }

@@ -227,7 +227,7 @@ namespace UnityEngine
 	public sealed class MeshFilter : Component
 	{
 		Mesh meshValue;
-		public Mesh sharedMesh { get { return meshValue; } set { meshValue = value; } }
+		public Mesh sharedMesh { set { meshValue = value; } }
 		public Mesh mesh { get { return meshValue ?? (meshValue = new Mesh()); } }
 	}
 
@@ -283,8 +283,8 @@ namespace UnityEngine
 		public void Stop() { }
 	}
 
-	public enum TextAnchor { UpperLeft }
-	public enum FontStyle { Normal }
+	public enum TextAnchor { }
+	public enum FontStyle { }
 
 	public struct CharacterInfo
 	{
@@ -296,7 +296,7 @@ namespace UnityEngine
 	{
 		public delegate void FontTextureRebuildCallback();
 		public FontTextureRebuildCallback textureRebuildCallback { get; set; }
-		public Material material { get; set; }
+		public Material material { get; }
 		public CharacterInfo[] characterInfo { get { return new CharacterInfo[0]; } }
 		public void RequestCharactersInTexture(string characters, int size) { }
 		// Plain metrics: half the size for ASCII, the full size otherwise.
@@ -314,7 +314,7 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 		public float characterSize { get; set; } = 1;
 		public TextAnchor anchor { get; set; }
-		public FontStyle fontStyle { get; set; }
+		public FontStyle fontStyle { get; }
 		public bool richText { get; set; } = true;
 	}
 

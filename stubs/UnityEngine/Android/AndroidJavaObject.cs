@@ -13,8 +13,6 @@ namespace UnityEngine
 			plugin = JavaPlugin.Create(className);
 		}
 
-		protected AndroidJavaObject() { }
-
 		public void Call(string methodName, params object[] args) { plugin.Call(methodName, args); }
 
 		public T Call<T>(string methodName, params object[] args) { return (T)plugin.Call(methodName, args); }
@@ -24,7 +22,7 @@ namespace UnityEngine
 		public void Dispose() { }
 	}
 
-	public class AndroidJavaClass : AndroidJavaObject
+	public class AndroidJavaClass
 	{
 	}
 }

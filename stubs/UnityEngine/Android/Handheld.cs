@@ -2,9 +2,9 @@
 // the old iPhoneSettings device facts: plain, the movie is only printed.
 namespace UnityEngine
 {
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+	public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieScalingMode { AspectFit = 1 }
 
 	public static class Handheld
 	{
