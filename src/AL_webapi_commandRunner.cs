@@ -25,7 +25,7 @@ public class AL_webapi_commandRunner
 
 		case URL_Scheme.Parameter_Type.p_capsule:
 			AL_SceneManager.Instance.setSceneData("KEY_WEBVIEWROOM_TYPE","KEY_WEBVIEWROOM_TYPE_GACHA");
-			AL_SceneManager.Instance.setSceneData("KEY_WEBVIEWROOM_TYPE_GACHAKEY",data.ht["CAPSULE_KEY"]);
+			AL_SceneManager.Instance.setSceneData("KEY_WEBVIEWROOM_TYPE_GACHAKEY_EVENT",data.ht["CAPSULE_KEY"]);
 			AL_SceneManager.Instance.nextScene("Scene_WebViewRoom");
 			return_flg	= true;
 			break;

@@ -60,7 +60,8 @@ public class HomeTests
 			foreach (string[] button in new[] { new[] { "buttonHelp", "help_faq" }, new[] { "buttonToiawase", "inquiry_top" }, new[] { "buttonData", "takeover_top" } }) {
 				game.Play("click " + button[0], "until /web/" + button[1], "wait 15", "click onLeftPressed", "until [scene] Scene_ConfigRoomMain", "wait 20");
 			}
-			game.Play("click onSHOPPressed", "until [scene] Scene_ShopRoomTop", "wait 20", "click onLeftPressed", "until /web/shop_top");
+			game.Play("click onSHOPPressed", "until [scene] Scene_ShopRoomTop", "wait 20", "click onLeftPressed", "until /web/shop_top", "wait 15",
+				"link nativeCommand:?sceneChange(capsule.CAP_PP_001)", "until /web/capsule_top?skipbro=0&capsule_key=CAP_PP_001");
 		}
 	}
 }
