@@ -37,8 +37,8 @@ public class AL_ItemSort
 			b_l = 0;
 		}
 		
-		// Positive when b is newer, so b sorts before a. For example, a=100 and b=200 gives 100.
-		return (int)(b_l - a_l);
+		// Positive when b is newer, so b sorts before a. For example, a=100 and b=200 gives 1.
+		return b_l.CompareTo(a_l);
 	}
 	
 	/**

@@ -1,3 +1,4 @@
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -83,6 +84,14 @@ public class MyRoomTests
 			game.Play("click tab:/button", "wait 20");
 			Assert.Equal("Sunflower|Butter Cookies|Story Ticket", game.Shown("itemPanel/itemName"));
 		}
+	}
+
+	[Fact]
+	public void DateSortKeepsNewestFirstAcrossYears()
+	{
+		var items = new List<Hashtable> { new Hashtable { { "inc_date", "20240301120000" } }, new Hashtable { { "inc_date", "20261201120000" } } };
+		items.Sort(AL_ItemSort.incDate);
+		Assert.Equal("20261201120000", items[0]["inc_date"]);
 	}
 
 	[Fact]
