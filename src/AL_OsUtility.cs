@@ -62,6 +62,7 @@ public class AL_OsUtility : MonoBehaviour
 
     public void getUUID()
     {
+        onSend(m_androidService.getAndroidID());
     }
 
     public void getMEMORY()

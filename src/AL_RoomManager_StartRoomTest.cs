@@ -496,7 +496,7 @@ public class AL_RoomManager_StartRoomTest : AL_RoomManager , AL_webapi_UserDataD
         pixel_relative_button_x += pixel_relative_button_width + pixel_margin_width;
         if (GUI.Button(new Rect(pixel_relative_button_x, pixel_margin_table, pixel_relative_button_width, pixel_relative_button_height), "popup")) {
             // The literal text "null" is passed as the final command argument.
-            AL_webapi_Command.Instance.setCommand("popUpCommand(OK,NOTICE,{buy_item}購入しました。" + "," + "null" + ")");
+            AL_webapi_Command.Instance.setCommand("popUpCommand(OK,NOTICE,buy_item購入しました。" + "," + "null" + ")");
             AL_webapi_Command.Instance.CommandAction();
         }
     }

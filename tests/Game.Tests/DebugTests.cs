@@ -23,10 +23,12 @@ public class DebugTests
 			GameServer.Player player = game.Server.Players.Values.Single();
 			int mails = player.Mails.Count;
 			game.Load("Scene_StartRoomTest");
-			game.Play("wait 10", "click api\\ntest", "wait 2", "click wallet_get", "until \"jewel\":999", "click MAIL\\nADD 10", "wait 30",
+			game.Play("wait 10", "click UUID", "wait 2", "click api\\ntest", "wait 2", "click popup", "until [popup] notice / buy_item購入しました。", "popup 0",
+				"click wallet_get", "until \"jewel\":999", "click MAIL\\nADD 10", "wait 30",
 				"click main", "wait 2", "click MY PAGE dev", "until [scene] Scene_WebViewRoom", "until web/dev_index");
 			Assert.Equal(999, player.Wallet["jewel"]);
 			Assert.Equal(mails + 10, player.Mails.Count);
+			Assert.Equal(AL_OsUtility.Instance.getAndroidService().getAndroidID(), AL_SaveLoadManager.load_string("uuid"));
 		}
 	}
 
