@@ -384,6 +384,7 @@ AL_FileManager.SaveTextDebug("steeeeeeeeeee 2 ");
 	//動画再生
 	public	static	void	playMovie(URL_Scheme.Data data)
 	{
+		AL_Animation_JsonAnime.Instance.setAnimation("playCompoundAnimation(" + data.ht[URL_Scheme.NO_LABEL] + ",null,{{null,null,null}})", null);
 	}
 	
 	
