@@ -111,6 +111,7 @@ public class AL_RoomManager_Adventure_Scenario : AL_RoomManager {
 		
 		GameObject obj = AL_RoomManager.loadSimpleSprite( tex111 , new Rect( 0f, 0f, tex111.width, tex111.height) );
 		m_multiScreenManager.setParent( obj );
+		m_baseObj = obj;
 	}
 
 
