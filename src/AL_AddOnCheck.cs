@@ -457,7 +457,7 @@ public class AL_AddOnCheck : MonoBehaviour , AL_webapi_UserDataDelegate {
 					}
 				}
 
-				// The server command is not run when the check reports a logout.
+				// The pending server command, if any, is run.
 				if (AL_webapi_Command.Instance.CommandActionCheck () != URL_Scheme.Command_Type.no) {
 					AL_webapi_Command.Instance.CommandAction ();
 				}

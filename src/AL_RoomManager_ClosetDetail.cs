@@ -292,7 +292,7 @@ public class AL_RoomManager_ClosetDetail : AL_RoomManager, AL_webapi_UserDataDel
 			flag = true;
 			break;
 		}
-		// Continues the queued command chain unless the next command is INDEX.
+		// Continues the queued command chain when a command is pending.
 		if (flag && AL_webapi_Command.Instance.CommandActionCheck() != URL_Scheme.Command_Type.no)
 		{
 			AL_webapi_Command.Instance.CommandAction();

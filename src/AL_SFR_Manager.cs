@@ -974,7 +974,7 @@ public class AL_SFR_S_Command {
 	// repeat
 	public enum REPEAT_TYPE {
 		  /// <summary>
-		  /// Starts at 1, so 0 is not a valid repeat type.
+		  /// Starts at 1; 0 is NONE, the value before one is set.
 		  /// </summary>
 		  RESTART = 1,
           ROUNDTRIP,
