@@ -150,7 +150,14 @@ namespace UnityEngine
 			click = null;
 			return true;
 		}
-		public static string TextArea(Rect position, string text) { return text; }
+		internal static readonly HashSet<string> shown = new HashSet<string>();
+		// Text on screen is printed once each time a scene shows it (`[gui] text ...`), so a person can read it.
+		internal static string Show(string text)
+		{
+			if (!string.IsNullOrEmpty(text) && shown.Add(text)) Host.Print("[gui] text " + text);
+			return text;
+		}
+		public static string TextArea(Rect position, string text) { return Show(text); }
 		public static void UnfocusWindow() { }
 	}
 
@@ -165,14 +172,7 @@ namespace UnityEngine
 		public static void EndHorizontal() { }
 		public static GUILayoutOption Width(float width) { return new GUILayoutOption(); }
 		public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption(); }
-		static string shownText;
-		// The text shown is printed when it changes (`[gui] text ...`), so a person can read it.
-		public static string TextArea(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options)
-		{
-			if (!string.IsNullOrEmpty(text) && text != shownText) Host.Print("[gui] text " + text);
-			shownText = text;
-			return text;
-		}
+		public static string TextArea(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return GUI.Show(text); }
 		// Like Unity's, text longer than maxLength comes back cut to it (the name fields cap names so).
 		public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options) { return maxLength >= 0 && text.Length > maxLength ? text.Substring(0, maxLength) : text; }
 	}

@@ -13,6 +13,7 @@ public class DebugTests
 				"wait 10", "click BACK", "until [scene] Scene_StartRoomTest", "wait 10", "click ROOT", "until [scene] Scene_Root",
 				"wait 10", "click WORK", "until [scene] Scene_AdventureMain");
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/play_scenario") && l.Contains("playADV%28SCN_HARU_01"));
+			Assert.Equal(3, game.Lines.Count(l => l == "[gui] text  api " + game.Server.Url));	// the menu's address line, on each of its three visits
 		}
 	}
 
