@@ -36,7 +36,9 @@ public class Runner
 		case "until": Until(arg); break;
 		case "touch":
 			string[] xy = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-			Host.Touch(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture));
+			float x = float.Parse(xy[0], CultureInfo.InvariantCulture), y = float.Parse(xy[1], CultureInfo.InvariantCulture);
+			Host.Touch(x, y);
+			NGUIHost.Touch(x, y);
 			break;
 		case "swipe":
 			float[] p = arg.Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(s => float.Parse(s, CultureInfo.InvariantCulture)).ToArray();

@@ -45,12 +45,12 @@ public class ConfigTests
 	{
 		using (GameRun game = Config()) {
 			game.Play("click buttonVolume", "until [scene] Scene_ConfigRoomVolume", "wait 30",
-				"click OnBgmSliderChange", "click OnVoiceSliderChange", "click OnSeSliderChange", "click Switch", "wait 10");
+				"touch 283 955", "touch 463 835", "touch 229 715", "click Switch", "wait 10");	// each slider touched at its own point
 			Assert.Equal(0f, PlayerPrefs.GetFloat("BGM_VOLUME"));
 			game.Play(Back, Menu);
-			Assert.Equal(0.5f, PlayerPrefs.GetFloat("BGM_VOLUME"));
-			Assert.Equal(0.5f, PlayerPrefs.GetFloat("VOICE_VOLUME"));
-			Assert.Equal(0.5f, PlayerPrefs.GetFloat("SE_VOLUME"));
+			Assert.Equal(0.25f, PlayerPrefs.GetFloat("BGM_VOLUME"));
+			Assert.Equal(0.75f, PlayerPrefs.GetFloat("VOICE_VOLUME"));
+			Assert.Equal(0.1f, PlayerPrefs.GetFloat("SE_VOLUME"));
 			Assert.Equal(1, PlayerPrefs.GetInt("VIBE_FLG"));
 		}
 	}
@@ -60,8 +60,8 @@ public class ConfigTests
 	{
 		using (GameRun game = Config()) {
 			game.Play("click buttonTextSpeed", "until [scene] Scene_ConfigRoomTextSpeed", "wait 30",
-				"click OnTextSliderChange", "wait 10", Back, Menu);
-			Assert.Equal(0.5f, PlayerPrefs.GetFloat("TEXT_SPEED"));
+				"touch 571 956", "wait 10", Back, Menu);
+			Assert.Equal(0.8f, PlayerPrefs.GetFloat("TEXT_SPEED"));
 		}
 	}
 
