@@ -83,9 +83,12 @@ public static class Scenes
 		Child(Child(camera, "Anchor"), "Panel").AddComponent<UIPanel>();
 		if (TestTexts.TryGetValue(manager, out string text)) new GameObject(text, typeof(TextMesh));
 		Component room = new GameObject(manager).AddComponent(manager);
-		if (room is Test_AL_RoomManager_Text t) {	// its scene file links the scenario and the text view
+		if (room is Test_AL_RoomManager_Text t) {	// its scene file links the scenario, the text view and the tap button
 			t.m_ScenarioObj = new GameObject("Scenario", typeof(AL_Scenario));
 			t.m_scenarioTextView = new GameObject("ScenarioTextView").AddComponent<AL_ScenarioTextView>();
+			UIButtonMessage tap = new GameObject("Button", typeof(BoxCollider)).AddComponent<UIButtonMessage>();
+			tap.target = room.gameObject;
+			tap.functionName = "press";
 		}
 	}
 

@@ -34,25 +34,25 @@ public class DebugTests
 	[Fact]
 	public void EachTestSceneStartsByItsClassNameAndShowsItsContent()
 	{
-		var scenes = new (string Scene, string Shown)[] {
-			("AL_RoomManager_StartRoomTestError", "TESTTES \"ERR_1\""),
-			("Test_AL_RoomManager_Text", null),
-			("AL_RoomManager_Gacha", "[movie] MovieSamples/gacya.OGG"),
-			("AL_RoomManager_Adventure_Scenario", "ctrlObject/spriteAnimeObj [sprite:"),
-			("SampleWebView", "[web] file:///sdcard/aaa.html"),
-			("Test_AL_RoomManager_Live2D", null),
-			("ButtonTest", null),
+		var scenes = new (string Scene, string Shown, string Tap)[] {
+			("AL_RoomManager_StartRoomTestError", "TESTTES \"ERR_1\"", ""),
+			("Test_AL_RoomManager_Text", null, "click press"),
+			("AL_RoomManager_Gacha", "[movie] MovieSamples/gacya.OGG", ""),
+			("AL_RoomManager_Adventure_Scenario", "ctrlObject/spriteAnimeObj [sprite:", ""),
+			("SampleWebView", "[web] file:///sdcard/aaa.html", ""),
+			("Test_AL_RoomManager_Live2D", null, ""),
+			("ButtonTest", null, ""),
 		};
 		using (GameRun game = GameRun.NewPlayer()) {
-			foreach (var (scene, shown) in scenes) {
+			foreach (var (scene, shown, tap) in scenes) {
 				int from = game.Lines.Count;
 				game.Load(scene, "AL_RoomManager_StartRoomTestError=ERR_1");
-				game.Play("until [scene] " + scene, "wait 30", "tree");
+				game.Play("until [scene] " + scene, "wait 30", tap, "wait 30", "tree");
 				var lines = game.Lines.Skip(from).ToList();
 				Assert.DoesNotContain(lines, l => l.StartsWith("[exception]"));
 				if (shown != null) Assert.Contains(lines, l => l.Contains(shown));
 			}
-			Assert.Equal("Two.", StoryTests.Drawn(game, "ScenarioTextView"));
+			Assert.Equal("Three.", StoryTests.Drawn(game, "ScenarioTextView"));	// the text scene's tap went on to its next line
 		}
 	}
 }
