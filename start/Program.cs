@@ -54,6 +54,10 @@ public static class Program
 		Host.DataFolder = Path.GetFullPath(data);
 		AL_webapi_url.url_api = server;
 		AL_webapi_url.url_web = server;
+		// Each server the code names (web and API: production, dev, test, staging) is asked at this one.
+		AL_webapi_URLSetting named = new AL_webapi_URLSetting_GAM_PP();
+		foreach (AL_webapi_URLSetting.URL_TYPE type in new[] { named.WEB, named.API })
+			foreach (string url in new[] { type.URL, type.DEV_URL, type.TEST_URL, type.STAGING_URL }) Host.Servers[url] = server;
 		Scenes.Register();
 	}
 }

@@ -1,5 +1,6 @@
 // Stand-in for the native web view plugin (WebViewObject): nothing is shown. LoadURL fetches the
-// page by HTTP (or file://) and prints `[web] URL` and one `[web] link HREF` line per link on it.
+// page by HTTP (or file://) and prints `[web] URL` and one `[web] link HREF` line per link on it;
+// a server named in Host.Servers is asked at the address on this machine that stands for it.
 // The host taps a link with TapLink; like the device's web view it hands the URL to the game's
 // callback (on the next frame) and opens it itself only when it carries skipbro=0. A failed load
 // calls back "ReceivedError".
@@ -93,7 +94,7 @@ public class WebViewObject : MonoBehaviour
 			}
 			else
 			{
-				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, url);
+				HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, Host.Redirect(url));
 				for (int i = 0; keys != null && i < keys.Length && i < vals.Length; ++i)
 				{
 					request.Headers.TryAddWithoutValidation(keys[i], vals[i]);

@@ -11,6 +11,8 @@ namespace UnityEngine
 		public static string ResourcesFolder = "Resources";
 		public static string StreamingAssetsFolder = "StreamingAssets";
 		public static string DataFolder = "data";
+		/// <summary>Server address -> the one on this machine that stands for it: WWW and the web view ask there instead.</summary>
+		public static readonly Dictionary<string, string> Servers = new Dictionary<string, string>();
 		public static event Action<string> Printed;
 		public static int FrameCount { get; private set; }
 		public static IEnumerable<GameObject> Objects => GameObject.all.Where(g => !g.destroyed).ToList();
@@ -25,6 +27,12 @@ namespace UnityEngine
 		{
 			Console.WriteLine(line);
 			if (Printed != null) Printed(line);
+		}
+
+		public static string Redirect(string url)
+		{
+			foreach (KeyValuePair<string, string> s in Servers) if (url.StartsWith(s.Key)) return s.Value + url.Substring(s.Key.Length);
+			return url;
 		}
 
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine's WWW and WWWForm: the request (HTTP GET, POST of form fields, or a file
-// by file:// URL or plain path) is done when the object is made, so it is done by the next frame.
+// by file:// URL or plain path) is done when the object is made, so it is done by the next frame;
+// a server named in Host.Servers is asked at the address on this machine that stands for it.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,7 @@ namespace UnityEngine
 		public WWW(string url) : this(url, null) { }
 		public WWW(string url, WWWForm form)
 		{
+			url = Host.Redirect(url);
 			try
 			{
 				if (url.StartsWith("http://") || url.StartsWith("https://"))

@@ -18,6 +18,19 @@ public class DebugTests
 	}
 
 	[Fact]
+	public void ServerChoiceIsNamedInTheMenuAndTheGameGoesOnAgainstThisMachine()
+	{
+		using (GameRun game = new GameRun(null)) {
+			game.Load("Scene_StartRoomTest");
+			game.Play("wait 10", "click reset\\nGAM_PP(test)", "wait 10", "click ROOT", "until [scene] Scene_Root", "wait 10",
+				"click START ROOM", "until [scene] Scene_StartRoomTest", "wait 10", "click START", "until [scene] Scene_StartRoomMain",
+				"wait 30", "click checkboxMain(Clone)", "click buttonMain(Clone)", "until [scene] Scene_StartRoomMovie");
+			Assert.Contains("[gui] text  api " + new AL_webapi_URLSetting_GAM_PP().API.TEST_URL, game.Lines);
+			Assert.Contains(game.ServerLines, l => l.StartsWith("[server] regist "));
+		}
+	}
+
+	[Fact]
 	public void TestRoomSetsTheWalletAddsMailsAndOpensTheDevPage()
 	{
 		using (GameRun game = GameRun.NewPlayer()) {
