@@ -13,6 +13,20 @@ public class DebugTests
 				"wait 10", "click BACK", "until [scene] Scene_StartRoomTest", "wait 10", "click ROOT", "until [scene] Scene_Root",
 				"wait 10", "click WORK", "until [scene] Scene_AdventureMain");
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/play_scenario") && l.Contains("playADV%28SCN_HARU_01"));
+			Assert.Equal(3, game.Lines.Count(l => l == "[gui] text  api " + game.Server.Url));	// the menu's address line, on each of its three visits
+		}
+	}
+
+	[Fact]
+	public void ServerChoiceIsNamedInTheMenuAndTheGameGoesOnAgainstThisMachine()
+	{
+		using (GameRun game = new GameRun(null)) {
+			game.Load("Scene_StartRoomTest");
+			game.Play("wait 10", "click reset\\nGAM_PP(test)", "wait 10", "click ROOT", "until [scene] Scene_Root", "wait 10",
+				"click START ROOM", "until [scene] Scene_StartRoomTest", "wait 10", "click START", "until [scene] Scene_StartRoomMain",
+				"wait 30", "click checkboxMain(Clone)", "click buttonMain(Clone)", "until [scene] Scene_StartRoomMovie");
+			Assert.Contains("[gui] text  api " + new AL_webapi_URLSetting_GAM_PP().API.TEST_URL, game.Lines);
+			Assert.Contains(game.ServerLines, l => l.StartsWith("[server] regist "));
 		}
 	}
 
@@ -35,25 +49,25 @@ public class DebugTests
 	[Fact]
 	public void EachTestSceneStartsByItsClassNameAndShowsItsContent()
 	{
-		var scenes = new (string Scene, string Shown)[] {
-			("AL_RoomManager_StartRoomTestError", "TESTTES \"ERR_1\""),
-			("Test_AL_RoomManager_Text", null),
-			("AL_RoomManager_Gacha", "[movie] MovieSamples/gacya.OGG"),
-			("AL_RoomManager_Adventure_Scenario", "ctrlObject/spriteAnimeObj [sprite:"),
-			("SampleWebView", "[web] file:///sdcard/aaa.html"),
-			("Test_AL_RoomManager_Live2D", null),
-			("ButtonTest", null),
+		var scenes = new (string Scene, string Shown, string Tap)[] {
+			("AL_RoomManager_StartRoomTestError", "TESTTES \"ERR_1\"", ""),
+			("Test_AL_RoomManager_Text", null, "click press"),
+			("AL_RoomManager_Gacha", "[movie] MovieSamples/gacya.OGG", ""),
+			("AL_RoomManager_Adventure_Scenario", "ctrlObject/spriteAnimeObj [sprite:", ""),
+			("SampleWebView", "[web] file:///sdcard/aaa.html", ""),
+			("Test_AL_RoomManager_Live2D", null, ""),
+			("ButtonTest", null, ""),
 		};
 		using (GameRun game = GameRun.NewPlayer()) {
-			foreach (var (scene, shown) in scenes) {
+			foreach (var (scene, shown, tap) in scenes) {
 				int from = game.Lines.Count;
 				game.Load(scene, "AL_RoomManager_StartRoomTestError=ERR_1");
-				game.Play("until [scene] " + scene, "wait 30", "tree");
+				game.Play("until [scene] " + scene, "wait 30", tap, "wait 30", "tree");
 				var lines = game.Lines.Skip(from).ToList();
 				Assert.DoesNotContain(lines, l => l.StartsWith("[exception]"));
 				if (shown != null) Assert.Contains(lines, l => l.Contains(shown));
 			}
-			Assert.Equal("Two.", StoryTests.Drawn(game, "ScenarioTextView"));
+			Assert.Equal("Three.", StoryTests.Drawn(game, "ScenarioTextView"));	// the text scene's tap went on to its next line
 		}
 	}
 }
