@@ -5,7 +5,7 @@ set -eu
 cd "$(dirname "$0")/.."
 port=${PORT:-18080}
 for project in stubs/GameServer/GameServer.csproj start/Start.csproj; do dotnet build "$project" -nologo -v q -clp:ErrorsOnly >&2; done
-dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" >&2 &
+dotnet stubs/GameServer/bin/Debug/net10.0/GameServer.dll "$port" stubs/GameServer/data >&2 &
 server=$!
 trap 'kill $server 2>/dev/null' EXIT
 until (exec 3<>/dev/tcp/127.0.0.1/"$port") 2>/dev/null; do sleep 0.2; done

@@ -3,13 +3,13 @@
 // result.main_revision, result.command (a link command, percent-encoded), objects[] records.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace GameServer
 {
 	public static class Commands
 	{
 		public const int MainRevision = 1;
-		public const int SubRevision = 1;
 
 		// path -> handler; add a line here for each new command.
 		public static readonly Dictionary<string, Func<Call, string>> Table = new Dictionary<string, Func<Call, string>>
@@ -17,7 +17,7 @@ namespace GameServer
 			["regist"] = Regist,
 			["methods/buy_check"] = Shop.BuyCheck,
 			["methods/init_game"] = InitGame,
-			["methods/check_revision"] = call => Reply(call),	// the content never changes: nothing to download
+			["methods/check_revision"] = CheckRevision,
 			["methods/init_player"] = NameCommands.SetName,
 			["methods/set_player_name"] = NameCommands.SetName,
 			["methods/play_scenario"] = PlayScenario,
@@ -52,12 +52,15 @@ namespace GameServer
 			["methods/buy_cancel"] = Shop.BuyCancel,
 			["methods/enter_character_room"] = CharacterRoom.Enter,
 			["methods/get_quest_status"] = CharacterRoom.QuestStatus,
+			["web/character_detail"] = CharacterRoom.StoryPage,
+			["web/character_rendezvous"] = CharacterRoom.DatePage,
+			["web/quest_detail"] = CharacterRoom.QuestPage,
 			["methods/debug_add_vmail"] = DebugCommands.AddVmail,
 			["methods/debug_set_player_data"] = DebugCommands.SetPlayerData,
-			["methods/debug_set_item"] = call => Reply(call),
-			["methods/debug_set_album"] = call => Reply(call),
-			["methods/debug_set_character"] = call => Reply(call),
-			["methods/debug_skip_story"] = call => Reply(call),
+			["methods/debug_set_item"] = DebugCommands.SetItem,
+			["methods/debug_set_album"] = DebugCommands.SetAlbum,
+			["methods/debug_set_character"] = DebugCommands.SetCharacter,
+			["methods/debug_skip_story"] = DebugCommands.SkipStory,
 		};
 
 		// The generic reply; extra goes into result, objects (if any) into objects[].
@@ -82,6 +85,13 @@ namespace GameServer
 			return Json.Write(reply);
 		}
 
+		// An error reply: the client shows the popup of Resources/WebApi/apierror.json [code] and does
+		// what it says (AL_webapi_UserData.error_code).
+		public static string Error(int code)
+		{
+			return Json.Write(new Dictionary<string, object> { ["error_code"] = code });
+		}
+
 		// REGIST: a new player each time; the client saves player_id as its pid.
 		static string Regist(Call call)
 		{
@@ -93,23 +103,29 @@ namespace GameServer
 		static string InitGame(Call call)
 		{
 			var objects = call.Player.Records(call.Server.Content);
-			foreach (Package package in call.Server.Content.Packages.Values)
-			{
-				objects.Add(Player.Record("resource",
-					"resource_key", package.Key,
-					"resource_type", package.Type,
-					"mode", 0,
-					"sub_revision", SubRevision,
-					"url", call.Server.Url + "pak/" + package.Key + ".pak",
-					"resource_size", package.Pak.Length));
-			}
+			objects.AddRange(CharacterRoom.ResourceRecords(call));
 			// result.url: the player's avatar image, saved as avator_1 (my room, character room).
 			return Reply(call, new Dictionary<string, object> { ["url"] = call.Player.AvatarUrl(call.Server, 1) }, objects);
 		}
 
+		// CHECK_REVISION (refresh_count): a resource record for each package whose revision is above
+		// the request's refresh_count (the client fetches those it has not got at that revision), and
+		// the content's refresh_count; none while the request's is current.
+		static string CheckRevision(Call call)
+		{
+			int.TryParse(call["refresh_count"], out int refresh);
+			return Reply(call, objects: CharacterRoom.ResourceRecords(call, refresh));
+		}
+
+		// The target of target_key (targets.json); a quest's key (its start button, CharacterRoom.QuestStatus)
+		// stands for the quest's target.
 		static Dictionary<string, object> Target(Call call)
 		{
 			string key = call["target_key"] ?? string.Empty;
+			if (CharacterRoom.Quests(call.Server.Content).TryGetValue(key, out object quest))
+			{
+				key = (string)((Dictionary<string, object>)quest)["target_key"];
+			}
 			call.Server.Content.Targets.TryGetValue(key, out object target);
 			if (target == null)
 			{
@@ -118,7 +134,9 @@ namespace GameServer
 			return (Dictionary<string, object>)target;
 		}
 
-		// PLAY_SCENARIO: playADV(SCENARIO_KEY,GAME_KEY,CHARACTER_KEY,TARGET_KEY) for the target.
+		// PLAY_SCENARIO: playADV(SCENARIO_KEY,GAME_KEY,CHARACTER_KEY,TARGET_KEY) for the target. The
+		// player meets its character and those its "meets" names (their character.status records go
+		// with the reply); a quest's key starts the quest's time, once.
 		static string PlayScenario(Call call)
 		{
 			var t = Target(call);
@@ -126,16 +144,32 @@ namespace GameServer
 			{
 				return Reply(call);
 			}
+			var objects = new List<object>();
+			var charas = t.TryGetValue("meets", out object meets) ? ((List<object>)meets).Cast<string>().ToList() : new List<string>();
+			charas.Add((string)t["character_key"]);
+			foreach (string chara in charas)
+			{
+				objects.AddRange(LoveCommands.Meet(call.Player, call.Server.Content, (string)t["game_key"], chara));
+			}
+			if (CharacterRoom.Quests(call.Server.Content).ContainsKey(call["target_key"]))
+			{
+				call.Player.QuestStarts.TryAdd(call["target_key"], DateTime.Now);
+			}
 			string command = "playADV(" + t["scenario_key"] + "," + t["game_key"] + "," + ((string)t["character_key"] ?? "null") + "," + call["target_key"] + ")";
-			return Reply(call, command: command);
+			return Reply(call, objects: objects, command: command);
 		}
 
-		// FINISH_SCENARIO: a prologue sets its progress_status bit; the first time it does, the
-		// reply carries the next step's command (prologue A -> tutorial, prologue B -> my page).
-		// Without a command the client goes back to the previous scene.
+		// FINISH_SCENARIO: the story is the player's, read (the character's story page shows it); a
+		// prologue sets its progress_status bit, and the first time it does, the reply carries the next
+		// step's command (prologue A -> tutorial, prologue B -> my page). Without a command the client
+		// goes back to the previous scene.
 		static string FinishScenario(Call call)
 		{
 			var t = Target(call);
+			if (t != null)
+			{
+				call.Player.Finished.Add(t["game_key"] + "/" + t["scenario_key"]);
+			}
 			int bit = t != null && t.TryGetValue("progress_bit", out object b) ? (int)b : 0;
 			if (bit == 0 || (call.Player.ProgressStatus & bit) != 0)
 			{

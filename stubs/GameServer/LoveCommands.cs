@@ -1,7 +1,8 @@
 // Plain stand-in for the game's server: a character's love (character.status, character.room) and
 // the commands that read or change it: PRESENT_ITEM and GET_LOVE_DETAIL_INFO. What each character
 // has is in data/characters.json (server-only), what a present is worth in its item header
-// (additional_love_point, target_game_key, target_character_key).
+// (additional_love_point, target_game_key, target_character_key); whether the player has met the
+// character, and the love, is the player's.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -10,7 +11,7 @@ namespace GameServer
 {
 	public static class LoveCommands
 	{
-		// data/characters.json: "<game>/<character>" -> {status, room_background_key, capsule_item_key,
+		// data/characters.json: "<game>/<character>" -> {room_background_key, capsule_item_key,
 		// capsule_item_love_point, shop_present_set_key}
 		static Dictionary<string, object> Character(Content content, string game, string chara)
 		{
@@ -21,8 +22,7 @@ namespace GameServer
 
 		static Dictionary<string, object> ItemHeader(Content content, string key)
 		{
-			string path = Path.Combine(content.Dir, "item", key ?? "", "header.json");
-			return File.Exists(path) ? (Dictionary<string, object>)Json.Read(File.ReadAllText(path)) : new Dictionary<string, object>();
+			return content.Header("item", key ?? "");
 		}
 
 		static int Int(Dictionary<string, object> d, string key)
@@ -30,12 +30,20 @@ namespace GameServer
 			return d.TryGetValue(key, out object v) && v is int i ? i : 0;
 		}
 
-		// character.status {game_key, character_key, status (0: not met yet), love}
+		// character.status {game_key, character_key, status (0: not met yet, the select ring shows the
+		// first-time buttons), love}
 		public static Dictionary<string, object> StatusRecord(Player p, Content content, string game, string chara)
 		{
 			p.Love.TryGetValue(game + "/" + chara, out int love);
 			return Player.Record("character.status", "game_key", game, "character_key", chara,
-				"status", Int(Character(content, game, chara), "status"), "love", love);
+				"status", p.Met.Contains(game + "/" + chara) ? 1 : 0, "love", love);
+		}
+
+		// The player meets the character (a story with them played, their room entered): the
+		// character.status record the first time, else none.
+		public static List<object> Meet(Player p, Content content, string game, string chara)
+		{
+			return chara != null && p.Met.Add(game + "/" + chara) ? new List<object> { StatusRecord(p, content, game, chara) } : new List<object>();
 		}
 
 		// character.room {game_key, character_key, room_background_key}
@@ -54,8 +62,9 @@ namespace GameServer
 		}
 
 		// PRESENT_ITEM (game_key, character_key, item_key, count): the item's count goes down, the
-		// love goes up by additional_love_point each; result_code 1 when the item is not the
-		// player's or does not fit the character.
+		// love goes up by additional_love_point each. When the player has not that many of the item or
+		// it does not fit the character, the client's data is behind the server's: error 94000, whose
+		// popup says so and loads the player's data again (AL_webapi_UserData.error_code).
 		public static string PresentItem(Call call)
 		{
 			Player p = call.Player;
@@ -65,7 +74,7 @@ namespace GameServer
 			var header = item == null ? null : ItemHeader(call.Server.Content, item.Key);
 			if (item == null || count <= 0 || count > item.Count || !Fits(header, game, chara))
 			{
-				return Commands.Reply(call, new Dictionary<string, object> { ["result_code"] = 1 });
+				return Commands.Error(94000);
 			}
 			item.Count -= count;
 			p.Love.TryGetValue(game + "/" + chara, out int love);

@@ -26,7 +26,7 @@ namespace GameServer
 	{
 		public int Id;
 		public int UpdateCount;
-		public int RefreshCount = 1;
+		public int RefreshCount;	// the content's refresh_count the player was last told of (Commands.CheckRevision)
 		public int PlayerStatus;	// 1 sends the title to the takeover screen
 		public int ProgressStatus;	// 0x01 prologue A done, 0x08 prologue B done
 		public string FirstName;
@@ -39,6 +39,9 @@ namespace GameServer
 		public List<Mail> Mails = new List<Mail>();
 		public int LastMailId;
 		public Dictionary<string, int> Love = new Dictionary<string, int>();	// game/character -> love
+		public HashSet<string> Met = new HashSet<string>();	// game/character: met in a story played or in their room
+		public HashSet<string> Finished = new HashSet<string>();	// game/scenario: stories played to the end
+		public Dictionary<string, DateTime> QuestStarts = new Dictionary<string, DateTime>();	// quest key -> when the player started it
 		public string TakeoverKey;
 		public string TakeoverData;	// the device's flags sent with create_takeover_key (AL_FlagDataTakeOver)
 		public string PendingAddon;	// the store purchase begun (BUY_START) and not yet ended

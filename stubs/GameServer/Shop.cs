@@ -25,13 +25,15 @@ namespace GameServer
 			return ((List<object>)Data(call)[key]).Cast<Dictionary<string, object>>();
 		}
 
-		// A page of link commands, as the web view shows them (nativeCommand:?COMMAND).
-		static string Page(string title, IEnumerable<(string label, string command)> links)
+		// A page of link commands, as the web view shows them (nativeCommand:?COMMAND); a line without
+		// a command is plain text.
+		public static string Page(string title, IEnumerable<(string label, string command)> links)
 		{
-			var sb = new StringBuilder("<html><body><h1>" + title + "</h1>\n");
+			var sb = new StringBuilder("<html><body><h1>" + WebUtility.HtmlEncode(title) + "</h1>\n");
 			foreach (var (label, command) in links)
 			{
-				sb.Append("<p><a href=\"nativeCommand:?" + WebUtility.HtmlEncode(command) + "\">" + WebUtility.HtmlEncode(label) + "</a></p>\n");
+				sb.Append(command == null ? "<p>" + WebUtility.HtmlEncode(label) + "</p>\n"
+					: "<p><a href=\"nativeCommand:?" + WebUtility.HtmlEncode(command) + "\">" + WebUtility.HtmlEncode(label) + "</a></p>\n");
 			}
 			return sb.Append("</body></html>\n").ToString();
 		}
@@ -58,8 +60,8 @@ namespace GameServer
 				((string)s["shop_set_key"], "shopDetailCall(" + s["item_key"] + "," + s["shop_set_key"] + "," + s["shop_type"] + "," + s["price"] + "," + Uri.EscapeDataString("Shop") + ")")));
 		}
 
-		// BUY_SHOP_SET: pays price x count in jewels (JEWEL, EXCHANGE) or coins, then gives the set.
-		// result_code 1 when the wallet is short, and a popup that offers the jewel shop or the
+		// BUY_SHOP_SET: pays price x count in jewels (JEWEL, EXCHANGE) or coins, then gives the set and
+		// says so. result_code 1 when the wallet is short, and a popup that offers the jewel shop or the
 		// money shortage page.
 		public static string BuyShopSet(Call call)
 		{
@@ -101,10 +103,13 @@ namespace GameServer
 					got.Add("{" + key + "," + n + "}");
 				}
 			}
-			string command = null;
+			// The player is told: a popup (popUpCommand, after which the love detail shows its present
+			// again: AL_KareRoomLvData.Complete), or pushItemListCall(TEXT,COMMAND,[ITEM_KEY,COUNT]): OK
+			// on the item get screen goes back to the shop.
+			string name = set.TryGetValue("name", out object setName) ? (string)setName : (string)call.Server.Content.Header("item", (string)set["item_key"])["title"];
+			string command = "popUpCommand(OK,NOTICE," + name + " x" + count + " bought.,null)";
 			if (set.TryGetValue("item_get", out object text))
 			{
-				// pushItemListCall(TEXT,COMMAND,[ITEM_KEY,COUNT]): OK on the item get screen goes back to the shop.
 				command = "pushItemListCall(" + text + ",sceneChange(shop." + set["category"] + "),{" + string.Join(",", got) + "})";
 			}
 			return Commands.Reply(call, new Dictionary<string, object> { ["result_code"] = 0 }, objects, command);

@@ -53,7 +53,7 @@ namespace GameServer
 		}
 
 		// execute_takeover: success 1 and result_code 8001 with the key's player_id, takeover_data and
-		// records, then the title; the key is used up. An unknown key: success 0.
+		// records, then the title; the key is used up. An unknown key: success 0, and a popup says so.
 		public static string Execute(Call call)
 		{
 			string key = call["takeover_key"];
@@ -64,7 +64,8 @@ namespace GameServer
 			}
 			if (owner == null)
 			{
-				return Commands.Reply(call, new Dictionary<string, object> { ["success"] = 0, ["result_code"] = 8002, ["player_id"] = 0 });
+				return Commands.Reply(call, new Dictionary<string, object> { ["success"] = 0, ["result_code"] = 8002, ["player_id"] = 0 },
+					command: "popUpCommand(OK,NOTICE,No player has this takeover key.,null)");
 			}
 			owner.TakeoverKey = null;
 			owner.PlayerStatus = 0;

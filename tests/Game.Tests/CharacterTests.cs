@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UnityEngine;
 using Xunit;
 
 /// <summary>J21-J30: character select, profile, character room, presents, love detail, lack alert, quest detail,
@@ -25,6 +26,19 @@ public class CharacterTests
 		return game.Server.Players.Values.Single();
 	}
 
+	/// <summary>Whether the select ring shows the button that calls the function (it moves the others off screen).</summary>
+	static bool Offered(string function)
+	{
+		return Host.Objects.Any(o => o.activeInHierarchy && o.GetComponent<UIButtonMessage>()?.functionName == function && o.transform.localPosition.x > -5000);
+	}
+
+	/// <summary>The links of the last page loaded from the web path.</summary>
+	static List<string> Links(GameRun game, string page)
+	{
+		int from = game.Lines.FindLastIndex(l => l.StartsWith("[web] ") && l.Contains(page));
+		return game.Lines.Skip(from + 1).TakeWhile(l => !l.StartsWith("[web] http")).Where(l => l.StartsWith("[web] link ")).ToList();
+	}
+
 	[Fact]
 	public void ArrowAndSwipeTurnTheRingAndPrologueButtonPlaysPrologueB()
 	{
@@ -33,6 +47,23 @@ public class CharacterTests
 				"until [scene] CharacterSelectRoom", "wait 60", "swipe 100 600 400 600", "wait 30", "click button_mess2", "until full_name=Ren Aoyagi",
 				"wait 30", "click onLeftPressed", "until [scene] CharacterSelectRoom", "wait 60", "click button_mess1", "until [scene] Scene_AdventureMain");
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/play_scenario") && l.Contains("SCN_PROG_B"));
+		}
+	}
+
+	[Fact]
+	public void HaruIsMetInHerStoryAndHerRoomsPagesAreHers()
+	{
+		using (GameRun game = AtSelect()) {
+			game.Play("click button_mess4", "wait 30");
+			Assert.True(Offered("button_mess8") && !Offered("button_mess5"));
+			game.Play("click button_mess8", "until [scene] Scene_KareRoomMain", "until web/character_rendezvous?", "until web/character_detail?", "wait 30");
+			Assert.Equal(new[] { "[web] link nativeCommand:?playScenario(work.GAM_PP.SCN_HARU_01)",
+				"[web] link nativeCommand:?sceneChange(character_love_detail.GAM_PP.CHR_PP_HARU)" }, Links(game, "web/character_detail?"));
+			Assert.All(Links(game, "web/character_rendezvous?"), l => Assert.Contains(".CHR_PP_HARU", l));
+			game.Play("link nativeCommand:?playScenario(work.GAM_PP.SCN_HARU_01)", "until [scene] Scene_AdventureMain");
+			game.Load("CharacterSelectRoom");
+			game.Play("until [scene] CharacterSelectRoom", "wait 60", "click button_mess4", "wait 30");
+			Assert.True(Offered("button_mess5") && !Offered("button_mess8"));
 		}
 	}
 
@@ -111,9 +142,11 @@ public class CharacterTests
 			game.Play("click 0", "until [scene] Scene_KareRoomStatusDetail", "until [wait] off", "wait 40");
 			game.Play(give);
 			game.Play(give);
-			game.Play("click buttonBuyPush", "until [popup] buy / Butter Cookiesを1個", "popup 0", "until [wait] off");
+			game.Play("click buttonBuyPush", "until [popup] buy / Butter Cookiesを1個", "popup 0", "until [popup] notice / Butter Cookies x1 bought.", "popup 0",
+				"until [wait] off", "wait 10");
 			Assert.Equal(950, Player(game).Wallet["coin"]);
 			Assert.Equal(1, Player(game).Items[Cookie].Count);
+			Assert.Contains(game.Tree(), l => l.EndsWith("LV_BASE/button_pre {buttonPrePush}"));
 		}
 	}
 
@@ -137,6 +170,25 @@ public class CharacterTests
 			Assert.Contains(game.Tree(), l => l.EndsWith("/timeNum/anchor/obj [TimeNumInfo2]"));
 			game.Play("click buttonMain(Clone)", "until [scene] Scene_AdventureMain");
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/play_scenario") && l.Contains("SCN_REN_01"));
+		}
+	}
+
+	[Fact]
+	public void StartedQuestCountsFromItsStartAndOnceTheTimeIsUpItsResumeIsOff()
+	{
+		string[] quest = { "click button_mess6", "until [scene] Scene_KareRoomMain", "wait 60",
+			"link nativeCommand:?sceneChange(quest.GAM_PP.CHR_PP_REN.QST_PP_REN_01)", "until [scene] Scene_KareRoomQuestDetail", "until web/quest_detail", "wait 30" };
+		using (GameRun game = AtSelect()) {
+			game.Play(quest);
+			game.Play("click buttonMain(Clone)", "until [scene] Scene_AdventureMain", "wait 30");
+			Player(game).QuestStarts["QST_PP_REN_01"] = Player(game).QuestStarts["QST_PP_REN_01"].AddHours(-61);	// the player started it 61 hours ago
+			game.Load("CharacterSelectRoom");
+			game.Play("until [scene] CharacterSelectRoom", "wait 60");
+			game.Play(quest);
+			Assert.Contains(game.Tree(), l => l.EndsWith("/timeNum/anchor/obj [TimeNumInfo0]"));
+			int plays = game.ServerLines.Count(l => l.Contains("methods/play_scenario"));
+			game.Play("click buttonMain(Clone)", "wait 30");
+			Assert.Equal(plays, game.ServerLines.Count(l => l.Contains("methods/play_scenario")));
 		}
 	}
 

@@ -109,6 +109,7 @@ public class ConfigTests
 			Assert.Equal(2, AL_SaveLoadManager.load_int("pid"));
 			game.Load("Scene_StartRoomName");
 			game.Play("wait 30", "click onButton_hikitugi", "until [web] link", "wait 10",
+				"link nativeCommand:?executionAPI(methods/execute_takeover,takeover_key:TK99999999)", "until [popup] notice / No player has this takeover key.", "popup 0",
 				"link nativeCommand:?inputForm(ASCIICapable,0,0,takeover_key,web%2Ftakeover_input%3Ftakeover_key%3D)", "wait 5",
 				"type TK00000001", "until [web] link nativeCommand:?executionAPI", "wait 10",
 				"link nativeCommand:?executionAPI(methods/execute_takeover,takeover_key:TK00000001)", "until [scene] Scene_StartRoomTitle",

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using Xunit;
 
@@ -24,9 +25,16 @@ public class DebugTests
 			int mails = player.Mails.Count;
 			game.Load("Scene_StartRoomTest");
 			game.Play("wait 10", "click api\\ntest", "wait 2", "click wallet_get", "until \"jewel\":999", "click MAIL\\nADD 10", "wait 30",
+				"click item_get_all", "until \"ITA_PP_SHOES_001\",\"count\":1", "click album_get_all", "until \"VOC_REN_Q01\",\"status\":1",
+				"click chara_love_99999", "until \"love\":99999", "click skip_story_30", "until \"CHR_PP_HARU\",\"status\":1",
 				"click main", "wait 2", "click MY PAGE dev", "until [scene] Scene_WebViewRoom", "until web/dev_index");
 			Assert.Equal(999, player.Wallet["jewel"]);
 			Assert.Equal(mails + 10, player.Mails.Count);
+			Assert.All(Directory.GetDirectories(Path.Combine(game.Server.Content.Dir, "item")), dir => Assert.Equal(1, player.Items[Path.GetFileName(dir)].Count));
+			Assert.Equal(1, (int)AL_ObjectLoad.player_item("ITA_PP_SHOES_001")["count"]);
+			Assert.Contains("GAM_PP/CHR_PP_REN/VOC_REN_Q01", player.AlbumFlags);
+			Assert.Equal(99999, (int)AL_FileManager.Load_json_Selecter("character.status/GAM_PP/CHR_PP_HARU/header.json")["love"]);
+			Assert.True(player.Finished.SetEquals(new[] { "GAM_PP/SCN_REN_01", "GAM_PP/SCN_HARU_01" }));
 		}
 	}
 

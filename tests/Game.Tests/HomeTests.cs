@@ -1,3 +1,5 @@
+using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>J10 my page, J11 bottom tab bar, J12 web view room pages.</summary>
@@ -20,6 +22,30 @@ public class HomeTests
 			game.Play("until /web/mypage", "until [popup] info / " + game.Server.Url + "web/information", "wait 15", "popup 0", "wait 5",
 				"link nativeCommand:?sceneChange(myroom)", "until [scene] Scene_MyRoomMain");
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/check_revision"));
+		}
+	}
+
+	[Fact]
+	public void AContentFileChangedWhileThePlayerIsAwayIsDownloadedAloneOnTheWayBackToTheMyPage()
+	{
+		using (GameRun game = GameRun.NewPlayer()) {
+			string[] skip = { "wait 60", "click menuSprite/button", "wait 30", "click contentObj:5/background/button" };
+			game.Play(skip);	// prologue A played to its end: skipped to the choice, then on
+			game.Play("wait 60", "click 1,Yes. Which way is the school?,");
+			game.Play(skip);
+			game.Play("until [scene] Scene_StartRoomTutorial");
+			game.Load("Scene_WebViewRoom", "KEY_WEBVIEWROOM_TYPE=KEY_WEBVIEWROOM_TYPE_MYPAGE");
+			game.Play("until [popup] info", "wait 15", "popup 0", "wait 5");
+			string added = Path.Combine(game.Server.Content.Dir, "scenario_script", "SCR_HARU_01", "note.txt");
+			try {
+				File.WriteAllText(added, "a new line");
+				int from = game.ServerLines.Count;
+				game.Play("link nativeCommand:?sceneChange(mypage)", "until [scene] Scene_StartRoomCheckRevision", "until /web/mypage");
+				Assert.Equal(new[] { "[server] GET pak/scenario_script.SCR_HARU_01.pak" }, game.ServerLines.Skip(from).Where(l => l.Contains("GET pak/")));
+				Assert.True(AL_FileManager.Exists("scenario_script/SCR_HARU_01/note.txt"));
+			} finally {
+				File.Delete(added);
+			}
 		}
 	}
 

@@ -32,7 +32,7 @@ public class ShopTests
 			GameServer.Player player = game.Server.Players.Values.Single();
 			game.Play("click button:2/button/button", "until category=COIN",
 				"link nativeCommand:?buyCheck(SET_PP_COIN_500,500%20Money,EXCHANGE,10,0)", "until [popup] buy / 500 Money", "popup 0",
-				"until [wait] off", "wait 10");
+				"until [popup] notice / 500 Money x1 bought.", "popup 0", "wait 10");
 			Assert.Equal("40", Bar(game, "number_Jewel"));
 			game.Play("click button:4/button/button", "until category=HAIR",
 				"link nativeCommand:?shopDetailCall(ITA_PP_HAIR_002,SET_PP_HAIR_002,COIN,300,Shop)", "until [scene] Scene_ShopRoomAvatarDetail",

@@ -53,7 +53,7 @@ public class StartUpTests
 			game.Play("wait 30", Tick, Agree, "until [scene] Scene_StartRoomTitle", "wait 30", "touch 360 640",
 				"until [scene] Scene_AdventureMain");
 			Assert.True(AL_FileManager.Exists("scenario_script/SCR_PROG_A/script.txt"));
-			Assert.Contains("\"scenario_script.SCR_PROG_A\":1", AL_SaveLoadManager.load_string("api_revision"));
+			Assert.Contains("\"scenario_script.SCR_PROG_A\":" + game.Server.Content.Packages["scenario_script.SCR_PROG_A"].Revision, AL_SaveLoadManager.load_string("api_revision"));
 			Assert.Contains(game.Lines, l => l.Contains("playADV%28SCN_PROG_A"));
 
 			int gets = game.ServerLines.FindAll(l => l.Contains("GET pak/")).Count;
