@@ -569,8 +569,8 @@ public class AL_AddOnCheck : MonoBehaviour , AL_webapi_UserDataDelegate {
 				break;
 
 			case AL_webapi_url.TYPE.BUY_JEWEL:
-				// The id is read from the request hash, not the reply.
-				string addon_id_buyjewel			= (string)s.hash["addon_id"];
+				// The id is read from the reply: the request carries only the log.
+				string addon_id_buyjewel			= (string)h["addon_id"];
 				AL_AddOn.Instance.finish(addon_id_buyjewel);
 				if (AL_webapi_Command.Instance.CommandActionCheck () != URL_Scheme.Command_Type.no) {
 					AL_webapi_Command.Instance.CommandAction ();

@@ -43,7 +43,7 @@ namespace UnityEngine
 			}
 		}
 
-		static void Set(string key, object value) { Values[key] = value; Save(); }
+		static void Set(string key, object value) { if (value == null) Values.Remove(key); else Values[key] = value; Save(); }	// a null string clears the key
 		static T Get<T>(string key, T defaultValue) { object v; return Values.TryGetValue(key, out v) && v is T ? (T)v : defaultValue; }
 
 		public static void SetInt(string key, int value) { Set(key, value); }

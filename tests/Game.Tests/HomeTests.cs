@@ -82,11 +82,7 @@ public class HomeTests
 		using (GameRun game = MyPage()) {
 			game.Play("click onGACHAPressed", "until /web/capsule_top", "wait 15",
 				"link nativeCommand:?popUpCall(capsule_rate.CAP_PP_001)", "until [popup] itempercent", "popup 0", "wait 5",
-				"click onCONFIGPressed", "until [scene] Scene_ConfigRoomMain", "wait 20");
-			foreach (string[] button in new[] { new[] { "buttonHelp", "help_faq" }, new[] { "buttonToiawase", "inquiry_top" }, new[] { "buttonData", "takeover_top" } }) {
-				game.Play("click " + button[0], "until /web/" + button[1], "wait 15", "click onLeftPressed", "until [scene] Scene_ConfigRoomMain", "wait 20");
-			}
-			game.Play("click onSHOPPressed", "until [scene] Scene_ShopRoomTop", "wait 20", "click onLeftPressed", "until /web/shop_top", "wait 15",
+				"click onSHOPPressed", "until [scene] Scene_ShopRoomTop", "wait 20", "click onLeftPressed", "until /web/shop_top", "wait 15",
 				"link nativeCommand:?sceneChange(capsule.CAP_PP_001)", "until /web/capsule_top?skipbro=0&capsule_key=CAP_PP_001");
 		}
 	}

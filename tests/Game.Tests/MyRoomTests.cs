@@ -18,16 +18,12 @@ public class MyRoomTests
 	}
 
 	[Fact]
-	public void RoomIsTitledWithThePlayersNamesAndItsMenuLeadsToTheRooms()
+	public void RoomShowsTheStatusSumsOfTheWornItems()
 	{
-		using (GameRun game = GameRun.NewPlayer()) {
-			game.Load("Scene_StartRoomName");
-			game.Play("wait 30", "click NamePlayer1", "wait 5", "type 佐藤", "wait 5", "click NamePlayer2", "wait 5", "type 花子", "wait 5",
-				"click onButton_name", "until [popup] namecheck", "popup 0", "until [scene] Scene_AdventureMain");
-			game.Load("Scene_MyRoomMain");
-			game.Play("wait 30");
-			Assert.Equal("佐藤 花子の部屋", game.Shown("menuHeader/anchor/title"));
-			game.Play(Menu, "wait 20", "click contentObj:0/background/button", "until [scene] Scene_MyRoomClosetTop");
+		using (GameRun game = InMyRoom()) {
+			const string digit = "/anchor/obj [AL_NumberSpriteInfo_StatusBar";
+			Assert.Equal("1201", string.Concat(game.Tree().Where(l => l.Contains(digit)).Select(l => l.Substring(l.IndexOf(digit) + digit.Length).TrimEnd(']'))));
+			// beauty, cute, sexy, clean: the hair's 1,1,0,0 and the blazer's 0,1,0,1
 		}
 	}
 

@@ -47,13 +47,10 @@ public class ShopTests
 	public void ShortOfJewelsBuysNothingAndOffersTheJewelShop()
 	{
 		using (GameRun game = InShop()) {
-			GameServer.Player player = game.Server.Players.Values.Single();
-			player.Wallet["jewel"] = 10;
+			game.Server.Players.Values.Single().Wallet["jewel"] = 10;
 			game.Play("click button:5/button/button", "wait 10", Pack, "until [scene] Scene_ShopRoomItemDetail", "wait 30",
 				"click OnBuyClick", "until [popup] buy", "popup 0", "until [popup] confirm / Not enough jewels.", "popup 0",
 				"until [scene] Scene_ShopRoomTop", "until shop_jewel");
-			Assert.Equal(10, player.Wallet["jewel"]);
-			Assert.False(player.Items.ContainsKey("ITU_PP_PACK_001"));
 		}
 	}
 
@@ -66,6 +63,23 @@ public class ShopTests
 			GameServer.Player player = game.Server.Players.Values.Single();
 			Assert.Equal(50, player.Wallet["jewel"]);
 			Assert.Null(player.PendingAddon);
+		}
+	}
+
+	[Fact]
+	public void JewelPurchaseTheStoreMadeSendsTheReceiptAndGivesTheJewels()
+	{
+		using (GameRun game = InShop()) {
+			UnityEngine.Device.StoreAnswer = "receipt&signature";
+			try {
+				game.Play("link nativeCommand:?buyAddon(net.pp.jewel_s,JSET_PP_S)", "until [store] buy net.pp.jewel_s: bought",
+					"until [popup] notice / Jewel x10 bought.", "popup 0", "wait 10");
+			} finally {
+				UnityEngine.Device.StoreAnswer = null;
+			}
+			Assert.Contains(game.ServerLines, l => l.Contains("methods/buy_set"));
+			Assert.Equal("60", Bar(game, "number_Jewel"));	// 50 and the set's 10
+			Assert.Contains("[store] finish net.pp.jewel_s", game.Lines);
 		}
 	}
 

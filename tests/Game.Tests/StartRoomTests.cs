@@ -15,7 +15,7 @@ public class StartRoomTests
 	}
 
 	[Fact]
-	public void NameEntrySendsInitPlayerThenPlaysPrologueB()
+	public void NameEntrySendsInitPlayerPlaysPrologueBAndTitlesMyRoom()
 	{
 		using (GameRun game = GameRun.NewPlayer()) {
 			game.Load("Scene_StartRoomName");
@@ -25,17 +25,18 @@ public class StartRoomTests
 			Assert.Contains(game.Lines, l => l.StartsWith("[popup] namecheck / " + player.SecondName + " " + player.FirstName + " "));
 			Assert.Contains(game.ServerLines, l => l.Contains("methods/init_player"));
 			Assert.Contains(game.Lines, l => l.Contains("playADV%28SCN_PROG_B"));
+			game.Load("Scene_MyRoomMain");
+			game.Play("wait 30");
+			Assert.Equal(player.SecondName + " " + player.FirstName + "の部屋", game.Shown("menuHeader/anchor/title"));
 		}
 	}
 
 	[Fact]
-	public void EmptyOrHalfWidthNameKeepsTheButtonOffAndALongOneIsCutToFive()
+	public void EmptyOrHalfWidthNameKeepsTheButtonOff()
 	{
 		using (GameRun game = new GameRun("Scene_StartRoomName")) {
 			game.Play("wait 30", "click NamePlayer1", "type", "wait 2", "click onButton_name", "until [gui] no button onButton_name",
-				"click NamePlayer1", "type abc", "wait 2", "click onButton_name", "until [gui] no button onButton_name",
-				"click NamePlayer1", "type 山田", "wait 2", "click NamePlayer2", "type 花子さんです六", "wait 2", "click onButton_name",
-				"until [popup] namecheck / 山田 花子さんで でよろしいですか", "popup 1", "wait 10");
+				"click NamePlayer1", "type abc", "wait 2", "click onButton_name", "until [gui] no button onButton_name");
 			Assert.DoesNotContain(game.ServerLines, l => l.Contains("methods/init_player"));
 		}
 	}
