@@ -101,7 +101,7 @@ public class Runner
 		return path;
 	}
 
-	/// <summary>Prints the active objects with their label text and sprite names.</summary>
+	/// <summary>Prints the active objects with their label text and sprite names (an alpha below 1, moving in the last frame).</summary>
 	void Tree()
 	{
 		foreach (GameObject obj in Host.Objects.Where(o => o.activeInHierarchy)) {
@@ -109,7 +109,8 @@ public class Runner
 			TextMesh text = obj.GetComponent<TextMesh>();
 			if (text != null) line += " \"" + text.text + "\"";
 			UISprite sprite = obj.GetComponent<UISprite>();
-			if (sprite != null) line += " [" + sprite.spriteName + (sprite.enabled ? "" : " off") + "]";
+			if (sprite != null) line += " [" + sprite.spriteName + (sprite.enabled ? "" : " off")
+				+ (sprite.color.a < 1 ? " alpha " + sprite.color.a.ToString("0.##", CultureInfo.InvariantCulture) : "") + (Host.Moving(obj.transform) ? " moving" : "") + "]";
 			UIButtonMessage message = obj.GetComponent<UIButtonMessage>();
 			if (message != null) line += " {" + message.functionName + "}";
 			Host.Print(line);

@@ -27,6 +27,9 @@ namespace UnityEngine
 			if (Printed != null) Printed(line);
 		}
 
+		/// <summary>True when the object or one it hangs under moved in the last frame (a slide, a shake).</summary>
+		public static bool Moving(Transform t) { return t != null && (t.movedFrame == FrameCount || Moving(t.parent)); }
+
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; }
 		public static void Touch(float x, float y) { Input.pending = new Vector2(x, y); }

@@ -277,10 +277,11 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public void Play() { }
-		public void Play(ulong delay) { }
-		public void PlayOneShot(AudioClip clip) { }
-		public void Stop() { }
+		bool played;	// nothing is heard: a stop of a played source is printed
+		public void Play() { played = true; }
+		public void Play(ulong delay) { played = true; }
+		public void PlayOneShot(AudioClip clip) { played = true; }
+		public void Stop() { if (played) Host.Print("[sound] " + gameObject.name + " stops"); played = false; }
 	}
 
 	public enum TextAnchor { }

@@ -10,8 +10,14 @@ namespace UnityEngine
 	{
 		internal readonly List<Transform> children = new List<Transform>();
 		Transform parentValue;
+		Vector3 localPositionValue;
+		internal int movedFrame = -1;	// the frame its local position last changed (Host.Moving)
 
-		public Vector3 localPosition { get; set; }
+		public Vector3 localPosition
+		{
+			get { return localPositionValue; }
+			set { if (!value.Equals(localPositionValue)) movedFrame = Host.FrameCount; localPositionValue = value; }
+		}
 		public Vector3 localScale { get; set; } = Vector3.one;
 		public Quaternion localRotation { get; set; } = Quaternion.identity;
 

@@ -204,7 +204,7 @@ public class CharacterTests
 			game.Play("until [scene] Scene_KareRoomLackAlert", "wait 30",
 				"link nativeCommand:?playSerialAnimation(sceneChange(mypage),{{ITP_PP_COOKIE_001,2,null,ANM_PP_GET}})",
 				"until [scene] Scene_AnimeRoom", "until [movie] data/movietexture/MOV_PP_GET/movie.ogg", "wait 15");
-			Assert.Contains(game.Tree(), l => l.EndsWith("/ctrlObject/New Game Object [AutoCreateSprite]"));
+			Assert.Contains(game.Tree(), l => l.Contains("/ctrlObject/New Game Object [AutoCreateSprite"));
 			Assert.DoesNotContain("[scene] Scene_WebViewRoom", game.Lines);
 			game.Play("until [scene] Scene_WebViewRoom", "until web/mypage");
 		}

@@ -1,5 +1,5 @@
 // Stand-ins for UnityEngine's Handheld (vibration, full-screen movie) and its movie enums, and
-// the old iPhoneSettings device facts: plain, the movie is only printed.
+// the old iPhoneSettings device facts: plain, the vibration and the movie are only printed.
 namespace UnityEngine
 {
 	public enum FullScreenMovieControlMode { CancelOnInput = 2 }
@@ -8,7 +8,7 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static void Vibrate() { }
+		public static void Vibrate() { Host.Print("[vibrate]"); }
 
 		/// <summary>Unity's call returns when the movie ends; here it ends at once.</summary>
 		public static void PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode, FullScreenMovieScalingMode scalingMode)
