@@ -326,6 +326,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
             commandFade(data, true);
             break;
 
+        case AL_SFR_S_Command.TABLE.BLACK_OUT:
         case AL_SFR_S_Command.TABLE.FADE_OUT:
             commandFade(data, false);
             break;

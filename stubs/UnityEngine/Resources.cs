@@ -83,6 +83,7 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		public AudioClip() { name = ""; }	// a clip made at run time (WWW) has an empty name, never null
 		public bool isReadyToPlay { get { return true; } }
 		public float length { get { return 0; } }
 	}

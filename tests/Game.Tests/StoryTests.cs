@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -62,8 +63,114 @@ public class StoryTests
 				"until [scene] Scene_AdventureMain", "wait 120", "tree");
 			Assert.Equal("Can I stay?", Drawn(game, "ButtonBase/1,Can I stay?,/Text"));
 
-			game.Play("click 1,Can I stay?,", "wait 60", Touch, "wait 60", Touch, "wait 60", Touch, "wait 60", Touch, "until [scene] Scene_KareRoomMain");
+			game.Play("click 1,Can I stay?,", "wait 60", Menu, "wait 30", "click contentObj:0/background/button", "until [scene] Scene_KareRoomMain");
 			Assert.False(AdventureSaveLoadManager.checkSavedata("CHR_PP_REN", "SCN_REN_01"));
+		}
+	}
+
+	/// <summary>Taps (first the given tap; a tap on text still being drawn only finishes it) until the script runs the command.</summary>
+	static void TapTo(GameRun game, string command, string first = Touch)
+	{
+		string line = "{COMMAND_TYPE} : {" + command + "}";
+		int from = game.Lines.Count;
+		for (int frame = 0; frame < 150 && game.Lines.IndexOf(line, from) < 0; frame++) game.Play(frame % 30 > 0 ? "#" : frame > 0 ? Touch : first, "wait 1");
+		Assert.Contains(line, game.Lines.Skip(from));
+	}
+
+	/// <summary>A `tree` line of the sprite object with these marks after its sprite name ("" none, " moving", " alpha 0").</summary>
+	static System.Predicate<string> Sprite(string obj, string marks)
+	{
+		return l => Regex.IsMatch(l, "/" + Regex.Escape(obj) + @" \[[^ \]]*" + marks + @"\]$");
+	}
+
+	/// <summary>The `tree` of each of the frames to come.</summary>
+	static List<string> Watch(GameRun game, int frames)
+	{
+		List<string> trees = new List<string>();
+		for (int i = 0; i < frames; i++) {
+			game.Play("wait 1");
+			trees.AddRange(game.Tree());
+		}
+		return trees;
+	}
+
+	/// <summary>J6, J30: the commands the prologues do not use, in Ren's and Haru's stories: each one's effect shows in
+	/// what the start prints or in its tree, and each story goes on to its end.</summary>
+	[Fact]
+	public void RenAndHaruStoriesPlayEveryOtherCommandOfTheScriptLanguage()
+	{
+		using (GameRun game = GameRun.NewPlayer()) {
+			int from = game.Lines.Count;
+			game.Load("CharacterSelectRoom");
+			game.Play("until [scene] CharacterSelectRoom", "wait 60", "click button_mess6", "until [scene] Scene_KareRoomMain", "wait 60",
+				"link nativeCommand:?playScenario(work.GAM_PP.SCN_REN_01)", "until {COMMAND_TYPE} : {LIVE2D}", "wait 30");
+			List<string> tree = game.Tree();
+			Assert.Contains(tree, l => l.EndsWith("/Live2DModelObject"));	// LIVE2D
+			Assert.Contains(tree, l => l.EndsWith("AL_AudioSource__bgm__BGM_PP_ROOFTOP"));	// BGM
+			TapTo(game, "SELECT_START");
+			TapTo(game, "NUMBER", "click 1,Can I stay?,");
+			game.Play("until {COMMAND_TYPE} : {VOICE}", "wait 5");
+			Assert.Contains(game.Tree(), l => l.EndsWith("AL_AudioSource__VOICE_REN_01"));	// VOICE
+			TapTo(game, "GO_TO");
+			game.Play("until {COMMAND_TYPE} : {STILL}", "wait 10");
+			tree = game.Tree();
+			Assert.Contains(tree, l => l.Contains("/root/still ["));	// STILL
+			Assert.Contains(tree, l => l.EndsWith("AL_AudioSource__SE_PP_BELL"));	// SE
+			TapTo(game, "SE_STOP");
+			game.Play("wait 10");
+			Assert.Contains("[sound] AudioSource__bell stops", game.Lines);	// SE_STOP
+			Assert.DoesNotContain(game.Tree(), l => l.Contains("/root/still "));	// STILL_DELETE
+			TapTo(game, "IMAGE");
+			game.Play("wait 10");
+			tree = game.Tree();
+			Assert.Contains(tree, l => l.Contains("/root/plane ["));	// IMAGE
+			Assert.Contains(tree, l => l.Contains("/root/sparkle [sprite:"));	// EFFECT
+			TapTo(game, "QUAKE");
+			game.Play("wait 10");
+			tree = game.Tree();
+			Assert.Contains(tree, Sprite("root/bg", " moving"));	// QUAKE
+			Assert.DoesNotContain(tree, l => l.Contains("/root/plane ") || l.Contains("/root/sparkle "));	// IMAGE_DELETE, EFFECT_DELETE
+			TapTo(game, "QUAKE_STOP");
+			game.Play("wait 5");
+			Assert.Contains(game.Tree(), Sprite("root/bg", ""));	// QUAKE_STOP
+			TapTo(game, "MOVIE");
+			game.Play("until [movie] data/movietexture/MOV_PP_GET/movie.ogg", "wait 15");	// MOVIE: the animation plays, then the story goes on
+			Assert.Contains(game.Tree(), l => l.Contains("/ctrlObject/New Game Object [AutoCreateSprite"));
+			game.Play("wait 90");
+			Assert.Equal("A cookie, still warm.", game.Shown("MainTextView"));
+			TapTo(game, "LIVE2D_DELETE");
+			game.Play("wait 40");
+			Assert.DoesNotContain(game.Tree(), l => l.EndsWith("/Live2DModelObject"));	// LIVE2D_DELETE
+			Assert.Contains("[sound] AudioSource__bgm stops", game.Lines);	// BGM_STOP
+			TapTo(game, "END");
+			game.Play("until [scene] Scene_KareRoomMain", "wait 60", "link nativeCommand:?playScenario(work.GAM_PP.SCN_HARU_01)", "until {COMMAND_TYPE} : {CHARA}");
+			TapTo(game, "SELECT_START");
+			TapTo(game, "NUMBER", "click 1,Let us walk.,");
+			game.Play("until [vibrate]");	// VIBRATION
+			TapTo(game, "CHECK_NUM_NUM");
+			game.Play("until {COMMAND_TYPE} : {FADE_OUT}");	// CHECK_NUM_NUM jumps over the taxi
+			tree = Watch(game, 45);
+			Assert.Contains(tree, Sprite("FADE_ACTIVE", ""));	// FADE_OUT
+			tree = game.Tree();
+			Assert.Contains(tree, Sprite("FADE_ACTIVE", " alpha 0"));	// FADE_IN
+			Assert.DoesNotContain(tree, l => l.Contains("/root/haru ") || l.Contains("/root/bg "));	// CHARA_DELETE, BG_DELETE
+			TapTo(game, "TRANSITION");
+			tree = Watch(game, 45);
+			Assert.Contains(tree, Sprite("screen1", " moving"));	// TRANSITION
+			Assert.Contains(tree, Sprite("TextWindow", " moving"));	// QUAKE of all the screen
+			TapTo(game, "WINDOW_VIEW");
+			tree = Watch(game, 60);
+			Assert.Contains(tree, Sprite("TextWindow", " alpha 0"));	// WINDOW_VIEW
+			Assert.Equal(2, game.Lines.Skip(from).Count(l => l == "[vibrate]"));	// VIBRATION after a wait
+			Assert.Contains(game.Tree(), Sprite("TextWindow", ""));
+			TapTo(game, "BLACK_OUT");
+			tree = Watch(game, 30);
+			Assert.Contains(tree, Sprite("FADE_NON_ACTIVE", ""));	// BLACK_OUT
+			Assert.Contains(tree, Sprite("screen0", " moving"));	// TRANSITION_RULE
+			Assert.DoesNotContain(game.Tree(), l => l.Contains("/root/haru "));	// ALL_DELETE
+			TapTo(game, "END");
+			game.Play("until [scene] Scene_KareRoomMain");
+			Assert.DoesNotContain(game.Lines.Skip(from), l => l.StartsWith("[exception]"));
 		}
 	}
 }
