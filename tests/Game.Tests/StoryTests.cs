@@ -155,9 +155,10 @@ public class StoryTests
 			Assert.Contains(tree, Sprite("FADE_ACTIVE", " alpha 0"));	// FADE_IN
 			Assert.DoesNotContain(tree, l => l.Contains("/root/haru ") || l.Contains("/root/bg "));	// CHARA_DELETE, BG_DELETE
 			TapTo(game, "TRANSITION");
-			tree = Watch(game, 45);
-			Assert.Contains(tree, Sprite("screen1", " moving"));	// TRANSITION
-			Assert.Contains(tree, Sprite("TextWindow", " moving"));	// QUAKE of all the screen
+			tree = Watch(game, 10);
+			Assert.Contains(tree, Sprite("screen1", " moving"));	// TRANSITION: the back screen slides in, the rest stays
+			Assert.DoesNotContain(tree, Sprite("TextWindow", " moving"));
+			Assert.Contains(Watch(game, 35), Sprite("TextWindow", " moving"));	// QUAKE of all the screen
 			TapTo(game, "WINDOW_VIEW");
 			tree = Watch(game, 60);
 			Assert.Contains(tree, Sprite("TextWindow", " alpha 0"));	// WINDOW_VIEW
