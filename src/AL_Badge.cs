@@ -120,9 +120,6 @@ public class AL_Badge : MonoBehaviour
 			m_color = value;
 			updateView();
 		}
-		get{
-			return m_color;
-		}
 	}
 
 	public int number

@@ -23,12 +23,8 @@ public class AL_LAppModelWrapperBase : MonoBehaviour
 	Hashtable			m_motionTable	= new Hashtable();			// path -> Live2DMotion
 	List<string>		m_idleMotionList = new List<string>();
 	int					m_idleNo		= 0;
-	string				m_defaultMotPath;
 	bool				m_idleMotRandomFlg = false;
 	int					m_nowActionIndex = -1;
-	char[]				m_physicsData;
-	char[]				m_poseData;
-	float				m_scale			= 1.0f;
 
 	void Update()
 	{
@@ -62,10 +58,13 @@ public class AL_LAppModelWrapperBase : MonoBehaviour
 		}
 	}
 
+	/// <summary>
+	/// The default motion, the physics, the pose and the scale are the renderer's, which draws
+	/// nothing here: they are taken and not kept. The idle list is what plays.
+	/// </summary>
 	public string DefaultMotPath
 	{
-		get{ return m_defaultMotPath; }
-		set{ m_defaultMotPath = value; }
+		set{}
 	}
 
 	/// <summary>
@@ -73,7 +72,6 @@ public class AL_LAppModelWrapperBase : MonoBehaviour
 	/// </summary>
 	public bool IdleMotRandomFlg
 	{
-		get{ return m_idleMotRandomFlg; }
 		set{ m_idleMotRandomFlg = value; }
 	}
 
@@ -145,17 +143,14 @@ public class AL_LAppModelWrapperBase : MonoBehaviour
 
 	public void setPhysicsData(char[] data)
 	{
-		m_physicsData = data;
 	}
 
 	public void setPoseData(char[] data)
 	{
-		m_poseData = data;
 	}
 
 	public void setScale(float scale)
 	{
-		m_scale = scale;
 	}
 
 	public float getCanvasWidth()

@@ -22,16 +22,22 @@ public static class Program
 			}
 		}
 		Setup(Root(), data, server);
-		foreach (string pair in sceneData) {
-			int eq = pair.IndexOf('=');
-			AL_SceneManager.Instance.setSceneData(pair.Substring(0, eq), pair.Substring(eq + 1));
-		}
-		Application.LoadLevel(scene);
+		Load(scene, sceneData);
 		Runner runner = new Runner();
 		string line;
 		while ((line = Console.ReadLine()) != null && runner.Run(line)) {
 		}
 		return runner.Failed ? 1 : 0;
+	}
+
+	/// <summary>Loads the scene with the data the scene before it would hand it (KEY=VALUE pairs).</summary>
+	public static void Load(string scene, IEnumerable<string> sceneData)
+	{
+		foreach (string pair in sceneData) {
+			int eq = pair.IndexOf('=');
+			AL_SceneManager.Instance.setSceneData(pair.Substring(0, eq), pair.Substring(eq + 1));
+		}
+		Application.LoadLevel(scene);
 	}
 
 	/// <summary>The checkout's root: the first folder holding Resources/ above the working folder or the program.</summary>

@@ -81,9 +81,11 @@ public static class Scenes
 		GameObject camera = Child(root, "Camera");
 		camera.AddComponent<Camera>();
 		Child(Child(camera, "Anchor"), "Panel").AddComponent<UIPanel>();
-		if (TestTexts.TryGetValue(manager, out string text)) new GameObject(text, typeof(TextMesh));
+		string text;
+		if (TestTexts.TryGetValue(manager, out text)) new GameObject(text, typeof(TextMesh));
 		Component room = new GameObject(manager).AddComponent(manager);
-		if (room is Test_AL_RoomManager_Text t) {	// its scene file links the scenario, the text view and the tap button
+		Test_AL_RoomManager_Text t = room as Test_AL_RoomManager_Text;
+		if (t != null) {	// its scene file links the scenario, the text view and the tap button
 			t.m_ScenarioObj = new GameObject("Scenario", typeof(AL_Scenario));
 			t.m_scenarioTextView = new GameObject("ScenarioTextView").AddComponent<AL_ScenarioTextView>();
 			UIButtonMessage tap = new GameObject("Button", typeof(BoxCollider)).AddComponent<UIButtonMessage>();

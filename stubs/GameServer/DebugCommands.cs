@@ -21,9 +21,9 @@ namespace GameServer
 		public static string SetPlayerData(Call call)
 		{
 			Player p = call.Player;
-			foreach (var (field, key) in new[] { ("work_point", "work_point"), ("jewel_count", "jewel"), ("coin_count", "coin"), ("ticket_count", "ticket") })
+			foreach (string[] pair in new[] { new[] { "work_point", "work_point" }, new[] { "jewel_count", "jewel" }, new[] { "coin_count", "coin" }, new[] { "ticket_count", "ticket" } })
 			{
-				if (int.TryParse(call[field], out int value)) p.Wallet[key] = value;
+				if (int.TryParse(call[pair[0]], out int value)) p.Wallet[pair[1]] = value;
 			}
 			return Commands.Reply(call, objects: new List<object> { p.WalletRecord() });
 		}
@@ -69,11 +69,11 @@ namespace GameServer
 			var objects = new List<object>();
 			foreach (string chara in Characters(call))
 			{
-				foreach (var (kind, key) in CharacterRoom.AlbumKeys(call.Server.Content, game, chara).Where(a => Names(call, "album_type", a.Kind) && Names(call, "album_key", a.Key)))
+				foreach (var album in CharacterRoom.AlbumKeys(call.Server.Content, game, chara).Where(a => Names(call, "album_type", a.Kind) && Names(call, "album_key", a.Key)))
 				{
-					if (call["open_status"] == "1") p.AlbumFlags.Add(game + "/" + chara + "/" + key);
-					else p.AlbumFlags.Remove(game + "/" + chara + "/" + key);
-					objects.Add(CharacterRoom.AlbumRecord(p, game, chara, kind, key));
+					if (call["open_status"] == "1") p.AlbumFlags.Add(game + "/" + chara + "/" + album.Key);
+					else p.AlbumFlags.Remove(game + "/" + chara + "/" + album.Key);
+					objects.Add(CharacterRoom.AlbumRecord(p, game, chara, album.Kind, album.Key));
 				}
 			}
 			return Commands.Reply(call, objects: objects);

@@ -54,8 +54,10 @@ namespace GameServer
 		// Reads a data file into Dictionary<string, object> / List<object> / int / string / null.
 		public static object Read(string text)
 		{
-			using var doc = JsonDocument.Parse(text, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip });
-			return From(doc.RootElement);
+			using (JsonDocument doc = JsonDocument.Parse(text, new JsonDocumentOptions { CommentHandling = JsonCommentHandling.Skip }))
+			{
+				return From(doc.RootElement);
+			}
 		}
 
 		static object From(JsonElement e)

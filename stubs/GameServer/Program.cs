@@ -3,8 +3,17 @@
 using System;
 using System.Threading;
 
-int port = args.Length > 0 ? int.Parse(args[0]) : 0;
-var server = args.Length > 1 ? GameServer.Server.Start(port, args[1]) : GameServer.Server.Start(port);
-server.Log = Console.WriteLine;
-Console.WriteLine("[server] listening on " + server.Url);
-Thread.Sleep(Timeout.Infinite);
+namespace GameServer
+{
+	static class Program
+	{
+		static void Main(string[] args)
+		{
+			int port = args.Length > 0 ? int.Parse(args[0]) : 0;
+			Server server = args.Length > 1 ? Server.Start(port, args[1]) : Server.Start(port);
+			server.Log = Console.WriteLine;
+			Console.WriteLine("[server] listening on " + server.Url);
+			Thread.Sleep(Timeout.Infinite);
+		}
+	}
+}

@@ -32,9 +32,9 @@ namespace GameServer
 		public readonly Dictionary<int, Player> Players = new Dictionary<int, Player>();
 		public Action<string> Log = s => { };
 
-		HttpListener listener;
-		Thread thread;
-		int lastPlayerId;
+		HttpListener m_listener;
+		Thread m_thread;
+		int m_lastPlayerId;
 
 		public static Server Start(int port)
 		{
@@ -51,26 +51,26 @@ namespace GameServer
 				probe.Stop();
 			}
 			var server = new Server { Port = port, Content = new Content(dataDir) };
-			server.listener = new HttpListener();
-			server.listener.Prefixes.Add(server.Url);
-			server.listener.Start();
-			server.thread = new Thread(server.Run) { IsBackground = true, Name = "GameServer" };
-			server.thread.Start();
+			server.m_listener = new HttpListener();
+			server.m_listener.Prefixes.Add(server.Url);
+			server.m_listener.Start();
+			server.m_thread = new Thread(server.Run) { IsBackground = true, Name = "GameServer" };
+			server.m_thread.Start();
 			return server;
 		}
 
 		public void Stop()
 		{
-			listener.Stop();
-			listener.Close();
-			thread.Join();
+			m_listener.Stop();
+			m_listener.Close();
+			m_thread.Join();
 		}
 
 		public Player NewPlayer()
 		{
 			lock (Players)
 			{
-				var p = new Player(++lastPlayerId, Content.NewPlayer);
+				var p = new Player(++m_lastPlayerId, Content.NewPlayer);
 				Players[p.Id] = p;
 				return p;
 			}
@@ -86,7 +86,7 @@ namespace GameServer
 					p = new Player(id, Content.NewPlayer);
 					Players[id] = p;
 					// int.MaxValue is the client's "no player saved" (AL_SaveLoadManager.load_int).
-					if (id != int.MaxValue) lastPlayerId = Math.Max(lastPlayerId, id);
+					if (id != int.MaxValue) m_lastPlayerId = Math.Max(m_lastPlayerId, id);
 				}
 				return p;
 			}
@@ -97,7 +97,7 @@ namespace GameServer
 			while (true)
 			{
 				HttpListenerContext ctx;
-				try { ctx = listener.GetContext(); }
+				try { ctx = m_listener.GetContext(); }
 				catch (HttpListenerException) { return; }
 				catch (ObjectDisposedException) { return; }
 				try

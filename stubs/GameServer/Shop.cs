@@ -17,7 +17,11 @@ namespace GameServer
 
 		static Dictionary<string, object> Data(Call call)
 		{
-			return s_data ??= (Dictionary<string, object>)Json.Read(File.ReadAllText(Path.Combine(call.Server.Content.Dir, "shop.json")));
+			if (s_data == null)
+			{
+				s_data = (Dictionary<string, object>)Json.Read(File.ReadAllText(Path.Combine(call.Server.Content.Dir, "shop.json")));
+			}
+			return s_data;
 		}
 
 		static IEnumerable<Dictionary<string, object>> List(Call call, string key)
@@ -30,10 +34,10 @@ namespace GameServer
 		public static string Page(string title, IEnumerable<(string label, string command)> links)
 		{
 			var sb = new StringBuilder("<html><body><h1>" + WebUtility.HtmlEncode(title) + "</h1>\n");
-			foreach (var (label, command) in links)
+			foreach (var link in links)
 			{
-				sb.Append(command == null ? "<p>" + WebUtility.HtmlEncode(label) + "</p>\n"
-					: "<p><a href=\"nativeCommand:?" + WebUtility.HtmlEncode(command) + "\">" + WebUtility.HtmlEncode(label) + "</a></p>\n");
+				sb.Append(link.command == null ? "<p>" + WebUtility.HtmlEncode(link.label) + "</p>\n"
+					: "<p><a href=\"nativeCommand:?" + WebUtility.HtmlEncode(link.command) + "\">" + WebUtility.HtmlEncode(link.label) + "</a></p>\n");
 			}
 			return sb.Append("</body></html>\n").ToString();
 		}

@@ -35,7 +35,10 @@ namespace GameServer
 		public static string Create(Call call)
 		{
 			Player p = call.Player;
-			p.TakeoverKey ??= "TK" + p.Id.ToString("D8");
+			if (p.TakeoverKey == null)
+			{
+				p.TakeoverKey = "TK" + p.Id.ToString("D8");
+			}
 			p.TakeoverData = call["takeover_data"];
 			p.PlayerStatus = 1;
 			return Commands.Reply(call, new Dictionary<string, object> { ["takeover_key"] = p.TakeoverKey, ["result_code"] = 0 },

@@ -5,8 +5,8 @@ using UnityEngine;
 
 public static class NGUIHost
 {
-	static GameObject sLastClick;
-	static int sLastFrame = -100;
+	static GameObject s_lastClick;
+	static int s_lastFrame = -100;
 
 	/// <summary>Where the finger pressed, in the pressed object's own space: a tap hits the middle of its collider.</summary>
 	public static Vector3 PressPoint;
@@ -35,13 +35,13 @@ public static class NGUIHost
 		go.SendMessage("OnPress", true);
 		go.SendMessage("OnPress", false);
 		go.SendMessage("OnClick", null);
-		if (sLastClick == go && Host.FrameCount - sLastFrame <= 8)
+		if (s_lastClick == go && Host.FrameCount - s_lastFrame <= 8)
 		{
 			go.SendMessage("OnDoubleClick", null);
-			sLastClick = null;
+			s_lastClick = null;
 			return;
 		}
-		sLastClick = go;
-		sLastFrame = Host.FrameCount;
+		s_lastClick = go;
+		s_lastFrame = Host.FrameCount;
 	}
 }

@@ -14,18 +14,18 @@ using UnityEngine;
 
 public class WebViewObject : MonoBehaviour
 {
-	static readonly HttpClient sHttp = new HttpClient() { Timeout = TimeSpan.FromSeconds(10) };
-	static readonly List<WebViewObject> sViews = new List<WebViewObject>();
+	static readonly HttpClient s_http = new HttpClient() { Timeout = TimeSpan.FromSeconds(10) };
+	static readonly List<WebViewObject> s_views = new List<WebViewObject>();
 
-	Action<string> mCallback;
-	readonly List<string> mPending = new List<string>();
-	bool mVisible;
-	string mUrl;
+	Action<string> m_callback;
+	readonly List<string> m_pending = new List<string>();
+	bool m_visible;
+	string m_url;
 
 	public void Init(Action<string> cb)
 	{
-		mCallback = cb;
-		sViews.Add(this);
+		m_callback = cb;
+		s_views.Add(this);
 	}
 
 	public void LoadURL(string url)
@@ -43,7 +43,7 @@ public class WebViewObject : MonoBehaviour
 
 	public void SetVisibility(bool visible)
 	{
-		mVisible = visible;
+		m_visible = visible;
 	}
 
 	public void sendStr(int code) { }
@@ -52,12 +52,12 @@ public class WebViewObject : MonoBehaviour
 	// last; false when none is shown.
 	public static bool TapLink(string url)
 	{
-		for (int i = sViews.Count - 1; i >= 0; --i)
+		for (int i = s_views.Count - 1; i >= 0; --i)
 		{
-			WebViewObject view = sViews[i];
-			if (view == null || !view.mVisible) continue;
+			WebViewObject view = s_views[i];
+			if (view == null || !view.m_visible) continue;
 			url = view.Resolve(url);
-			view.mPending.Add(url);
+			view.m_pending.Add(url);
 			if (url.StartsWith("http") && url.IndexOf("skipbro=0") >= 0) view.LoadURL(url);
 			return true;
 		}
@@ -66,24 +66,24 @@ public class WebViewObject : MonoBehaviour
 
 	void Update()
 	{
-		while (mPending.Count > 0)
+		while (m_pending.Count > 0)
 		{
-			string msg = mPending[0];
-			mPending.RemoveAt(0);
-			if (mCallback != null) mCallback(msg);
+			string msg = m_pending[0];
+			m_pending.RemoveAt(0);
+			if (m_callback != null) m_callback(msg);
 		}
 	}
 
 	void OnDestroy()
 	{
-		sViews.Remove(this);
+		s_views.Remove(this);
 	}
 
 	void Load(string url, string[] keys, string[] vals)
 	{
 		// An empty URL leaves the view blank, as on the device.
 		if (string.IsNullOrEmpty(url)) return;
-		mUrl = url;
+		m_url = url;
 		Host.Print("[web] " + url);
 		string html;
 		try
@@ -99,7 +99,7 @@ public class WebViewObject : MonoBehaviour
 				{
 					request.Headers.TryAddWithoutValidation(keys[i], vals[i]);
 				}
-				HttpResponseMessage response = sHttp.Send(request);
+				HttpResponseMessage response = s_http.Send(request);
 				response.EnsureSuccessStatusCode();
 				html = response.Content.ReadAsStringAsync().Result;
 			}
@@ -107,7 +107,7 @@ public class WebViewObject : MonoBehaviour
 		catch (Exception e)
 		{
 			Host.Print("[web] error " + e.Message);
-			mPending.Add("ReceivedError");
+			m_pending.Add("ReceivedError");
 			return;
 		}
 		foreach (Match m in Regex.Matches(html, "<a\\s[^>]*?href\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase))
@@ -121,7 +121,7 @@ public class WebViewObject : MonoBehaviour
 	{
 		if (Regex.IsMatch(href, "^[A-Za-z][A-Za-z0-9+.-]*:")) return href;
 		Uri page;
-		if (!Uri.TryCreate(mUrl, UriKind.Absolute, out page)) return href;
+		if (!Uri.TryCreate(m_url, UriKind.Absolute, out page)) return href;
 		return new Uri(page, href).AbsoluteUri;
 	}
 }

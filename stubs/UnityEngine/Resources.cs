@@ -15,7 +15,7 @@ namespace UnityEngine
 		static string indexed;
 		static Dictionary<string, List<string>> files;
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
-		static readonly string[] textExt = { ".json", ".txt", ".bytes", ".html", ".xml", ".csv" }, imageExt = { ".png", ".jpg", ".jpeg" }, audioExt = { ".mp3", ".ogg", ".wav" };
+		static readonly string[] textExt = { ".json", ".txt", ".bytes" }, imageExt = { ".png", ".jpg" }, audioExt = { ".mp3", ".ogg" };
 
 		internal static void Clear() { cache.Clear(); indexed = null; }
 
@@ -54,7 +54,6 @@ namespace UnityEngine
 			if (!Directory.Exists(indexed)) return;
 			foreach (string f in Directory.EnumerateFiles(indexed, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal))
 			{
-				if (f.EndsWith(".meta")) continue;
 				string rel = Path.GetRelativePath(indexed, f).Replace('\\', '/').ToLowerInvariant();
 				foreach (string k in new[] { rel, StripExt(rel) })
 				{
@@ -121,31 +120,12 @@ namespace UnityEngine
 			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
 		}
 
-		// Reads the size from a PNG or JPEG header; the pixels are not decoded (nothing is drawn).
+		// Reads the size from a PNG header; the pixels are not decoded (nothing is drawn).
 		public bool LoadImage(byte[] data)
 		{
-			if (data == null || data.Length < 24) return false;
-			if (data[0] == 0x89 && data[1] == 'P')
-			{
-				w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
-				h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
-			}
-			else if (data[0] == 0xFF && data[1] == 0xD8)
-			{
-				int i = 2;
-				while (i + 9 < data.Length && data[i] == 0xFF)
-				{
-					int marker = data[i + 1], len = data[i + 2] << 8 | data[i + 3];
-					if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-					{
-						h = data[i + 5] << 8 | data[i + 6];
-						w = data[i + 7] << 8 | data[i + 8];
-						break;
-					}
-					i += 2 + len;
-				}
-			}
-			else return false;
+			if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P') return false;
+			w = data[16] << 24 | data[17] << 16 | data[18] << 8 | data[19];
+			h = data[20] << 24 | data[21] << 16 | data[22] << 8 | data[23];
 			pixels = null;
 			return true;
 		}

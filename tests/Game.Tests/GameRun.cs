@@ -54,11 +54,7 @@ public sealed class GameRun : IDisposable
 	/// <summary>Loads a scene as the start's --scene and --scene-data do.</summary>
 	public void Load(string scene, params string[] sceneData)
 	{
-		foreach (string pair in sceneData) {
-			int eq = pair.IndexOf('=');
-			AL_SceneManager.Instance.setSceneData(pair.Substring(0, eq), pair.Substring(eq + 1));
-		}
-		Application.LoadLevel(scene);
+		Program.Load(scene, sceneData);
 	}
 
 	/// <summary>The active objects as the start's `tree` prints them now.</summary>

@@ -30,28 +30,28 @@ namespace UnityEngine
 	/// onButtonDown("n") to the receiver named in init.</summary>
 	class PopupPlugin : JavaPlugin
 	{
-		static readonly List<PopupPlugin> open = new List<PopupPlugin>();
-		string receiver, url;
-		string[] buttons;
+		static readonly List<PopupPlugin> s_open = new List<PopupPlugin>();
+		string m_receiver, m_url;
+		string[] m_buttons;
 
 		public override object Call(string method, object[] args)
 		{
 			switch (method) {
-			case "init": receiver = (string)args[0]; break;
+			case "init": m_receiver = (string)args[0]; break;
 			case "createPopup": case "createErrorPopup": case "createWebPopup":
 				// The ten fields as AL_Popup joins them (6 title, 7-8 buttons, 9 text, which may hold commas).
 				string[] f = ((string)args[0]).Split(new[] { ',' }, 10);
-				buttons = new[] { f[7].Replace("btn_popup_", ""), f[8].Replace("btn_popup_", "") };
-				url = method == "createWebPopup" ? f[9] : null;
+				m_buttons = new[] { f[7].Replace("btn_popup_", ""), f[8].Replace("btn_popup_", "") };
+				m_url = method == "createWebPopup" ? f[9] : null;
 				string list = "";
-				for (int i = 0; i < 2; i++) if (buttons[i] != "") list += (list == "" ? "" : " ") + i + ":" + buttons[i];
+				for (int i = 0; i < 2; i++) if (m_buttons[i] != "") list += (list == "" ? "" : " ") + i + ":" + m_buttons[i];
 				Host.Print("[popup] " + f[6].Replace("title_popup_", "") + " / " + f[9].Replace("\n", " ") + " / " + list);
-				open.Remove(this);
-				open.Add(this);
-				if (url != null) ShowPage();
+				s_open.Remove(this);
+				s_open.Add(this);
+				if (m_url != null) ShowPage();
 				break;
 			case "reloadWebURL": ShowPage(); break;
-			case "destroy": open.Remove(this); break;
+			case "destroy": s_open.Remove(this); break;
 			}
 			return null;
 		}
@@ -60,33 +60,33 @@ namespace UnityEngine
 		// stand-in prints them; a failed load sends onReceivedError("ReceivedError").
 		void ShowPage()
 		{
-			Host.Print("[web] " + url);
-			WWW page = new WWW(url);
+			Host.Print("[web] " + m_url);
+			WWW page = new WWW(m_url);
 			if (page.error != null) {
 				Host.Print("[web] error " + page.error);
-				Device.Later(1, receiver, "onReceivedError", "ReceivedError");
+				Device.Later(1, m_receiver, "onReceivedError", "ReceivedError");
 				return;
 			}
 			foreach (Match m in Regex.Matches(page.text, "<a\\s[^>]*?href\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase)) {
 				string href = WebUtility.HtmlDecode(m.Groups[1].Value);
 				Uri abs;
-				if (!Regex.IsMatch(href, "^[A-Za-z][A-Za-z0-9+.-]*:") && Uri.TryCreate(new Uri(url), href, out abs)) href = abs.AbsoluteUri;
+				if (!Regex.IsMatch(href, "^[A-Za-z][A-Za-z0-9+.-]*:") && Uri.TryCreate(new Uri(m_url), href, out abs)) href = abs.AbsoluteUri;
 				Host.Print("[web] link " + href);
 			}
 		}
 
 		public static void Press(int n)
 		{
-			if (open.Count == 0) { Host.Print("[popup] no popup open"); return; }
-			PopupPlugin p = open[open.Count - 1];
-			if (n < 0 || n > 1 || p.buttons[n] == "") { Host.Print("[popup] no button " + n); return; }
-			if (!Device.Send(p.receiver, "onButtonDown", n.ToString())) open.Remove(p);
+			if (s_open.Count == 0) { Host.Print("[popup] no popup open"); return; }
+			PopupPlugin p = s_open[s_open.Count - 1];
+			if (n < 0 || n > 1 || p.m_buttons[n] == "") { Host.Print("[popup] no button " + n); return; }
+			if (!Device.Send(p.m_receiver, "onButtonDown", n.ToString())) s_open.Remove(p);
 		}
 
 		public static bool TapLink(string url)
 		{
-			if (open.Count == 0 || open[open.Count - 1].url == null) return false;
-			Device.Send(open[open.Count - 1].receiver, "onUrlTap", url);
+			if (s_open.Count == 0 || s_open[s_open.Count - 1].m_url == null) return false;
+			Device.Send(s_open[s_open.Count - 1].m_receiver, "onUrlTap", url);
 			return true;
 		}
 	}
@@ -95,16 +95,16 @@ namespace UnityEngine
 	/// given in setCallBack is sent to the named object.</summary>
 	class SceneChangePlugin : JavaPlugin
 	{
-		string target, openEnd, closeEnd;
+		string m_target, m_openEnd, m_closeEnd;
 
 		public override object Call(string method, object[] args)
 		{
 			switch (method) {
-			case "setCallBack": target = (string)args[0]; openEnd = (string)args[1]; closeEnd = (string)args[2]; break;
+			case "setCallBack": m_target = (string)args[0]; m_openEnd = (string)args[1]; m_closeEnd = (string)args[2]; break;
 			case "fadeIn": case "fadeOut":
 				int ms = (int)args[0];
 				Host.Print("[fade] " + (method == "fadeIn" ? "in " : "out ") + ms + "ms");
-				Device.Later(Math.Max(1, (ms * 30 + 999) / 1000), target, method == "fadeIn" ? openEnd : closeEnd, "");
+				Device.Later(Math.Max(1, (ms * 30 + 999) / 1000), m_target, method == "fadeIn" ? m_openEnd : m_closeEnd, "");
 				break;
 			}
 			return null;
@@ -124,13 +124,13 @@ namespace UnityEngine
 	/// <summary>Wait overlay shown while the game talks to the server: printed when it changes.</summary>
 	class FadeWaitPlugin : JavaPlugin
 	{
-		bool shown;
+		bool m_shown;
 
 		public override object Call(string method, object[] args)
 		{
 			bool show = method == "begin";
-			if (show != shown) Host.Print(show ? "[wait] on" : "[wait] off");
-			shown = show;
+			if (show != m_shown) Host.Print(show ? "[wait] on" : "[wait] off");
+			m_shown = show;
 			return null;
 		}
 	}
@@ -140,7 +140,7 @@ namespace UnityEngine
 	class StorePlugin : JavaPlugin
 	{
 		const string Target = "AL_AddOn";
-		static string bought;
+		static string s_bought;
 
 		public override object Call(string method, object[] args)
 		{
@@ -152,14 +152,14 @@ namespace UnityEngine
 					Device.Later(1, Target, "onFailed", key);
 				} else {
 					Host.Print("[store] buy " + key + ": bought");
-					bought = key;
+					s_bought = key;
 					Device.Later(1, Target, "onComplete", key + "&" + Device.StoreAnswer);
 				}
 				break;
 			case "check":
-				if (bought != null && Device.StoreAnswer != null) {
-					Host.Print("[store] check: " + bought + " bought");
-					Device.Later(1, Target, "onComplete", bought + "&" + Device.StoreAnswer);
+				if (s_bought != null && Device.StoreAnswer != null) {
+					Host.Print("[store] check: " + s_bought + " bought");
+					Device.Later(1, Target, "onComplete", s_bought + "&" + Device.StoreAnswer);
 				} else {
 					Host.Print("[store] check: nothing bought");
 					Device.Later(1, Target, "onFailed", null);
@@ -167,12 +167,12 @@ namespace UnityEngine
 				break;
 			case "finish":
 				Host.Print("[store] finish " + key);
-				if (key == bought) bought = null;
+				if (key == s_bought) s_bought = null;
 				Device.Later(1, Target, "onFinish", key);
 				break;
 			case "finishAllTransaction":
 				Host.Print("[store] finish all");
-				bought = null;
+				s_bought = null;
 				Device.Later(1, Target, "OnFinishAllTransaction", "");
 				break;
 			case "checkend": Host.Print("[store] check end"); break;
