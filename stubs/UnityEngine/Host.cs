@@ -63,7 +63,7 @@ namespace UnityEngine
 				if (g.transform.parent == null && !g.keep) Object.Destroy(g);
 			Player.FlushDestroy();
 			Print("[scene] " + name);
-			GUI.shown.Clear();
+			GUI.s_shown.Clear();
 			Action build;
 			if (scenes.TryGetValue(name, out build)) Player.Build(() => { build(); return 0; }); else Print("[scene] no scene " + name);
 		}

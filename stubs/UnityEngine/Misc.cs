@@ -150,11 +150,11 @@ namespace UnityEngine
 			click = null;
 			return true;
 		}
-		internal static readonly HashSet<string> shown = new HashSet<string>();
+		internal static readonly HashSet<string> s_shown = new HashSet<string>();
 		// Text on screen is printed once each time a scene shows it (`[gui] text ...`), so a person can read it.
 		internal static string Show(string text)
 		{
-			if (!string.IsNullOrEmpty(text) && shown.Add(text)) Host.Print("[gui] text " + text);
+			if (!string.IsNullOrEmpty(text) && s_shown.Add(text)) Host.Print("[gui] text " + text);
 			return text;
 		}
 		public static string TextArea(Rect position, string text) { return Show(text); }
@@ -277,11 +277,11 @@ namespace UnityEngine
 		public float volume { get; set; } = 1;
 		public bool loop { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		bool played;	// nothing is heard: a stop of a played source is printed
-		public void Play() { played = true; }
-		public void Play(ulong delay) { played = true; }
-		public void PlayOneShot(AudioClip clip) { played = true; }
-		public void Stop() { if (played) Host.Print("[sound] " + gameObject.name + " stops"); played = false; }
+		bool m_played;	// nothing is heard: a stop of a played source is printed
+		public void Play() { m_played = true; }
+		public void Play(ulong delay) { m_played = true; }
+		public void PlayOneShot(AudioClip clip) { m_played = true; }
+		public void Stop() { if (m_played) Host.Print("[sound] " + gameObject.name + " stops"); m_played = false; }
 	}
 
 	public enum TextAnchor { }
