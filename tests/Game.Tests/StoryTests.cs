@@ -42,8 +42,10 @@ public class StoryTests
 			Assert.Contains("Today is my first day at Hoshizora Academy.", Drawn(game, "LogBase/tableObj/scrollViewPanel/grid/item/obj/TextView"));
 
 			game.Play("click 2,No. I am only waiting.,", "wait 60", Menu, "wait 30", "click contentObj:2/background/button", "until [scene] Scene_ConfigRoomMain",
-				"wait 60", "click leftbutton/button", "until [scene] Scene_AdventureMain", "wait 90", Touch, "wait 60",
-				Menu, "wait 30", "click contentObj:3/background/button", "until [scene] Scene_WebViewRoom", "until web/help_faq",
+				"wait 60", "click leftbutton/button", "until [scene] Scene_AdventureMain", "wait 90", Touch, "wait 60");
+			Assert.Equal("I watch him walk away toward the gate.", game.Shown("MainTextView"));	// the check that goes on costs no tap
+
+			game.Play(Menu, "wait 30", "click contentObj:3/background/button", "until [scene] Scene_WebViewRoom", "until web/help_faq",
 				"wait 90", "click leftbutton/button", "until [scene] Scene_AdventureMain", "wait 90",
 				Menu, "wait 30", "click contentObj:5/background/button", "until [scene] Scene_StartRoomTutorial");
 			Assert.Equal("2", game.Server.Players.Values.Single().ScenarioPasses["GAM_PP/SCN_PROG_A/PSS_SCN_PROG_A_ANSWER"]);
