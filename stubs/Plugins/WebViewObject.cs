@@ -2,8 +2,8 @@
 // page by HTTP (or file://) and prints `[web] URL` and one `[web] link HREF` line per link on it;
 // a server named in Host.Servers is asked at the address on this machine that stands for it.
 // The host taps a link with TapLink; like the device's web view it hands the URL to the game's
-// callback (on the next frame) and opens it itself only when it carries skipbro=0. A failed load
-// calls back "ReceivedError".
+// callback (on the next frame) and opens it itself only when it carries skipbro=0. A load calls back
+// "onPageStarted" and, when it ends, "onPageFinished"; a failed one "ReceivedError" before its end.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -85,6 +85,7 @@ public class WebViewObject : MonoBehaviour
 		if (string.IsNullOrEmpty(url)) return;
 		m_url = url;
 		Host.Print("[web] " + url);
+		m_pending.Add("onPageStarted");
 		string html;
 		try
 		{
@@ -108,12 +109,14 @@ public class WebViewObject : MonoBehaviour
 		{
 			Host.Print("[web] error " + e.Message);
 			m_pending.Add("ReceivedError");
+			m_pending.Add("onPageFinished");
 			return;
 		}
 		foreach (Match m in Regex.Matches(html, "<a\\s[^>]*?href\\s*=\\s*[\"']([^\"']*)[\"']", RegexOptions.IgnoreCase))
 		{
 			Host.Print("[web] link " + Resolve(WebUtility.HtmlDecode(m.Groups[1].Value)));
 		}
+		m_pending.Add("onPageFinished");
 	}
 
 	// A link without a scheme is taken relative to the page, as a browser does.

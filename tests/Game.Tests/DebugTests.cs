@@ -62,7 +62,7 @@ public class DebugTests
 			("Test_AL_RoomManager_Text", null, "click press"),
 			("AL_RoomManager_Gacha", "[movie] MovieSamples/gacya.OGG", ""),
 			("AL_RoomManager_Adventure_Scenario", "ctrlObject/spriteAnimeObj [sprite:", ""),
-			("SampleWebView", "[web] file:///sdcard/aaa.html", ""),
+			("SampleWebView", "label \"onPageFinished\"", ""),	// the failed loads still end
 			("Test_AL_RoomManager_Live2D", null, ""),
 			("ButtonTest", null, ""),
 		};
