@@ -122,7 +122,7 @@ public class AL_AdventureLive2D : AL_AdventureObj {
             // 調整後の値を計算
             float adjustPosX = rect.x * retScale + adjustX + this.m_pos.x;
             float adjustPosY = rect.y * retScale + adjustY + this.m_pos.y;
-            float width = (rect.width * retScale) - adjustPosX;
+            float width = (rect.width * retScale);
             float height = (rect.height * retScale);
             Rect resultRect = new Rect(adjustPosX, adjustPosY, width, height);
 
