@@ -416,8 +416,6 @@ public class AL_AdventureLogManager : AL_AdventureUILoader, AL_TableViewDelegate
             case AL_ScenarioHistoryInfo.TYPE.TEXT:
                 // 改行込のtextを含んで、何行あるか計算
                 int lineCount = workTextView.getDrawLineCount(value);
-                // SELECT rows are measured with the TEXT line height even though they are drawn in
-                // the select size.
                 height = (lineCount * m_fontHeight);
                 height += TEXT_ADD_HEIGHT;
                 break;
@@ -426,7 +424,7 @@ public class AL_AdventureLogManager : AL_AdventureUILoader, AL_TableViewDelegate
                 break;
             case AL_ScenarioHistoryInfo.TYPE.SELECT:
                 int lineCount2 = workTextView.getDrawLineCount(value);
-                height = (lineCount2 * m_fontHeight);
+                height = (lineCount2 * m_selectFontHeight);
                 height += SELECT_ADD_HEIGHT;
                 break;
             default:
