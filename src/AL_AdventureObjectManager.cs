@@ -382,6 +382,10 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
     }
 
     public void commandAllDelete() {
+        commandAllDelete(true);
+    }
+
+    private void commandAllDelete(bool nextFlg) {
         List<System.Collections.Hashtable> deleteList = getAllDeleteList();
         int deleteListCount = deleteList.Count;
         for (var i = 0; i < deleteListCount; i++) {
@@ -402,7 +406,9 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
         // Runs after the lists are cleared so the destroyed objects' assets can be unloaded.
         Resources.UnloadUnusedAssets();
 
-        Delegate.nextCommand() ;
+        if (nextFlg) {
+            Delegate.nextCommand() ;
+        }
     }
 
     private List<System.Collections.Hashtable> getAllDeleteList() {
@@ -582,7 +588,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
                 else {
                     // Without reload the scene objects are destroyed. m_deleteFlg records this so
                     // MovieStop skips the fade-back, since there is nothing left to show.
-                    commandAllDelete();
+                    commandAllDelete(false);
                     m_deleteFlg = true;
                 }
 
@@ -658,6 +664,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
 			if (texture == null)
 			{
 				GlobalDebugLog.Instance.error( "Data Load Error : " + filename ) ;
+				Delegate.nextCommand();
 				return ;
 			}
 			uv = new Rect(0 , 0 , texture.width , texture.height) ;
@@ -967,6 +974,8 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
     IEnumerator _resetChara(Hashtable table)
     {
         m_createWaitFlg = true;
+        // Pairs with the counter decrease at the end of this coroutine.
+        addProcessCount();
         GameObject gameObj = (GameObject)table["gameObj"];
         AL_UISprite spriteCompo = gameObj.GetComponent<AL_UISprite>();
         float x = spriteCompo.getPos().x;
@@ -994,6 +1003,10 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
         if (bodyObj == null)
         {
             GlobalDebugLog.Instance.error("Character Reset Error : " + filename);
+            spriteCompo.setPosX(x);
+            m_createWaitFlg = false;
+            m_nowProcessCnt--;
+            Delegate.nextCommand();
             yield break;
         }
         bodyObj.name = "chara_Body";
@@ -1036,9 +1049,16 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
         else {
             Delegate.nextCommand();
         }
-        // Balances no addProcessCount in this coroutine, so it lowers the shared counter and may
-        // advance the script an extra time.
-        endProcess();
+        // Pairs with the addProcessCount at the start of this coroutine. Without a process the
+        // script has already advanced, so the counter is only lowered.
+        if (isLoopProcess)
+        {
+            endProcess();
+        }
+        else
+        {
+            m_nowProcessCnt--;
+        }
     }
 
     IEnumerator _resetLive2D(Hashtable table)
@@ -1120,7 +1140,14 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
         System.GC.Collect();
         Resources.UnloadUnusedAssets();
         yield return 0;
-        endProcess();
+        if (isLoopProcess)
+        {
+            endProcess();
+        }
+        else
+        {
+            m_nowProcessCnt--;
+        }
     }
 
 	public void characterMouthAction( bool flg , String key ) {
