@@ -318,9 +318,12 @@ public class AL_AdventureResourceLoadManager : MonoBehaviour {
             string fillExt = (string)json["image_type"];                
             // 確張子を判定して
             GameObject  gobj;
-            // gobj is null if the texture fails to load, and init then throws; only the no-json
-            // branch checks for null.
+            // gobj is null if the texture fails to load; like the no-json branch, this then
+            // returns null.
             gobj = loadSprite(path+"/base_image."+fillExt , new Rect (iUV_X , iUV_Y , iUV_W , iUV_H) );
+            if(gobj == null){
+                return null;
+            }
                 
             AL_AdventureObj             adv_obj;
             adv_obj  = gobj.GetComponent<AL_AdventureObj>();
