@@ -24,6 +24,8 @@ public class AL_AlbumStill : AL_UIObject
 	
 	private	GameObject			m_buttonObj;
 	
+	private	bool				m_stillOpened = false;
+	
 	void Awake()
 	{
 		m_trans = gameObject.transform;
@@ -178,7 +180,7 @@ public class AL_AlbumStill : AL_UIObject
 			if( value == true )
 			{
 				m_spriteStillBase.enabled = true;
-				m_spriteStill.enabled = true;
+				m_spriteStill.enabled = m_stillOpened;
 				m_spriteRibbon.enabled = true;
 				m_spriteNewIcon.alpha = 1f;
 				m_episodesText.visible = true;
@@ -258,6 +260,7 @@ public class AL_AlbumStill : AL_UIObject
 			m_spriteStill.atlas.spriteMaterial.mainTexture = imageInfo.texture;
 			m_buttonObj.GetComponent< BoxCollider >().enabled = true;
 			m_spriteNewIcon.enabled = data.isNew;
+			m_stillOpened = true;
 			
 			m_spriteStill.enabled = true;
 		}
@@ -266,6 +269,7 @@ public class AL_AlbumStill : AL_UIObject
 			m_spriteStill.enabled = false;
 			m_buttonObj.GetComponent< BoxCollider >().enabled = false;
 			m_spriteNewIcon.enabled = false;
+			m_stillOpened = false;
 		}
 		
 		
