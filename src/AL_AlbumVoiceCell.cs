@@ -124,7 +124,8 @@ public class AL_AlbumVoiceCell : AL_UIObject
 			Texture kareRoomAtlasTexture	= Resources.Load( "KareRoom/kareRoom_album" ) as Texture;
 			
 			GameObject objKareRoomAtlas		= AL_RoomManager.createAtlas( kareRoomAtlasTexture );
-			// This atlas is given no parent, unlike the base atlas.
+			// This atlas is parented to the cell, like the base atlas.
+			objKareRoomAtlas.transform.parent = m_trans;
 			objKareRoomAtlas.hideFlags		= HideFlags.HideAndDontSave;
 			
 			UIAtlas kareRoomAtlas			= objKareRoomAtlas.GetComponent< UIAtlas >();
@@ -183,9 +184,10 @@ public class AL_AlbumVoiceCell : AL_UIObject
 		AL_RoomManager.addImageButtonComponentInChild( m_spriteStopButton, this.gameObject, "OnStopClick", play_s_sprite.name, play_t_sprite.name );
 
 
-		// While m_opened is still false this does nothing, so the play and stop sprites keep their
-		// default enabled state until opened is set.
+		// While m_opened is still false this does nothing, so the stop sprite is hidden here to
+		// match the not-playing state before opened is set.
 		playing	= false;
+		m_spriteStopButton.enabled	= false;
 
 		// -- Object.
 		GameObject objNewIcon				= new GameObject( "newIconObj" );
