@@ -593,8 +593,6 @@ public class AL_Animation_JsonAnime : AL_RoomManager{
 			sprite.setAlpha(0.0f);
 			return;
 		} else {
-			// When count_ is the last keyframe neither branch below runs, so scale and alpha stay
-			// 0 and the sprite is hidden by the lines that follow.
 			if (eff.Count > count_)
 			{
 				//前の位置にいく。
@@ -635,6 +633,15 @@ public class AL_Animation_JsonAnime : AL_RoomManager{
 					scale = cen(scale2, scale1, rate_time);
 					alpha = cen(alpha2, alpha1, rate_time);
 					sprite.setPos(posx + offset_x, -posy - offset_y, -50f);
+				}
+				else
+				{
+					// At the last keyframe the sprite holds that keyframe's pose.
+					float pos_x = (int)ht["posX"];
+					float pos_y = (int)ht["posY"];
+					scale = (float)ht["scale"];
+					alpha = (float)ht["alpha"];
+					sprite.setPos(pos_x + offset_x, -pos_y - offset_y, -50f);
 				}
 
 
@@ -677,8 +684,6 @@ public class AL_Animation_JsonAnime : AL_RoomManager{
 					//前の位置にいく。
 					Hashtable ht = (Hashtable)eff[count_];
 					int time_1 = (int)ht["time"];
-					// Starts at a tiny non-zero scale so a counter that matches no branch is
-					// hidden rather than zero-scaled.
 					float scale = 0.00001f;
 					float alpha = 0;
 					if( time == 0 && count_ == 0) {
@@ -706,6 +711,12 @@ public class AL_Animation_JsonAnime : AL_RoomManager{
 						scale = cen(scale2,scale1,rate_time);
 						alpha = cen(alpha2,alpha1,rate_time);
 						num.position = new Vector3( posx + offset_x,-posy - offset_y,-100);
+					} else {
+						float pos_x = (int)ht["posX"];
+						float pos_y = (int)ht["posY"];
+						scale = (float)ht["scale"];
+						alpha = (float)ht["alpha"];
+						num.position = new Vector3( pos_x + offset_x,-pos_y - offset_y,-100);
 					}
 
 					if( scale == 0) {
