@@ -11,6 +11,7 @@ public class AL_AvatarDetailView : AL_DetailView {
 	public pressedFunc OnRemovePressed;
 
 	bool m_replaceEquipDiable;
+	bool m_wearButtonEnable = true;
 
 	protected override void Awake () {
 		base.Awake ();
@@ -51,8 +52,8 @@ public class AL_AvatarDetailView : AL_DetailView {
 	// Update is called once per frame
 	protected override void Update () {
 		base.Update ();
-		// The wearing badge drives the button swap every frame, so setting wearing is enough to
-		// toggle wear and remove.
+		// The wearing badge drives the button swap every frame; while not worn, the wear button
+		// follows wearButtonEnable.
 		if (wearing) {
 			m_spriteWearButton.enabled = false;
 			m_spriteWearButton.GetComponentInChildren<BoxCollider>().enabled = false;
@@ -67,8 +68,8 @@ public class AL_AvatarDetailView : AL_DetailView {
 				m_spriteRemoveButton.GetComponentInChildren<BoxCollider>().enabled = true;
 			}
 		} else {
-			m_spriteWearButton.enabled = true;
-			m_spriteWearButton.GetComponentInChildren<BoxCollider>().enabled = true;
+			m_spriteWearButton.enabled = m_wearButtonEnable;
+			m_spriteWearButton.GetComponentInChildren<BoxCollider>().enabled = m_wearButtonEnable;
 
 			m_spriteRemoveButton.enabled = false;
 			m_spriteRemoveButton.GetComponentInChildren<BoxCollider>().enabled = false;
@@ -92,6 +93,7 @@ public class AL_AvatarDetailView : AL_DetailView {
 	//外部から任意に変更
 	public bool wearButtonEnable {
 		set {
+			m_wearButtonEnable = value;
 			m_spriteWearButton.enabled = value;
 			m_spriteWearButton.GetComponentInChildren<BoxCollider>().enabled = value;
 		}
