@@ -115,6 +115,9 @@ public class AL_AvatarInfo : AL_UIObject
 
 		//装備中アイコン
 		GameObject atlasEquipIconObj = AL_RoomManager.createAtlas( texture );
+		atlasEquipIconObj.transform.parent = m_trans;
+		atlasEquipIconObj.transform.localPosition = Vector3.zero;
+		atlasEquipIconObj.transform.localScale = Vector3.one;
 		
 		UIAtlas atlasEquipIcon = atlasEquipIconObj.GetComponent<UIAtlas>();
 		atlasSp = new UIAtlas.Sprite();
