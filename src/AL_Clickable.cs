@@ -88,12 +88,12 @@ public class AL_Clickable
                 return -1;
           if (y < 0)
                 return -1;
-            // The bounds use the scaled size, but GetPixel reads the unscaled coordinate.
+            // The bounds use the scaled size, so the coordinate is unscaled before GetPixel reads it.
             if (tex_width <= x)
                 return -1;
             if (tex_height <= y)
                 return -1;
-            Color pixel = tex_collision.GetPixel(x, y);
+            Color pixel = tex_collision.GetPixel((int)(x / scale), (int)(y / scale));
             float px = pixel.r * 255;
             float py = pixel.g * 255;
             float pz = pixel.b * 255;
