@@ -314,10 +314,18 @@ public class AL_CurrencyBarWithLifePoint : AL_CurrencyBarNormal
 		base.Awake();
 		
 		Vector2 barSize = this.barSize;
-		UIAtlas.Sprite sprite = this.currecyBarSprite.GetAtlasSprite();
-		// The shared sprite rect is moved down to the second row, y = 46 + 1 = 47. This changes
-		// the cached atlas sprite, so plain bars created later get this row too.
-		sprite.outer = new Rect(0, barSize.y+1, barSize.x, barSize.y);
+		UIAtlas atlas = this.currecyBarSprite.atlas;
+		UIAtlas.Sprite sprite = atlas.GetSprite("background_currencyBar_life");
+		// The life bar uses its own sprite on the second row, y = 46 + 1 = 47, added once to the
+		// cached atlas so plain bars keep the first row.
+		if(sprite == null)
+		{
+			sprite = new UIAtlas.Sprite();
+			sprite.name = "background_currencyBar_life";
+			sprite.outer = new Rect(0, barSize.y+1, barSize.x, barSize.y);
+			atlas.spriteList.Add(sprite);
+		}
+		this.currecyBarSprite.spriteName = "background_currencyBar_life";
 		
 		m_number_life_Comp.transform.parent = m_trans;
 		m_number_life_Comp.position = new Vector2(672, -5);
