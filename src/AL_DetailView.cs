@@ -957,6 +957,7 @@ public abstract class AL_DetailView : MonoBehaviour
 			// count that is now above it.
 			m_maxSaleCount = value;
 			m_haveCount = value;
+			m_updateButtonStatus = true;
 		}
 	
 		get {
