@@ -65,7 +65,9 @@ public class AL_Download : AL_ClassBase {
 			if (count > 20) {
 				count = 0;
 				size_now = 0;
+				size_all = 0;
 				foreach (AL_DownloadPack p in List_Ary) {
+					size_all = size_all + p.get_Size ();
 					if (!p.get_Complete()) {
 
 						if (p.get_Mode () == (int)AL_DownloadPack.MODETYPE.STOP) {
@@ -76,7 +78,7 @@ public class AL_Download : AL_ClassBase {
 						size_now = size_now + p.get_Size ();
 					}
 				}
-				advance = size_now / size_all;
+				advance = size_all > 0 ? size_now / size_all : 0;
 				if (m_delegate != null && advance_f) {
 					m_delegate.Advance(advance);
 					if (advance>=1){
