@@ -55,7 +55,12 @@ public class AL_DownloadPack : MonoBehaviour
 		if (data != null && data.isDone) {
 			#region ファイルの保存とアンパック
 
-			FileSaveTypeCheck ();
+			if (string.IsNullOrEmpty (data.error)) {
+				FileSaveTypeCheck ();
+			} else {
+				success = false;
+				GlobalDebugLog.Instance.error("Download error : " + data.error + " : " + get_filename());
+			}
 			#endregion
 			mode = (int)MODETYPE.COMPLETE;
 			download.packDownComplete (this);
