@@ -215,11 +215,12 @@ public class AL_FileManager : MonoBehaviour
 		return Delete(p, folder_path);
 	}
 	/// <summary>
-	/// The name is not hashed here, unlike Save and Exists, so with Hash_ON a file saved through
-	/// Save is not found by this call.
+	/// The name is hashed here, like Save and Exists, so with Hash_ON a file saved through
+	/// Save is found by this call.
 	/// </summary>
 	public static bool Delete(string p, string fl_path)
 	{
+		p = getHashPath(p);
 		string path = getPath (AL_FileManager.TYPE_PATH.OTHER) + "/" + fl_path + "/" + p;
 		DeleteExe(path);
 
@@ -1113,9 +1114,8 @@ public class AL_FileManager : MonoBehaviour
 		
 		if(File.Exists(getPath (type) + "/" + fdes + "/" + des))
 		{
-			// Delete does not hash names, so this lines up with Exists above only when des is
-			// already the on-disk form.
-			Delete(des, fdes);
+			// The same full path as the Exists check above is removed, under the same root.
+			DeleteExe(getPath (type) + "/" + fdes + "/" + des);
 		}
 
 		string path_src = getPath (type);
