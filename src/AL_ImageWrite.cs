@@ -62,17 +62,18 @@ public class AL_ImageWrite : MonoBehaviour
 		
 		string dirPath = tmpDir + "/" + save_folder_name;
 		
-		// Succeeds when the folder already exists.
-		System.IO.Directory.CreateDirectory( dirPath );
-		
 		string filePath = dirPath + "/" + writeFileName;
         try {
+		    // Succeeds when the folder already exists.
+		    System.IO.Directory.CreateDirectory( dirPath );
 		    File.WriteAllBytes( filePath , data);
         } catch {
+            onAlbumSaveFinish( "false" );
+            return;
 
         }
 		
-		// The finish callback always receives true, including when the write throws.
+		// The finish callback receives true once the write completes.
 		onAlbumSaveFinish( "true" );
     }
 	
