@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Collections.Generic;
 
 public class AL_ItemInfoPanel : AL_UIObject {
 
@@ -7,7 +8,9 @@ public class AL_ItemInfoPanel : AL_UIObject {
 	public pressedFunc OnPressed = null;
 
 	private static UIAtlas s_bgAtlas = null;	//背景用のアトラス
+	private static Dictionary<System.Type, UIAtlas> s_bgAtlasByType = new Dictionary<System.Type, UIAtlas>();
 	private static UIAtlas s_newIconAtlas = null;	//NEWマーク用のアトラス
+	private static Dictionary<System.Type, UIAtlas> s_newIconAtlasByType = new Dictionary<System.Type, UIAtlas>();
 
 	private Transform m_trans;
 	private UIAtlas m_atlas;
@@ -30,6 +33,7 @@ public class AL_ItemInfoPanel : AL_UIObject {
 		UIAtlas.Sprite newIconSprite;
 
 		//背景アトラスの生成
+		s_bgAtlasByType.TryGetValue(GetType(), out s_bgAtlas);
 		if(s_bgAtlas == null)
 		{
 			GameObject obj = AL_RoomManager.createAtlas(useTexture);
@@ -37,6 +41,7 @@ public class AL_ItemInfoPanel : AL_UIObject {
 			obj.transform.localPosition = Vector3.zero;
 			obj.transform.localScale = Vector3.one;
 			s_bgAtlas = obj.GetComponent<UIAtlas>();
+			s_bgAtlasByType[GetType()] = s_bgAtlas;
 			bgNormalSprite = s_bgAtlas.addSprite("bg_normal", bgNormalRect());
 			bgActiveSprite = s_bgAtlas.addSprite("bg_pressed", bgActiveRect());
 		}
@@ -139,6 +144,7 @@ public class AL_ItemInfoPanel : AL_UIObject {
 		//Newアイコン
 		{
 			//アトラスの生成
+			s_newIconAtlasByType.TryGetValue(GetType(), out s_newIconAtlas);
 			if(s_newIconAtlas == null)
 			{
 				{
@@ -148,6 +154,7 @@ public class AL_ItemInfoPanel : AL_UIObject {
 					atlasObj.transform.localPosition = Vector3.zero;
 					atlasObj.transform.localScale = Vector3.one;
 					s_newIconAtlas = atlasObj.GetComponent<UIAtlas>();
+					s_newIconAtlasByType[GetType()] = s_newIconAtlas;
 				}
 				newIconSprite = s_newIconAtlas.addSprite ("newIcon", newIconRect());
 			}
