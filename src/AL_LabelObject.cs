@@ -82,6 +82,7 @@ public class AL_LabelObject : MonoBehaviour
 	
 	
 	Material m_fixMaterial=null;
+	Material m_ownMaterial=null;
 	
 	bool m_renderTextureEnable=false;
 	public bool renderTextureEnable
@@ -142,7 +143,8 @@ public class AL_LabelObject : MonoBehaviour
 		{
 			// Each label gets its own material copy, starting fully clear, so the fade can change
 			// its color without touching other labels.
-			m_meshRenderer.sharedMaterial = new Material(meshRenderer.material);
+			m_ownMaterial = new Material(meshRenderer.material);
+			m_meshRenderer.sharedMaterial = m_ownMaterial;
 			m_fixMaterial = m_meshRenderer.sharedMaterial;
 			m_meshRenderer.sharedMaterial.color = Color.clear;
 
@@ -161,7 +163,12 @@ public class AL_LabelObject : MonoBehaviour
 		//テキストメッシュと同じマテリアルを使用する。
 		if(meshRenderer!=null)
 		{
-			m_meshRenderer.sharedMaterial = new Material(meshRenderer.material);
+			if(m_ownMaterial!=null)
+			{
+				Destroy(m_ownMaterial);
+			}
+			m_ownMaterial = new Material(meshRenderer.material);
+			m_meshRenderer.sharedMaterial = m_ownMaterial;
 			m_fixMaterial = m_meshRenderer.sharedMaterial;
 			m_meshRenderer.sharedMaterial.color = getWorldColor();
 		}
@@ -204,6 +211,11 @@ public class AL_LabelObject : MonoBehaviour
 	{
 		s_labelObjectsCount--;
 		m_textMaterialManager = null;
+		if(m_ownMaterial!=null)
+		{
+			Destroy(m_ownMaterial);
+			m_ownMaterial=null;
+		}
 		m_renderTextureEnable=false;
 		
 		releaseBoldObject();
@@ -333,6 +345,10 @@ public class AL_LabelObject : MonoBehaviour
 				Color c;
 				c = getWorldColor();
 		
+					if(m_ownMaterial!=null)
+					{
+						m_meshRenderer.sharedMaterial = m_ownMaterial;
+					}
 					m_meshRenderer.sharedMaterial.color = c;
 			}
 		}
