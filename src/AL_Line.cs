@@ -49,7 +49,8 @@ public class AL_Line {
 		//########################################
 
 		lenpos[0] = 0;
-		// length is only ever added to, never reset, so it is the sum of all segment lengths.
+		length = 0;
+		// length starts from zero here, so it is the sum of all segment lengths.
 		for (int i = 1; i < num; i++) {
 			length += len[i];
 			lenpos[i] = lenpos[i-1] + len[i];
