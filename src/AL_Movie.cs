@@ -18,8 +18,8 @@ public class AL_Movie {
 
 	AL_MovieMove	moviemove;					//動画が再生されているかkHECK用のコンポーネントを返す
 
-	float _local_x = 0f;
-	float _local_y = 0f;
+	float _local_x = 1f;
+	float _local_y = 1f;
 
 
 
