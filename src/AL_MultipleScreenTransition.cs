@@ -199,11 +199,12 @@ public class AL_MultipleScreenTransition
 			// Positions are written every frame, including for idle layers.
 			MoveAction.setlocalPosition( gobj[i],Anime[i]);
 		}
-		// Without a delegate the transition type stays set, so getAnimeMoveCheck keeps reporting
-		// movement after the slide ends.
-		if( popupNo >= 0 && m_delegete != null ) {
+		// The transition type is cleared when a slide-in ends, whether or not a delegate is set.
+		if( popupNo >= 0 ) {
 			m_transitionType = TYPE_ANIMEACTION.NO;
-			m_delegete.generalTransitionEnded(popupNo);
+			if( m_delegete != null ) {
+				m_delegete.generalTransitionEnded(popupNo);
+			}
 		}
 		return popupNo;
 	}
