@@ -70,7 +70,6 @@ public class AL_MultipleScreensManager : AL_MultipleScreenTransitionDelegate
 
 	~AL_MultipleScreensManager()
 	{
-		releaseRenderTexture();
 		if (s_currentMultiScreenManager == this)
 			s_currentMultiScreenManager = null;
 	}
@@ -135,6 +134,8 @@ public class AL_MultipleScreensManager : AL_MultipleScreenTransitionDelegate
 		}
 
 		m_screenCamera = cameraObject.GetComponent<Camera>();
+		m_rootPanel = cameraObject.transform.FindChild("Anchor").FindChild("Panel");
+		createScreenRoot(m_rootPanel , m_screenCamera);
 		
 		loadScreenMaterial();
 
@@ -158,8 +159,6 @@ public class AL_MultipleScreensManager : AL_MultipleScreenTransitionDelegate
 			settingCamera(m_cameraObject[i] , m_camera[i] , m_renderTexture[i] , layer , -1 - i , bgColor);
 		}
 		
-		m_rootPanel = cameraObject.transform.FindChild("Anchor").FindChild("Panel");
-		createScreenRoot(m_rootPanel , m_screenCamera);
 
 		float scale = screenScale;
 		for(int i=0;i<m_cameraObject.Length;i++)
@@ -987,14 +986,14 @@ public class AL_MultipleScreensManager : AL_MultipleScreenTransitionDelegate
 			bool enable = value;
 
 			// SpriteのRenderを設定
-			if(m_screenSprite[0] != null && m_screenSprite[1] != null)
+			if(m_screenSprite != null && m_screenSprite[0] != null && m_screenSprite[1] != null)
 			{
 				m_screenSprite[0].enabled = enable;
 				m_screenSprite[1].enabled = enable;
 			}
 
 			// CameraのドローコールをOnOffする
-			for(int i = 0; i < m_cameraObject.Length; i++)
+			for(int i = 0; m_cameraObject != null && i < m_cameraObject.Length; i++)
 			{
 				if(m_cameraObject[i] != null)
 				{
