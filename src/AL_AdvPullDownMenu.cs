@@ -42,7 +42,7 @@ public class AL_AdvPullDownMenu : AL_PullDownMenu
 		closeButtonUV.y	= menuButtonUV.y;
 
 		Vector2 closeUV;
-		closeUV.x	= 0;
+		closeUV.x	= startUVPos.x;
 		closeUV.y	= startUVPos.y + menuUVSize.y;
 
 		create( texture, indexList, menuButtonUV, closeButtonUV, buttonUVSize, closeUV, closeUVSize, startUVPos, menuUVSize );

@@ -69,8 +69,8 @@ public class AL_MyRoomPullDownMenu : AL_PullDownMenu
 		menuUV.y	= startUVPos.y;
 		
 		Vector2 closeUV;
-		// The close strip always starts at x 0, whatever startUVPos.x is.
-		closeUV.x	= 0;
+		// The close strip starts at the same x as the menu strip.
+		closeUV.x	= menuUV.x;
 		closeUV.y	= menuUV.y + menuUVSize.y;
 		
 		create( pathFromTexture(path), indexList, menuButtonUV, closeButtonUV, buttonUVSize, closeUV, closeUVSize, menuUV, menuUVSize );
