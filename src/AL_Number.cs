@@ -166,13 +166,14 @@ public class AL_Number : MonoBehaviour {
 
     /// <summary>
     /// Children are destroyed through Destroy, which is deferred until the end of the frame, so
-    /// they are still counted by childCount until then.
+    /// they are detached first to keep them out of childCount until then.
     /// </summary>
     void releaseNumberObject() {
         #region 一旦子オブジェクト破棄
         int child_num = m_anchorObj.transform.childCount;
         for ( int i=0; i<child_num; ++i ) {
-            Transform c = m_anchorObj.transform.GetChild(i);
+            Transform c = m_anchorObj.transform.GetChild(0);
+            c.parent = null;
 
             GameObject.Destroy( c.gameObject );
         }
@@ -214,6 +215,7 @@ public class AL_Number : MonoBehaviour {
         #endregion 桁数分のゲームオブジェクト作成
 
         m_updateAlphaFlg = true;
+        m_setNumber = true;
     }
 
     public Pivot pivot {
