@@ -353,7 +353,8 @@ public class AL_ObjectFileData : MonoBehaviour
                 return 0;//未登録
             }
         }
-        // Throws if no recount has stored this gamekey+option at that node yet.
+        // Returns 0 if no recount has stored this gamekey+option at that node yet.
+        if( ht_temp.ContainsKey( gamekey + option ) == false ){ return 0; }//未登録
         int num = (int)ht_temp[ gamekey + option ];
         return num;
     }
