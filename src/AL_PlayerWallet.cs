@@ -51,8 +51,7 @@ public class AL_PlayerWallet : MonoBehaviour, AL_webapi_UserDataDelegate {
 				m_updateWallet = false;
 			}
 			if(m_calcLife){
-				// Both this line and the later increment add to the same timer each frame.
-				m_time += Time.deltaTime/30;
+				// The timer is advanced once per frame, by the increment after the update below.
 				if(m_time>m_work_point_recovery_time){
 					m_time = 0;
 					m_now_life +=1;
@@ -89,7 +88,7 @@ public class AL_PlayerWallet : MonoBehaviour, AL_webapi_UserDataDelegate {
 	/// </summary>
 	private void setWalletData(){
 		if(m_walletData != null){
-			m_startDate = System.DateTime.Now;
+			m_startDate = System.DateTime.UtcNow;
 			m_work_point_recovery_time = (int)m_walletData["work_point_recovery_time"];
 			int wp_max = (int)m_walletData["work_point_max"];
 			if(wp_max > 0){
@@ -140,6 +139,7 @@ public class AL_PlayerWallet : MonoBehaviour, AL_webapi_UserDataDelegate {
 			// Example: max 99, lost 2, current stamina 97; loss is capped so this never goes below
 			// zero.
 			m_now_life = (int)( m_work_point_max - lostLife );
+			m_updateLife = true;
 
 		}
 	}
