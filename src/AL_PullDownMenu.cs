@@ -231,7 +231,7 @@ public class AL_PullDownMenu : MonoBehaviour {
 	// ポジション
 	public Vector2  position
 	{
-		set { m_position = value; }
+		set { m_position = new Vector3( value.x, value.y, m_position.z ); }
 		get { return m_position; }
 	}
 
@@ -329,8 +329,8 @@ public class AL_PullDownMenu : MonoBehaviour {
 
 		closeUVPos.x = startUVPos.x;
 		closeUVPos.y = startUVPos.y;
-		// x is always 0 here, not startUVPos.x.
-		menuUVPos.x = 0;
+		// x starts at the same column as the close tab.
+		menuUVPos.x = startUVPos.x;
 		menuUVPos.y = closeUVPos.y + menuUVSize.y;
 		
 		// Arguments are passed so that the menu rect goes into the closeUV parameters and the
@@ -783,14 +783,15 @@ public class AL_PullDownMenu : MonoBehaviour {
 	//====================================================================
 	public void closeMenu()
 	{
-		// Does not clear m_tabChaned, so after a tab-driven slide the close-tab swap may already
-		// count as done.
 		if( m_line != null || m_openFlg == false )
 			return;
 
 		m_line = new AL_Line();
 
 		m_openFlg = false;
+
+		// Cleared so the close-tab swap runs again during this slide.
+		m_tabChaned = false;
 
 		m_line.init( m_openPosY, m_closePosY );
 
