@@ -382,6 +382,12 @@ public class AL_RoomManager_AdventureMain : AL_RoomManager, AL_ScenarioTextViewD
 		if( loadOKFlg == false )
 		{
 			Debug.Log ("Script load error");
+			if( localFlg != true )
+			{
+				errorFlg			= true;
+				adventureEnd();
+				yield break;
+			}
 		}
 		else
 		{
@@ -1592,15 +1598,17 @@ public class AL_RoomManager_AdventureMain : AL_RoomManager, AL_ScenarioTextViewD
 	
 	/// <summary>
 	/// Server reply for the finish-scenario call. Local save data and the variable file are deleted
-	/// before the error code is checked, so they are gone even when the call fails; on a download
-	/// callback nothing further happens after the deletion.
+	/// only when the call succeeds; on a download callback nothing further happens after that.
 	/// </summary>
 	public void Complete(int error_code, AL_webapi.Work s, bool download_flag)
 	{
 		AL_SoundManager.Instance.stopBgmAll(0);
 		AL_SoundManager.Instance.deleteBgmAll();
-		AdventureSaveLoadManager.deleteSaveData( this.CHARACTER_KEY, this.SCENARIO_KEY );
-		AL_FileManager.Delete( AL_AdventureResourceLoadManager.createPathScenarioVariableSavedata( this.m_saveKey ) );
+		if( error_code == 0 )
+		{
+			AdventureSaveLoadManager.deleteSaveData( this.CHARACTER_KEY, this.SCENARIO_KEY );
+			AL_FileManager.Delete( AL_AdventureResourceLoadManager.createPathScenarioVariableSavedata( this.m_saveKey ) );
+		}
 
 		if( download_flag == true )	{	return;	}
 		
