@@ -230,6 +230,10 @@ public class AL_RoomManager_ClosetTop : AL_RoomManager, AL_TableViewDelegate
 		{
 			panel.itemName = (string)headerJson["title"];
 		}
+		else
+		{
+			panel.itemName = string.Empty;
+		}
 		if (imageJson != null)
 		{
 			panel.setIcon(imageJson.texture, imageJson.outer);
