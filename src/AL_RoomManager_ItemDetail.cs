@@ -258,9 +258,9 @@ public class AL_RoomManager_ItemDetail : AL_RoomManager, AL_webapi_UserDataDeleg
 				}
 				
 				if(result_code == 0){
-					// Using an item also subtracts saleCount, the same value the sell path uses.
+					// Using an item consumes exactly one, since the use request sends no count.
 					int rest = m_detailView.haveCount;
-					rest -= m_detailView.saleCount;
+					rest -= 1;
 					m_detailView.haveCount = rest;
 					m_detailView.saleCount = 1;
 					
