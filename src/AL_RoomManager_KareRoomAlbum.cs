@@ -1212,7 +1212,7 @@ public class AL_RoomManager_KareRoomAlbum : AL_RoomManager
 			}
 
 			cell.id = index;
-			Hashtable voice = getCharaVoiceJson( game_key_, character_key_, voice_key );
+			Hashtable voice = ( voice_key != null ) ? getCharaVoiceJson( game_key_, character_key_, voice_key ) : null;
 			bool opened = false;
 			bool playing = false;
 			if( data != null ) {
