@@ -491,7 +491,6 @@ public class AL_RoomManager_StartRoomCheckRevision : AL_RoomManager, AL_Download
 							AL_Popup.TITLE_TYPE title_type = AL_Popup.TITLE_TYPE.notice;//NOTICE,WARNING,ERROR
 							AL_Popup popup = new GameObject( "Popup" ).AddComponent<AL_Popup>();
 							popup.createPopup( window_type, title_type, 615 , "データの更新がある為、再開できません。\n話の最初より開始します。" , AL_Popup.BUTTON_TYPE.OK , AL_Popup.BUTTON_TYPE.none );
-							DeleteFileList();
 							AdventureSaveLoadManager.deleteSaveData( (string)data.ht["CHARACTER_KEY"] , (string)data.ht["SCENARIO_KEY"] );
 							popup.OnButtonPressed = OnPopupButtonPressed_storyload;
 							// next_wait is not handled in Mode, so the step stays until the popup
