@@ -529,7 +529,7 @@ public class AL_RoomManager_StartRoomCheckRevision : AL_RoomManager, AL_Download
 					}
 					else
 					{
-						int		player_status	= (int)ht["player_status"];
+						int		player_status	= ht.ContainsKey("player_status") ? (int)ht["player_status"] : 0;
 						int		progress_status	= (int)ht["progress_status"];
 						bool	bApi = false;
 						// 初期化処理が入っているかどうかリストで確認

@@ -108,10 +108,9 @@ public class AL_RoomManager_StartRoomTitle : AL_RoomManager, AL_webapi_UserDataD
 			Hashtable header = AL_FileManager.Load_json_Selecter("player.play_status/header.json");
 			bool restore = false;
 			AL_FileManager.SaveTextDebug("playerst" + header);
-			if (header != null)
+			if (header != null && header.ContainsKey("player_status"))
 			{
-				// player_status is read here without a ContainsKey check, so a header without it
-				// throws before the scene change.
+				// player_status is read only when the header has it.
 				int player_status = (int)header["player_status"];
 				AL_FileManager.SaveTextDebug("playerst" + player_status);
 				// Status 1 sends the player to the takeover scene instead of the normal flow.
