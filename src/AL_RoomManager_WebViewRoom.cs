@@ -134,10 +134,12 @@ public class AL_RoomManager_WebViewRoom : AL_RoomManager, AL_WebViewDelegate, AL
 		TimeSpan elapsed = DateTime.UtcNow - epoch;
 		int now_unix = (int)elapsed.TotalSeconds;
 
-		// First run: only the timestamp is stored, not hour or day, so both stay unset and every
-		// later call takes this branch and returns true until saveTime runs.
+		// First run: the timestamp, hour and day are stored so later calls use the daily rules
+		// below.
 		if (saved_hour == int.MaxValue || saved_day == int.MaxValue) {
 			AL_SaveLoadManager.save("info_uni", now_unix);
+			AL_SaveLoadManager.save("info_hour", now_hour < 5 ? now_hour : 5);
+			AL_SaveLoadManager.save("info_day", now_day);
 			return true;
 		}
 		// Same calendar day: show only once per day, when the day is crossed at the 5:00 local
