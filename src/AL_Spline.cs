@@ -31,6 +31,7 @@ public class AL_Spline : MonoBehaviour{
 	/// </summary>
 	public void botu(List<Vector2>p,int Accuracy){ //p.countは点の数、（Accuracy-1）１つのカーブを通過手いる線の数
 		m_setData = p;
+		li.Clear();
 		num = p.Count +1;
 		num_target = (num) * Accuracy;
 		point = new Vector2[num];//点の数
@@ -107,6 +108,9 @@ public class AL_Spline : MonoBehaviour{
 				p4 = pos * x;
 				
 				output = p1 + p2 + p3 + p4;
+				if(h[i] == 0){
+					output = point[i - 1].y;
+				}
 				
 				int n = ((i - 1) * (Accuracy) + j);
 				//最後のデータに入った場合は回収しない
@@ -129,6 +133,7 @@ public class AL_Spline : MonoBehaviour{
 		//計算カウント
 		int count = p.Count;
 		int i = 0;
+		li.Clear();
 		
 		//===============  点の数  =================
 		//３次曲線の係数 三重対角行列係数法
