@@ -462,10 +462,10 @@ public class AL_TextView : MonoBehaviour, AL_LabelObjectDelegate {
 					m_drawWaitTime = int.Parse(process[AL_TextView.TextProcessProparty.VALUE] as string) / 1000.0f;
 					m_textStatus = eTextStatus.eTextStatus_DrawWait;
 					
-					// Removing the entry before returning means the next call resumes past this
-					// wait instead of waiting again. The list is then left with the remaining
-					// entries for that index.
-					processList.Remove(process);
+					// Removing the handled entries up to this one before returning means the next call
+					// resumes past this wait instead of waiting again. The list is then left with the
+					// remaining entries for that index.
+					processList.RemoveRange(0, processList.IndexOf(process) + 1);
 					// Returning false stops the reveal loop in Update for this frame, and DrawWait
 					// then counts down m_drawWaitTime.
 					return false;
@@ -485,7 +485,7 @@ public class AL_TextView : MonoBehaviour, AL_LabelObjectDelegate {
 					m_stackTextTime.Push(m_textTime);
 					m_textTime = speedToWaitTime(int.Parse(process[AL_TextView.TextProcessProparty.VALUE] as string));
 					
-					processList.Remove(process);
+					processList.RemoveRange(0, processList.IndexOf(process) + 1);
 					return false;
 				case AL_TextView.TEXT_PROCESS_TYPE.TEXT_SPEED_END:
 					if(drawAll) {
@@ -669,6 +669,11 @@ public class AL_TextView : MonoBehaviour, AL_LabelObjectDelegate {
 			m_visible = value;
 			foreach(AL_LabelObject label in m_codeList) {
 				label.visible = m_visible;
+			}
+			foreach(Hashtable rubyData in m_rubyDataList) {
+				foreach(AL_LabelObject rubyLabel in (List<AL_LabelObject>)rubyData["rubyLabelList"]) {
+					rubyLabel.visible = m_visible;
+				}
 			}
 		}
 	}
@@ -1102,6 +1107,7 @@ public class AL_TextView : MonoBehaviour, AL_LabelObjectDelegate {
 		
 		//自前で描画するかどうか
 		if(m_selfDraw) {
+			float startY = m_startPos.y;
 			// 行の高さ取得
 			if(m_breakSize == 0) {
 				// The line height is measured once from the first font size used and then kept for
@@ -1172,7 +1178,7 @@ public class AL_TextView : MonoBehaviour, AL_LabelObjectDelegate {
 			normalText = string.Empty;
 			
 			//全文字分の高さ
-			m_textHeight += m_startPos.y;
+			m_textHeight += m_startPos.y - startY;
 		}
 		
 		//表示を終えた文字列の文字列を保持しておく
@@ -1228,6 +1234,7 @@ public class AL_TextView : MonoBehaviour, AL_LabelObjectDelegate {
 		string code = param.code;
 		Color color = param.color;
 		int fontSize = param.fontSize;
+		float startY = m_startPos.y;
 		
 		//自前で描画するかどうか
 		if(m_selfDraw) {
@@ -1318,7 +1325,7 @@ public class AL_TextView : MonoBehaviour, AL_LabelObjectDelegate {
 			normalText = string.Empty;
 			
 			//全文字分の高さ
-			m_textHeight += m_startPos.y;
+			m_textHeight += m_startPos.y - startY;
 		}
 		
 		//表示を終えた文字列の文字列を保持しておく
