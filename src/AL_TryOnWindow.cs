@@ -329,6 +329,7 @@ public class AL_TryOnWindow : UnityEngine.MonoBehaviour
 		m_itemType = (int)table["avator_type"];
 
 		AL_TextView textCompo = m_nameTextBox.GetComponent<AL_TextView>();
+		textCompo.removeText();
 		textCompo.drawChara(m_itemName);
 		// Waits frame by frame until the text is laid out, because textWidth is needed for
 		// centring; e.g. a width of 200 on a 720 screen puts x at 260.
