@@ -416,6 +416,12 @@ public class AL_UIGridReusable : MonoBehaviour
 		// distance.
 		position.x *= -1;
 		
+		if (position.x < 0)
+		{
+			// Pulling past the left edge is treated as being at the left edge.
+			position.x = 0;
+		}
+		
 		if (position.y < 0)
 		{
 			// Pulling past the top is treated as being at the top.
