@@ -99,6 +99,7 @@ public class AL_UIPaging : MonoBehaviour {
 			bool next = false;
 			if (m_lastDeltaPos > 10)
 			{
+				beforePageIndex = Mathf.CeilToInt(localPos.x / m_pageSize.x);
 				next = true;
 			}
 			else if (m_lastDeltaPos < -10)
@@ -119,6 +120,11 @@ public class AL_UIPaging : MonoBehaviour {
 				if (goalPos.x < 0)
 				{
 					goalPos.x = 0;
+				}
+				int afterPageIndex = (int)(goalPos.x / m_pageSize.x);
+				if (beforePageIndex != afterPageIndex && OnPageChanged != null)
+				{
+					OnPageChanged(afterPageIndex);
 				}
 				goalPos.x *= -1f;
 				SpringPanel.Begin(mDrag.gameObject, goalPos, mDrag.m_strength).onFinished = onFinished;
@@ -172,7 +178,6 @@ public class AL_UIPaging : MonoBehaviour {
 				}
 				else if (mDrag.scale.y != 0)
 				{
-					localPos.y *= -1f;
 					pageIndex = (int)(localPos.y / pageSize.y);
 				}
 			}
