@@ -149,13 +149,13 @@ public class AL_UISprite : UISprite {
 		this.gameObject.transform.localPosition = new Vector3(x, y, this.gameObject.transform.localPosition.z);
 	}
 	public void addPos(float x, float y) {
-		m_pos = new Vector3 (m_pos.x + x, m_pos.y + y);
+		m_pos = new Vector3 (m_pos.x + x, m_pos.y + y, m_pos.z);
 	}
 	public void addPosX(float x) {
-		m_pos = new Vector3 (m_pos.x + x, m_pos.y);
+		m_pos = new Vector3 (m_pos.x + x, m_pos.y, m_pos.z);
 	}
 	public void addPosY(float y) {
-		m_pos = new Vector3 (m_pos.x, m_pos.y + y);
+		m_pos = new Vector3 (m_pos.x, m_pos.y + y, m_pos.z);
 	}
 	
 	/// <summary>
