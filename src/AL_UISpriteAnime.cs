@@ -198,7 +198,7 @@ public class AL_UISpriteAnime : MonoBehaviour
 			{
 				// While stopped, every Update shows m_stopIndex again and clears the timers.
 				m_anmEnd = false;
-				m_anmIndex = m_stopIndex;
+				m_anmIndex = Mathf.Min(m_stopIndex, frameList.Count-1);
 				
 				m_deltaTime = 0;
 				m_frameCount = 0;
@@ -381,6 +381,7 @@ public class AL_UISpriteAnime : MonoBehaviour
 	public void load(UISprite ui_sprite, AL_SpriteAnimeData spriteAnmData, bool loop)
 	{
 		m_motionList.Clear();
+		m_currentMotionIndex = -1;
 		m_spriteNameList.Clear();
 		
 		m_sprite = ui_sprite;
