@@ -212,7 +212,7 @@ public class AL_WebViewMove : MonoBehaviour
                 if (AL_webapi_postdata.common_key[j] == sscheme[0]) //URLにあってPOSTにもあるもの
                 {
                     key_old[n] = sscheme[0];
-                    val_old[n] = sscheme[1];
+                    val_old[n] = sscheme.Length > 1 ? sscheme[1] : "";
                     flag_check = true;
                     n++;
                     break;
@@ -228,7 +228,7 @@ public class AL_WebViewMove : MonoBehaviour
                 {
                     str[0] = str[0] + "&";
                 }
-                str[0] = str[0] + sscheme[0] + "=" + sscheme[1];
+                str[0] = str[0] + sscheme[0] + (sscheme.Length > 1 ? "=" + sscheme[1] : "");
             }
         }
 
