@@ -125,7 +125,7 @@ public class AL_json {
 								}else{
 									outData += ",";
 								}
-								outData += ((string)subData[i]);
+								outData += "\"" + ((string)subData[i]) + "\"";
 							}
 						}else
 						{
