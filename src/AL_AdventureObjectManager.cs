@@ -2256,7 +2256,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
 		if( scaleStr == null ) {
 			return ;
 		}
-		float scale = float.Parse(scaleStr ) ;
+		float scale = float.Parse(scaleStr , System.Globalization.CultureInfo.InvariantCulture) ;
 		objCompo.setScale(scale) ;
 		objCompo.overrideProcessType( AL_AdventureProcessData.PROCESS_TYPE.SCALE ) ;
 	}
@@ -2264,7 +2264,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
     private void setEndScale(AL_AdventureObj objCompo, Hashtable data) {
         if (checkKey(data, AL_SFR_S_Command.KEY.endScale)) {
             String workScale = (string)data[AL_SFR_S_Command.keyName[(int)AL_SFR_S_Command.KEY.endScale]];
-            float scale = float.Parse(workScale);
+            float scale = float.Parse(workScale, System.Globalization.CultureInfo.InvariantCulture);
             objCompo.setProcessType(AL_AdventureProcessData.PROCESS_TYPE.SCALE);
             objCompo.setEndScale(scale);
 		} else {
@@ -2293,7 +2293,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
 		if( alphaStr == null ) {
 			return ;
 		}
-		float alpha = float.Parse(alphaStr) ;
+		float alpha = float.Parse(alphaStr, System.Globalization.CultureInfo.InvariantCulture) ;
 		objCompo.setAlpha(alpha) ;
 		objCompo.overrideProcessType( AL_AdventureProcessData.PROCESS_TYPE.ALPHA )  ;
 	}
@@ -2304,7 +2304,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
 		if( alphaStr == null ) {
 			return ;
 		}
-		float alpha = float.Parse(alphaStr) ;
+		float alpha = float.Parse(alphaStr, System.Globalization.CultureInfo.InvariantCulture) ;
 		objCompo.setEndAlpha(alpha) ;
 		objCompo.setProcessType( AL_AdventureProcessData.PROCESS_TYPE.ALPHA ) ;
 	}
@@ -2447,7 +2447,7 @@ public class AL_AdventureObjectManager : MonoBehaviour , AL_AdventureObjDelegate
             if (checkKey(data, AL_SFR_S_Command.KEY.endScale))
             {
                 string endScaleStr = (string)data[AL_SFR_S_Command.keyName[(int)AL_SFR_S_Command.KEY.endScale]];
-                endScale = float.Parse(endScaleStr);
+                endScale = float.Parse(endScaleStr, System.Globalization.CultureInfo.InvariantCulture);
             }
             
             // The end position uses the width after the end scale, so a 200-wide object at

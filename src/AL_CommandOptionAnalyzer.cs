@@ -148,7 +148,7 @@ public class AL_CommandOptionAnalyzer
 							string str = param.Substring((s+1),(e-(s+1)));
 							string[] pair = str.Split(',');
 							if(pair.Length >= 2){
-								keyVectors.Add(new Vector2(float.Parse(pair[0]),float.Parse(pair[1])));
+								keyVectors.Add(new Vector2(float.Parse(pair[0], System.Globalization.CultureInfo.InvariantCulture),float.Parse(pair[1], System.Globalization.CultureInfo.InvariantCulture)));
 							}
 							param = param.Substring((e+1),(param.Length - (e+1)));
 						}else{
@@ -178,9 +178,9 @@ public class AL_CommandOptionAnalyzer
 							string str = param.Substring((s+1),(e-(s+1)));
 							string[] pair = str.Split(',');
 							if(pair.Length >= 4){
-								posVectors.Add(new Vector2(float.Parse(pair[0]),float.Parse(pair[1])));
-								alphaVec .Add(float.Parse(pair[2]));
-								scaleVec .Add(float.Parse(pair[3]));
+								posVectors.Add(new Vector2(float.Parse(pair[0], System.Globalization.CultureInfo.InvariantCulture),float.Parse(pair[1], System.Globalization.CultureInfo.InvariantCulture)));
+								alphaVec .Add(float.Parse(pair[2], System.Globalization.CultureInfo.InvariantCulture));
+								scaleVec .Add(float.Parse(pair[3], System.Globalization.CultureInfo.InvariantCulture));
 							}
 							param = param.Substring((e+1),(param.Length - (e+1)));
 						}else{

@@ -78,7 +78,7 @@ public class AL_json {
 				{
 					float subData = (float)jt[data.Key.ToString()];
 					
-					outData += "\"" + data.Key.ToString() + "\":" + subData;
+					outData += "\"" + data.Key.ToString() + "\":" + subData.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				}
 				else if(data.Value.GetType() == typeof(bool))
 				{
@@ -107,7 +107,7 @@ public class AL_json {
 								}else{
 									outData += ",";
 								};
-								outData += ((float)subData[i]).ToString("F");
+								outData += ((float)subData[i]).ToString("F", System.Globalization.CultureInfo.InvariantCulture);
 							}
 						}else if(subData[0].GetType() == typeof(int)){
 							for(int i=0;i<subData.Count;i++){

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using System.Globalization;
 
 public class AL_jsonmap : MonoBehaviour
 {
@@ -295,7 +296,7 @@ public class AL_jsonmap : MonoBehaviour
 								}
 							}else if(st.IndexOf(".") >= 0){
 								for(int iii = 0; iii < array_words.Length;iii++){
-									al.Add(float.Parse(array_words[iii]));
+									al.Add(float.Parse(array_words[iii], CultureInfo.InvariantCulture));
 								}
 							}else{
 								for(int iii = 0; iii < array_words.Length;iii++){
@@ -341,7 +342,7 @@ public class AL_jsonmap : MonoBehaviour
 					bool bl = false;
 					ht.Add(words[0],bl);
 				}else if(s.IndexOf(".") >= 0){
-					ht.Add(words[0],float.Parse(words[1]));
+					ht.Add(words[0],float.Parse(words[1], CultureInfo.InvariantCulture));
 				}else{
 					ht.Add(words[0],int.Parse(words[1]));
 				}

@@ -549,8 +549,8 @@ public class URL_Scheme : MonoBehaviour
 				if(int.TryParse(com[com_count].ToString(),out result))
 				{
 					data.ht.Add((string)j_objects[i],int.Parse(com[com_count].ToString()));
-				}else if(float.TryParse(com[com_count].ToString(),out result2)){
-					data.ht.Add((string)j_objects[i],float.Parse(com[com_count].ToString()));
+				}else if(float.TryParse(com[com_count].ToString(), System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out result2)){
+					data.ht.Add((string)j_objects[i],float.Parse(com[com_count].ToString(), System.Globalization.CultureInfo.InvariantCulture));
 				}else{
 					data.ht.Add((string)j_objects[i],com[com_count]);
 				}
