@@ -959,8 +959,8 @@ public class AL_webapi : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Returns false when nothing has been saved. Otherwise it rewrites the saved list through
-	/// resource_resource_new_save with the file dropped, and returns true.
+	/// Returns false when nothing has been saved or the file is not listed. Otherwise it rewrites
+	/// the saved list through resource_resource_new_save with the file dropped, and returns true.
 	/// </summary>
 	public bool resource_new_check( string file_name )
 	{
@@ -970,7 +970,7 @@ public class AL_webapi : MonoBehaviour
 		}
 		Hashtable jm = AL_jsonmap.getData(json);
 		
-		bool flag = true;
+		bool flag = false;
 		foreach (DictionaryEntry d in jm) {
 			
 			string v = (string)d.Key;
@@ -989,7 +989,7 @@ public class AL_webapi : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Always returns true. The file is added with value 1 only when nothing has been saved yet.
+	/// Always returns true. The file is added with value 1 when it is not already listed.
 	/// </summary>
 	public bool resource_add_check( string file_name )
 	{
@@ -1000,7 +1000,7 @@ public class AL_webapi : MonoBehaviour
 		}
 		Hashtable jm = AL_jsonmap.getData(json);
 		
-		bool flag = true;
+		bool flag = false;
 		foreach (DictionaryEntry d in jm) {
 
 			string v = (string)d.Key;
@@ -1029,8 +1029,10 @@ public class AL_webapi : MonoBehaviour
 					add += "\"" + d.Key + "\":" + 0 + ",";
 				}
 			}
-			// Strips the trailing comma. If no entry remains, this strips the "{" instead.
-			add = add.Substring( 0 , add.Length -1 ) ;
+			// Strips the trailing comma. If no entry remains, the "{" is kept.
+			if ( add.Length > 1 ) {
+				add = add.Substring( 0 , add.Length -1 ) ;
+			}
 		} else {
 			if ( json != null ) {
 				foreach (DictionaryEntry d in json)
