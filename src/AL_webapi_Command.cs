@@ -495,20 +495,21 @@ public class AL_webapi_Command : MonoBehaviour, AL_webapi_UserDataDelegate {
 				for (i = 0; i < hashstring.Length; i++) {
 					Debug.Log( "hashstring[i] " + hashstring[i]);
 					// Each pair is unescaped before splitting on "=", so an escaped "=" or "&"
-					// inside a value splits here too. A pair with no "=" leaves keyval with one
-					// element and keyval[1] throws.
+					// inside a value splits here too. A pair with no "=" is kept with an empty
+					// value; an empty pair is skipped.
 					string[] keyval =AL_webapi_UserData.Instance.UnescapeDataString( hashstring[i] ).Split ('=');
+					if( keyval[0].Length == 0 ) { continue; }
 					Debug.Log( "keyval[0]= " + keyval[0]  );
-					Debug.Log( "keyval[1]= " + keyval[1] );
 
-					string line2=keyval[1];
+					string line2= keyval.Length > 1 ? keyval[1] : string.Empty;
+					Debug.Log( "keyval[1]= " + line2 );
 
 
 					// When the pair names the field being edited, its current value becomes the
 					// keyboard's starting text, so reopening the form shows what was typed before.
 					if( keyval[0] == m_url_param_type )
 					{
-						m_inputKeyboardText=keyval[1] ;
+						m_inputKeyboardText=line2 ;
 					}
 
 					// Later pairs with the same key overwrite earlier ones; getURL_HASH keeps
