@@ -1585,10 +1585,10 @@ public class AL_webapi_UserData : MonoBehaviour , AL_DownloadDelegate
 		}
 		
 		if(ccc.ContainsKey("item_inc_date")==false){//existField
-			ccc.Add("item_inc_date",know);
+			ccc.Add("item_inc_date",inc_date);
 			
 		}else{
-			ccc["item_inc_date"]=know;
+			ccc["item_inc_date"]=inc_date;
 		}
 		
 	}
