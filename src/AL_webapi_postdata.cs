@@ -291,9 +291,9 @@ public class AL_webapi_postdata{
 			post_hash=getPostDataHash_buy_cancel(string.Empty, string.Empty);
 			break;
 		case AL_webapi_url.TYPE.CREATE_TAKEOVER_KEY:
-			// The takeover data is null here and is passed on to UTF8.GetBytes, which throws
-			// ArgumentNullException for a null string.
-			post_hash=getPostDataHash_create_takeover_key(null);
+			// The takeover data is empty here, so the default table holds an empty Base64
+			// string.
+			post_hash=getPostDataHash_create_takeover_key(string.Empty);
 			break;
 
 		case AL_webapi_url.TYPE.CANCEL_TAKEOVER:
