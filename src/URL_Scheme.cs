@@ -14,9 +14,6 @@ public class URL_Scheme : MonoBehaviour
 	private Hashtable json;
 
 	public URL_Scheme(){
-		string name = "WebView/Scheme.json";
-		var textAsset = Resources.Load(name,typeof(TextAsset)) as TextAsset;	
-		json = AL_jsonmap.getData(textAsset.text);
 	}
 
 	/// <summary>
@@ -237,6 +234,9 @@ public class URL_Scheme : MonoBehaviour
     
 	void Awake()
     {
+		string name = "WebView/Scheme.json";
+		var textAsset = Resources.Load(name,typeof(TextAsset)) as TextAsset;	
+		json = AL_jsonmap.getData(textAsset.text);
        	DontDestroyOnLoad(this);
     }
 	
@@ -247,7 +247,7 @@ public class URL_Scheme : MonoBehaviour
 	public Data setData(string scheme){
 		if(scheme == null)
 		{
-			m_data.clear ();
+			if(m_data != null) m_data.clear ();
 			return null;
 		}
 		
@@ -261,7 +261,7 @@ public class URL_Scheme : MonoBehaviour
 	public Data setDataNo(Data data){
 		if(data == null)
 		{
-			m_data.clear ();
+			if(m_data != null) m_data.clear ();
 			return null;
 		}
 		
