@@ -61,7 +61,7 @@ public class AL_RoomManager_Adventure_Scenario : AL_RoomManager {
 	private bool loadFlg;
 	void load(){
 
-		bbb();
+		startLoadTexture();
 	}
 
 	void change(){
@@ -71,7 +71,7 @@ public class AL_RoomManager_Adventure_Scenario : AL_RoomManager {
 	}
 
 
-	void bbb(){
+	void startLoadTexture(){
 
 		Texture texture1 = new Texture();
 
@@ -106,10 +106,9 @@ public class AL_RoomManager_Adventure_Scenario : AL_RoomManager {
 		
 		yield return 0;
 		
-		Texture2D tex111 = new Texture2D( www.texture.width , www.texture.height );
-		tex111 = www.texture;
+		Texture2D tex = www.texture;
 		
-		GameObject obj = AL_RoomManager.loadSimpleSprite( tex111 , new Rect( 0f, 0f, tex111.width, tex111.height) );
+		GameObject obj = AL_RoomManager.loadSimpleSprite( tex , new Rect( 0f, 0f, tex.width, tex.height) );
 		m_multiScreenManager.setParent( obj );
 		m_baseObj = obj;
 	}

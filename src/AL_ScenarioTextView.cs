@@ -22,7 +22,7 @@ public interface AL_ScenarioTextViewDelegate {
 public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 	
 	///以下　外部変数
-	private const string ddd = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
+	private const string REQUEST_LETTERS = "ABCDEFGHIJKLMNOPQRSTUVWXYZ";
 	public static bool createFontTextureSprite = false;
 	private static UISprite s_fontTextureSprite = null;
 	
@@ -55,7 +55,7 @@ public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 	static private List<Hashtable> s_dummyList = new List<Hashtable>();
 	
 	
-	int ccc = 0;
+	int m_requestLetterIndex = 0;
 	bool requestCodeFlg = false;
 	
 	private void OnGUI()
@@ -63,10 +63,10 @@ public class AL_ScenarioTextView : MonoBehaviour, AL_TextViewDelegate {
 	}
 	private void requestCode()
 	{
-		// Each call asks the font for one letter, so a full pass over ddd takes ddd.Length calls.
-		StartCoroutine(this.requestTexture( ddd[ccc].ToString() ));
-		ccc++;
-		if(ccc > ddd.Length-1) ccc = 0;
+		// Each call asks the font for one letter, so a full pass takes REQUEST_LETTERS.Length calls.
+		StartCoroutine(this.requestTexture( REQUEST_LETTERS[m_requestLetterIndex].ToString() ));
+		m_requestLetterIndex++;
+		if(m_requestLetterIndex > REQUEST_LETTERS.Length-1) m_requestLetterIndex = 0;
 	}
 	private IEnumerator requestTexture(string code)
 	{

@@ -94,8 +94,8 @@ public class AL_UIPaging : MonoBehaviour {
 		//ドラッグ中に指を離した時の処理
 		if (m_lastDeltaPos != 0f && mDrag.scale.x != 0)
 		{
-			int hoge = (int)(localPos.x / m_pageSize.x);
-			int beforePageIndex = hoge;
+			int goalPageIndex = (int)(localPos.x / m_pageSize.x);
+			int beforePageIndex = goalPageIndex;
 			bool next = false;
 			if (m_lastDeltaPos > 10)
 			{
@@ -104,13 +104,13 @@ public class AL_UIPaging : MonoBehaviour {
 			}
 			else if (m_lastDeltaPos < -10)
 			{
-				hoge += 1;
+				goalPageIndex += 1;
 				next = true;
 			}
 			m_lastDeltaPos = 0;
 			if (next)
 			{
-				goalPos.x = hoge * m_pageSize.x;
+				goalPos.x = goalPageIndex * m_pageSize.x;
 				// Clamps so the last page stays full: 1000 content and 300 pages give at most 700.
 				float adjustMax = contentsSize.x - m_pageSize.x;
 				if (adjustMax < goalPos.x)

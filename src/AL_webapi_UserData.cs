@@ -1556,39 +1556,39 @@ public class AL_webapi_UserData : MonoBehaviour , AL_DownloadDelegate
 			
 		}
 		
-		Hashtable aaa=(Hashtable)objyect_item_table[group];
+		Hashtable groupTable=(Hashtable)objyect_item_table[group];
 
 		
-		if(aaa.ContainsKey(player_item_type)==false){//existField
-			aaa.Add(player_item_type,new Hashtable());
+		if(groupTable.ContainsKey(player_item_type)==false){//existField
+			groupTable.Add(player_item_type,new Hashtable());
 			
 		}
-		Hashtable bbb=(Hashtable)aaa[player_item_type];
-		if(bbb.ContainsKey(item_key)==false){//existField
-			bbb.Add(item_key,new Hashtable());
+		Hashtable typeTable=(Hashtable)groupTable[player_item_type];
+		if(typeTable.ContainsKey(item_key)==false){//existField
+			typeTable.Add(item_key,new Hashtable());
 			
-		}
-		
-		Hashtable ccc=(Hashtable)bbb[item_key];
-		
-		if(ccc.ContainsKey("count")==false){//existField
-			ccc.Add("count",count);
-			
-		}else{
-			ccc["count"]=count;
-		}
-		if(ccc.ContainsKey("know")==false){//existField
-			ccc.Add("know",know);
-			
-		}else{
-			ccc["know"]=know;
 		}
 		
-		if(ccc.ContainsKey("item_inc_date")==false){//existField
-			ccc.Add("item_inc_date",inc_date);
+		Hashtable itemTable=(Hashtable)typeTable[item_key];
+		
+		if(itemTable.ContainsKey("count")==false){//existField
+			itemTable.Add("count",count);
 			
 		}else{
-			ccc["item_inc_date"]=inc_date;
+			itemTable["count"]=count;
+		}
+		if(itemTable.ContainsKey("know")==false){//existField
+			itemTable.Add("know",know);
+			
+		}else{
+			itemTable["know"]=know;
+		}
+		
+		if(itemTable.ContainsKey("item_inc_date")==false){//existField
+			itemTable.Add("item_inc_date",inc_date);
+			
+		}else{
+			itemTable["item_inc_date"]=inc_date;
 		}
 		
 	}
