@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J21-J30: character select, profile, character room, presents, love detail, lack alert, quest detail,
+/// <summary>Character select, profile, character room, presents, love detail, lack alert, quest detail,
 /// album, album still, animation.</summary>
 public class CharacterTests
 {

@@ -2,7 +2,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J31-J34, J36: the settings menu, volume, text speed, terms and copyright, data transfer.</summary>
+/// <summary>The settings menu, volume, text speed, terms and copyright, data transfer.</summary>
 public class ConfigTests
 {
 	const string Tab = "click onCONFIGPressed", Back = "click onLeftPressed", Menu = "until [scene] Scene_ConfigRoomMain";

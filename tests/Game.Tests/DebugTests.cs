@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>J37-J39: the debug menu, the test room and the other test scenes started by their class names.</summary>
+/// <summary>The debug menu, the test room and the other test scenes started by their class names.</summary>
 public class DebugTests
 {
 	[Fact]

@@ -2,7 +2,7 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
-/// <summary>J10 my page, J11 bottom tab bar, J12 web view room pages.</summary>
+/// <summary>The my page, the bottom tab bar, the web view room pages.</summary>
 public class HomeTests
 {
 	/// <summary>A new player on the my page with the daily information closed.</summary>

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
-/// <summary>J13-J17: my room, the closet, the items, the collection, the mail box.</summary>
+/// <summary>My room, the closet, the items, the collection, the mail box.</summary>
 public class MyRoomTests
 {
 	const string Menu = "click menuSprite/button";

@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-/// <summary>J18-J20: the shop, the jewel purchase through the store, the item get screen.</summary>
+/// <summary>The shop, the jewel purchase through the store, the item get screen.</summary>
 public class ShopTests
 {
 	const string Pack = "link nativeCommand:?shopDetailCall(ITU_PP_PACK_001,SET_PP_PACK_001,JEWEL,15,Shop)";

@@ -1,6 +1,6 @@
 using Xunit;
 
-/// <summary>J8 tutorial, J9 name entry, J35 player name change.</summary>
+/// <summary>The tutorial, name entry, the player name change.</summary>
 public class StartRoomTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using System.IO;
 using Xunit;
 
-/// <summary>J1-J5: boot, terms and registration, the opening movie, the title, the resource download.</summary>
+/// <summary>Boot, terms and registration, the opening movie, the title, the resource download.</summary>
 public class StartUpTests
 {
 	const string Tick = "click checkboxMain(Clone)", Agree = "click buttonMain(Clone)";

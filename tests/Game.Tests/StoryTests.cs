@@ -3,7 +3,7 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
-/// <summary>J6-J7: a scenario played from its script, and the story menu (auto, log, settings, help, skip, stop and resume).</summary>
+/// <summary>A scenario played from its script, and the story menu (auto, log, settings, help, skip, stop and resume).</summary>
 public class StoryTests
 {
 	const string Touch = "touch 300 600", Menu = "click menuSprite/button";
@@ -96,7 +96,7 @@ public class StoryTests
 		return trees;
 	}
 
-	/// <summary>J6, J30: the commands the prologues do not use, in Ren's and Haru's stories: each one's effect shows in
+	/// <summary>The commands the prologues do not use, in Ren's and Haru's stories: each one's effect shows in
 	/// what the start prints or in its tree, and each story goes on to its end.</summary>
 	[Fact]
 	public void RenAndHaruStoriesPlayEveryOtherCommandOfTheScriptLanguage()
