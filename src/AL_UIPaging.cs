@@ -148,7 +148,6 @@ public class AL_UIPaging : MonoBehaviour {
 
 		if (m_pageSize.y > 0 && mDrag.scale.y != 0)
 		{
-			localPos.y *= 1f;
 			if (localPos.y > 0)
 			{
 				Vector4 finalClip = mDrag.panel.clipRange;
