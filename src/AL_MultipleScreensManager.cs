@@ -159,7 +159,6 @@ public class AL_MultipleScreensManager : AL_MultipleScreenTransitionDelegate
 			settingCamera(m_cameraObject[i] , m_camera[i] , m_renderTexture[i] , layer , -1 - i , bgColor);
 		}
 		
-
 		float scale = screenScale;
 		for(int i=0;i<m_cameraObject.Length;i++)
 		{
