@@ -127,6 +127,15 @@ public class AL_json {
 								}
 								outData += "\"" + ((string)subData[i]) + "\"";
 							}
+						}else if(subData[0].GetType() == typeof(bool)){
+							for(int i=0;i<subData.Count;i++){
+								if(debug){
+									debug = false;
+								}else{
+									outData += ",";
+								}
+								outData += ((bool)subData[i]) ? "true" : "false";
+							}
 						}else
 						{
 							for(int i=0;i<subData.Count;i++){

@@ -91,4 +91,10 @@ public class StartUpTests
 			Assert.Equal(2, api.resource_revision_check("image.OTHER", 1));
 		}
 	}
+
+	[Fact]
+	public void SavedApiResultKeepsAnArrayOfBooleans()
+	{
+		Assert.Contains("\"flags\":[true,false]", AL_json.getString(AL_jsonmap.getData("{\"flags\":[true,false]}")));
+	}
 }
