@@ -552,8 +552,9 @@ public class AL_Animation_JsonAnime : AL_RoomManager{
 		//終了チェック
 		if( play.animation != null ) {
 		// When the entry's waitTime has elapsed its objects are destroyed and the next entry is
-		// started; the shared compound movie is only stopped, not destroyed, because the following
-		// entries still reference it.
+		// started; the shared compound movie is neither stopped nor destroyed, because the
+		// following entries still show it and skip the step that plays it. delete removes it at
+		// the end.
 		if( (int)play.animation["waitTime"] <= play.animation_time ) {
 			if( play.obj_item != null ) {
 				Destroy( play.obj_item );
@@ -562,9 +563,9 @@ public class AL_Animation_JsonAnime : AL_RoomManager{
 				Destroy( play.obj_effect );
 			}
 			if( play.obj_movie != null ) {
-				m_moviePlayer.Stop();
 				if (anime.animtype != URL_Scheme.Command_Type.playCompoundAnimation)
 				{
+					m_moviePlayer.Stop();
 					Destroy(play.obj_movie);
 				}
 			}

@@ -259,6 +259,13 @@ public class CharacterTests
 			Assert.Contains(game.Tree(), l => l.Contains("/ctrlObject/New Game Object [AutoCreateSprite"));
 			Assert.DoesNotContain("[scene] Scene_WebViewRoom", game.Lines);
 			game.Play("until [scene] Scene_WebViewRoom", "until web/mypage");
+			game.Load("Scene_KareRoomLackAlert");
+			game.Play("until [scene] Scene_KareRoomLackAlert", "wait 30",
+				"link nativeCommand:?playCompoundAnimation(ANM_PP_GET,sceneChange(mypage),{{ITP_PP_COOKIE_001,2,null},{ITP_PP_FLOWER_001,1,null}})",
+				"until [scene] Scene_AnimeRoom", "until [movie]", "wait 45");
+			// the second item shows over the same movie, which the first item's end must not stop (shrink)
+			Assert.True(Host.Objects.Single(o => o.name == "plane").transform.localScale.x > 0.01f);
+			game.Play("until [scene] Scene_WebViewRoom");
 		}
 	}
 }
