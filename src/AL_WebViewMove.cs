@@ -410,13 +410,13 @@ public class AL_WebViewMove : MonoBehaviour
             //4桁（X4）に満たなかったら空けた部分に0（:0）を入れて連結
             System.Text.StringBuilder strBuilder = new System.Text.StringBuilder();
 
-            if (bytes.Length == 1)
+            if (bytes.Length == 2)
             {
                 for (int i = 0; i < bytes.Length; i += 2)
                 {
                     //文字列結合
                     strBuilder.Append("\\u");
-                    strBuilder.Append(string.Format("{0:00}{1:X2}", bytes[i]));
+                    strBuilder.Append(string.Format("{0:X2}{1:X2}", bytes[i + 1], bytes[i]));
                     strBuilder.Append(bytes);
                 }
                 
